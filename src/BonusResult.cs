@@ -1,0 +1,5 @@
+public class BonusResult
+{
+    public bool winBonus;
+    public int[][] bonusPosition;
+}

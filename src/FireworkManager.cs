@@ -1,0 +1,67 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class FireworkManager : MonoBehaviour 
+{
+    public GameObject Firework;
+
+    List<FireworkAnimator> fireworkAnimators = new List<FireworkAnimator>();
+
+	// Use this for initialization
+	void Start () 
+    {
+	}
+	// Update is called once per frame
+	void Update () 
+    {
+	}
+
+    public void PlayFireworks(params UISprite[] reelItems)
+    {
+        foreach (UISprite icon in reelItems)
+        {
+            if (icon == null)
+            {
+                continue;
+            }
+            int index = System.Convert.ToInt32(icon.transform.parent.gameObject.name.Substring(5, icon.transform.parent.gameObject.name.Length - 5));
+            UISprite reelToPlayAnimation = IconManager.Instance.GetIconToHighlight(icon, index-1);
+            FireworkAnimator animator = reelToPlayAnimation.GetComponentInChildren<FireworkAnimator>();
+            if (animator != null && animator.gameObject.activeSelf)
+            {
+                continue;
+            }
+            //Instantiate object and set parent
+            GameObject goWin = GameObject.Instantiate(Firework) as GameObject;
+
+            if (goWin != null)
+            {
+                goWin.transform.parent = reelToPlayAnimation.transform;
+                //Set layer
+                goWin.layer = 0;
+
+                FireworkAnimator winType = goWin.GetComponent<FireworkAnimator>();
+
+                //Register to this manager (Delete after play)
+                if (winType != null)
+                {
+                    winType.PlayFirework();
+                    fireworkAnimators.Add(winType);
+                }
+            }
+        }
+    }
+
+    public void StopAllFireworks()
+    {
+        //Stop all fireworks if current ui had removed.
+        foreach (FireworkAnimator winType in fireworkAnimators)
+        {
+            if (winType != null)
+            {
+                winType.StopFirework();
+            }
+        }
+        fireworkAnimators.Clear(); 
+    }
+}
