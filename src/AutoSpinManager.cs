@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataLinker;
 
 public class AutoSpinManager : MonoBehaviour {
 

@@ -1,5 +1,4 @@
 using Facebook.MiniJSON;
-using GoogleAnalytics;
 using Parse;
 using System;
 using System.Collections;

@@ -1,4 +1,3 @@
-using DiceGameEvent;
 using System;
 using System.Collections.Generic;
 using System.Linq;

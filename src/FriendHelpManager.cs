@@ -1,8 +1,6 @@
 using UnityEngine;
 
-using PathologicalGames;
 using System.Linq;
-using DiceGameEvent;
 
 
 public class FriendHelpManager : MonoBehaviour

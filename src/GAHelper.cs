@@ -1,5 +1,4 @@
 using GA.API;
-using GA_SimpleJSON;
 using UnityEngine;
 #if UNITY_ANDROID
 using GA_MiniJSON;

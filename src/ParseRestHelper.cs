@@ -13,7 +13,6 @@ using System.Text;
 using UnityEngine;
 using LitJson;
 using Parse;
-using UnityEngine.UI;
 
 public class ParseRestHelper
 {

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
 using System.Threading;
-using Test;
 
 using Parse;
 using System.Threading.Tasks;

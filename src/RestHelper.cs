@@ -3,7 +3,6 @@ using System.Text;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Internal;
 using System.Runtime.InteropServices;
 using LitJson;
 
