@@ -114,7 +114,7 @@ public class FacebookUIHelper : MonoBehaviour
             Logger.LogWarning("mSelectedInvitableFriends is empty");
             PopupWindowManager.Instance.ShowNormalPopupWindow("Your have no friends to invite!", () =>
             {
-                PopupWindowManager.Instance.ShowMiddleButton();
+                PopupWindowManager.Instance.ShowMiddleButton("OK");
             });
             return inviteTask.Task;
         }
@@ -124,7 +124,7 @@ public class FacebookUIHelper : MonoBehaviour
 
         if (toIds.Any())
         {
-            FacebookHelper.InviteFriendsAsync(inviteMessage, toIds, dataInfo: "Data", dataInfoDescription:"Inviting friends who are new to this game").ContinueWith(t =>
+            FacebookHelper.InviteFriendsAsync(inviteMessage, toIds, data: "Data", title:"Inviting friends who are new to this game").ContinueWith(t =>
             {
                 if (t.Result == NetworkingEvent.FB_InviteFriendSuccess)
                 {

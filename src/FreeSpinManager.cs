@@ -253,7 +253,7 @@ public class FreeSpinManager : MonoBehaviour
 		if (FacebookUserProfile.IsInvitableFriendListGot && FacebookUserProfile.InvitableFriendList.Any ()) {
 			GAEventHelper.InviteEntryPoint_Type = GAEventHelper.InviteEntryPoint.Freespin.ToString ();
 			InviteFriendUIManager.Instance.ShowInviteFriendPanel (null);
-			while (InviteFriendUIManager.Instance.mInviteFriendWindowState == InviteFriendWindowState.Open) {
+			while (InviteFriendUIManager.Instance.mInviteFriendWindowState == InviteFriendUIManager.InviteFriendWindow.Showing) {
 				yield return null;
 			}
 		} else {

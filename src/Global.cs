@@ -149,6 +149,12 @@ public class Global
         None
     }
 
+    public enum LevelIndex
+    {
+        EPISODE_FIVE = 5,
+        EPISODE_SEVEN = 7
+    }
+
     #endregion
 
     public static string[] EpisodeName = { "KING'S CASINO", "BEST FRIENDS", "JUNGLE FORAGER", "DEEP OCEAN", "PIRATES", "DREAM FEAST", "MILLIONAIRES", "BEACH VACATION", "HARDSHIP", "REVOLUTION" };

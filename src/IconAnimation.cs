@@ -14,7 +14,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public class IconAnimation : MonoBehaviour
+public partial class IconAnimation : MonoBehaviour
 {
 
 	/// <summary>
@@ -127,6 +127,22 @@ public class IconAnimation : MonoBehaviour
 		Constants.IconDefinition iconDef = IconManager.Instance.GetIconDefinitionBySymbol (SlotsConstants.Symbols.WILD);
 		if (iconDef != null)
 			StartCoroutine (iconDef.CoroutineName, winningLineIcons);
+	}
+
+	/// <summary>
+	/// Stops every icon sequence and puts each reel icon back on its base sprite with the overlay
+	/// hidden, as a new spin starts.
+	/// </summary>
+	public void PlayResetIconAnimation ()
+	{
+		StopAllCoroutines ();
+		isFeastAnimationFinished = true;
+		King.transform.FindChild ("LevelAnimationIcon").gameObject.SetActive (false);
+		foreach (WheelController wheel in TableController.Instance.myAllWheels)
+		{
+			openIconsAnimation (false, wheel.myIcons);
+			openWildIconsAnimation (false, wheel.myIcons);
+		}
 	}
 
 	/// <summary>

@@ -93,33 +93,33 @@ public class LevelManager : MonoBehaviour
 		List<Resource> resourceGroup = new List<Resource> ();
 		string assetName = "Level" + levelIndex + "Bg";
 		string fullName = Constants.GetPlatformPrefix () + assetName + ".assetbundle";
-		// Level 1, or any level on the web player, streams its bundles; other levels load locally,
-		// so level 3 off the web player gives a LOCAL "Level3Bg" bundle.
-		Resource.Type type = Global.IsWebPlayer || levelIndex == 1 ? Resource.Type.STREAMING : Resource.Type.LOCAL;
+		// Level 1, or any level on the web player, streams its bundles from StreamingAssets (Local); other levels load
+		// the downloaded copy on local disk (Remote), so level 3 off the web player gives a Remote "Level3Bg" bundle.
+		Resource.Type type = Global.IsWebPlayer || levelIndex == 1 ? Resource.Type.Local : Resource.Type.Remote;
 		Resource resource1 = ResourcesManager.Instance.AddOrGetResource (fullName, type, 0, true);
 		resourceGroup.Add (resource1);
 
 		assetName = "Level" + levelIndex + "WheelIcons";
 		fullName = Constants.GetPlatformPrefix () + assetName + ".assetbundle";
-		type = Global.IsWebPlayer || levelIndex == 1 ? Resource.Type.STREAMING : Resource.Type.LOCAL;
+		type = Global.IsWebPlayer || levelIndex == 1 ? Resource.Type.Local : Resource.Type.Remote;
 		resource1 = ResourcesManager.Instance.AddOrGetResource (fullName, type, 0, true);
 		resourceGroup.Add (resource1);
 
 		assetName = "Level" + levelIndex + "IconsAnimation";
 		fullName = Constants.GetPlatformPrefix () + assetName + ".assetbundle";
-		type = Global.IsWebPlayer || levelIndex == 1 ? Resource.Type.STREAMING : Resource.Type.LOCAL;
+		type = Global.IsWebPlayer || levelIndex == 1 ? Resource.Type.Local : Resource.Type.Remote;
 		resource1 = ResourcesManager.Instance.AddOrGetResource (fullName, type, 0, true);
 		resourceGroup.Add (resource1);
 
 		assetName = "Level" + levelIndex + "IconsExtendsAnimation";
 		fullName = Constants.GetPlatformPrefix () + assetName + ".assetbundle";
-		type = Global.IsWebPlayer || levelIndex == 1 ? Resource.Type.STREAMING : Resource.Type.LOCAL;
+		type = Global.IsWebPlayer || levelIndex == 1 ? Resource.Type.Local : Resource.Type.Remote;
 		resource1 = ResourcesManager.Instance.AddOrGetResource (fullName, type, 0, true);
 		resourceGroup.Add (resource1);
 
 		assetName = "Level" + levelIndex + "Greetings";
 		fullName = Constants.GetPlatformPrefix () + assetName + ".assetbundle";
-		type = Global.IsWebPlayer || levelIndex == 1 ? Resource.Type.STREAMING : Resource.Type.LOCAL;
+		type = Global.IsWebPlayer || levelIndex == 1 ? Resource.Type.Local : Resource.Type.Remote;
 		resource1 = ResourcesManager.Instance.AddOrGetResource (fullName, type, 0, true);
 		resourceGroup.Add (resource1);
 

@@ -5,6 +5,14 @@ using UnityEngine;
 
 public class LockWheelsManager : MonoBehaviour {
 
+	public enum LockWheel
+	{
+		LockFirst,
+		LockSecond,
+		LockThird,
+		LockFourth
+	}
+
 	[SerializeField] private GameObject[] LockWheelGroup;
 	[SerializeField] private UISprite[] WheelTaperedEnd;
 	[SerializeField] private UILabel[] WheelGemsLabel;

@@ -496,7 +496,7 @@ public class ParseUnitySdkHelper : IParseHelper
 		var parseQuery = ParseObject.GetQuery (typeof(DynamicInfo).Name)
 			.WhereContainedIn (@"From", allFriendIds)
 			.WhereContainedIn (@"To", toIdList)
-			.WhereEqualTo ("Type", (int)DynamicInfoType.HelpMeV3)
+			.WhereEqualTo ("Type", (int)DynamicInfoType.HelpMeEarn)
 			.WhereEqualTo ("Done", false)
 			.OrderByDescending (@"updatedAt")
 			.Limit (50);
@@ -511,8 +511,8 @@ public class ParseUnitySdkHelper : IParseHelper
 		var parseQuery = ParseObject.GetQuery (typeof(DynamicInfo).Name)
 		                            .WhereContainedIn (@"To", new string[]{ FacebookUserProfile.ID, "All" })
 		                            .WhereContainedIn (@"Type", new int[] {
-				(int)DynamicInfoType.GameV3,
-				(int)DynamicInfoType.LuckyPiggy
+				(int)DynamicInfoType.HelpMeEarn,
+				(int)DynamicInfoType.HelpedMeEarn
 			})
 		                            .OrderByDescending (@"updatedAt")
 		                            .Limit (50)
@@ -536,7 +536,7 @@ public class ParseUnitySdkHelper : IParseHelper
 		Logger.Log ("GetInboxItemsAsync");
 
 		string[] toIdList = new string[] { FacebookUserProfile.ID, FacebookUserProfile.UserFullName };
-		int[] type = new int[] { (int)DynamicInfoType.GiftRequestCollected, (int)DynamicInfoType.GiftRequestCollectedV3 };		
+		int[] type = new int[] { (int)DynamicInfoType.InviteNewFriendWithGifts, (int)DynamicInfoType.FriendJoiningGameBonus };		
 
 		var parseQuery = ParseObject.GetQuery (typeof(DynamicInfo).Name)
 		                            .WhereContainedIn (@"From", friendIds)
@@ -556,7 +556,7 @@ public class ParseUnitySdkHelper : IParseHelper
 		var parseQuery = ParseObject.GetQuery (typeof(DynamicInfo).Name)
 			.WhereEqualTo ("From", FacebookUserProfile.ID)
 			.WhereEqualTo ("To", friendName)
-			.WhereEqualTo ("Type", (int)DynamicInfoType.GiftRequestCollected)
+			.WhereEqualTo ("Type", (int)DynamicInfoType.InviteNewFriendWithGifts)
 			.OrderByDescending (@"createdAt")
 			.Limit (1);
 

@@ -1,11 +1,6 @@
 using UnityEngine;
 using System;
 
-public enum IAPItemUse{
-    Use_Common,
-    Use_Newbie_Pakcage,
-};
-
 public class PayHelper
 {
     private static Action<int> mOnPaid;

@@ -206,13 +206,13 @@ public class PuppyAnimationManager : MonoBehaviour {
             case AnimationManager.PuppyHealthState.Hungry:
                 mCurrentPuppyAnimationClip = PuppyAnimationClip.Status_Hungry;
                 break;
-            case AnimationManager.PuppyHealthState.SuperAppealing:
+            case AnimationManager.PuppyHealthState.Sad:
                 mCurrentPuppyAnimationClip = PuppyAnimationClip.Status_Sad;
                 break;
             case AnimationManager.PuppyHealthState.Starving:
                 mCurrentPuppyAnimationClip = PuppyAnimationClip.Status_Starving;
                 break;
-            case AnimationManager.PuppyHealthState.VeryHappy:
+            case AnimationManager.PuppyHealthState.VeryHungry:
                 mCurrentPuppyAnimationClip = PuppyAnimationClip.Status_VeryHungry;
                 break;
         }
@@ -260,19 +260,19 @@ public class PuppyAnimationManager : MonoBehaviour {
             case Global.TrickType.Jump:
                 mCurrentPuppyAnimationClip = PuppyAnimationClip.Jump;
                 break;
-            case Global.TrickType.Treat:
+            case Global.TrickType.CatchTreat:
                 mCurrentPuppyAnimationClip = PuppyAnimationClip.CatchTreat;
                 break;
-            case Global.TrickType.Ball:
+            case Global.TrickType.CatchBall:
                 mCurrentPuppyAnimationClip = PuppyAnimationClip.CatchBall;
                 break;
-            case Global.TrickType.Tail:
+            case Global.TrickType.ChaseTail:
                 mCurrentPuppyAnimationClip = PuppyAnimationClip.ChaseTail;
                 break;
-            case Global.TrickType.Hand:
+            case Global.TrickType.ShakeHand:
                 mCurrentPuppyAnimationClip = PuppyAnimationClip.ShakeHand;
                 break;
-            case Global.TrickType.BigWin:
+            case Global.TrickType.BigAndHugeWin:
                 mCurrentPuppyAnimationClip = PuppyAnimationClip.BigAndHugeWin;
                 break;
         }
@@ -315,16 +315,16 @@ public class PuppyAnimationManager : MonoBehaviour {
             case Global.TrickType.Jump:
                 mCurrentPuppyAnimationClip = PuppyAnimationClip.Jump_Preview;
                 break;
-            case Global.TrickType.Treat:
+            case Global.TrickType.CatchTreat:
                 mCurrentPuppyAnimationClip = PuppyAnimationClip.CatchTreat_Preview;
                 break;
-            case Global.TrickType.Ball:
+            case Global.TrickType.CatchBall:
                 mCurrentPuppyAnimationClip = PuppyAnimationClip.CatchBall_Preview;
                 break;
-            case Global.TrickType.Tail:
+            case Global.TrickType.ChaseTail:
                 mCurrentPuppyAnimationClip = PuppyAnimationClip.ChaseTail_Preview;
                 break;
-            case Global.TrickType.Hand:
+            case Global.TrickType.ShakeHand:
                 mCurrentPuppyAnimationClip = PuppyAnimationClip.ShakeHand_Preview;
                 break;
         }

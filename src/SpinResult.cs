@@ -273,7 +273,7 @@ public class SpinResult
         }
 
         float ratio = (float)this.TotalWin / gamePlayer.GetTotalBet();
-        this.WinType = ratio == 0 ? WinType.NO_WIN : ratio < 1 ? WinType.P1 : ratio < 5 ? WinType.P5 : ratio < 10 ? WinType.P10 : WinType.P10PLUS;
+        this.WinType = ratio == 0 ? WinType.NoWin : ratio < 1 ? WinType.SmallWin : ratio < 5 ? WinType.NormalWin : ratio < 10 ? WinType.BigWin : WinType.HugeWin;
         this.WonBonusGame = gamePlayer.GetBonusResult() != null && gamePlayer.GetBonusResult().winBonus;
         this.IsFreeSpin = this.GetTotalFreeSpinLightsCollected() >= 5;
 

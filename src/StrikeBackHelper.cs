@@ -131,7 +131,7 @@ public class StrikeBackHelper : MonoBehaviour
     public bool isOkToLaunchStrike()
     {
         return !Global.isStrikeBackPowerActive && !Global.isPuppyTrickPowerActive
-                && CountSinceLastStrikeActivated > 10 && (AnimationManager.Instance.mAnimationClip == AnimClip.Idle || AnimationManager.Instance.mAnimationClip == AnimClip.KingPuppyIdle);
+                && CountSinceLastStrikeActivated > 10 && (AnimationManager.Instance.mAnimationClip == AnimClip.None || AnimationManager.Instance.mAnimationClip == AnimClip.KingPuppyIdle);
     }
 
     public void StartStrikeBackMode()

@@ -548,7 +548,7 @@ public class TableController : MonoBehaviour {
         if(Global.isStrikeBackPowerActive)
         {
             if (((int)Constants.StikeBackRewards[StrikeBackHelper.Instance.GetStrikeType()].Type) ==
-                (int)(Global.InteractionRewardType.Collect1FreespinSymbol))
+                (int)(Global.InteractionRewardType.Trick_Collect1FreespinSymbol))
             {
                 if (StrikeBackHelper.CountRemaining == 0)
                 {

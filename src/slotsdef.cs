@@ -397,7 +397,8 @@ public enum IAPItemUse
 {
     Use_GetPuppyTrick,
     Use_GetKingWeapon,
-    Use_Common
+    Use_Common,
+    Use_Unlock
 }
 
 public enum WinType
