@@ -1,0 +1,71 @@
+// Stand-in for NGUI's UICamera, the host's part: taps on objects and a text view of what the screen shows.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class UICamera
+{
+    public static bool Tap(string nameOrPath)
+    {
+        return Tap(Player.Find(nameOrPath));
+    }
+
+    // A tap reaches the object as a click would: not when it is inactive, its collider is off or its button disabled.
+    public static bool Tap(GameObject go)
+    {
+        if (go == null || !go.activeInHierarchy)
+        {
+            return false;
+        }
+        foreach (var box in go.GetComponents<BoxCollider>())
+        {
+            if (!box.enabled)
+            {
+                return false;
+            }
+        }
+        var buttons = go.GetComponents<UIButton>();
+        foreach (var button in buttons)
+        {
+            if (!button.isEnabled)
+            {
+                return false;
+            }
+        }
+        foreach (var listener in go.GetComponents<UIEventListener>())
+        {
+            if (listener.onClick != null)
+            {
+                listener.onClick(go);
+            }
+        }
+        foreach (var button in buttons)
+        {
+            EventDelegate.Execute(button.onClick);
+        }
+        go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        return true;
+    }
+
+    public static List<string> Screen()
+    {
+        var lines = new List<string>();
+        foreach (var go in Player.ActiveObjects)
+        {
+            foreach (var label in go.GetComponents<UILabel>())
+            {
+                if (label.enabled && label.text.Length > 0)
+                {
+                    lines.Add(Player.PathOf(go) + ": " + label.text.Replace("\r", "").Replace('\n', ' '));
+                }
+            }
+            foreach (var sprite in go.GetComponents<UISprite>())
+            {
+                if (sprite.enabled && sprite.spriteName.Length > 0)
+                {
+                    lines.Add(Player.PathOf(go) + " [sprite]: " + sprite.spriteName);
+                }
+            }
+        }
+        return lines;
+    }
+}
