@@ -1,0 +1,287 @@
+// Stands in for Unity's scene files: builds a scene from the table in scenes.json (embedded), and makes the
+// blank placeholders that stand in for the scene objects, children and components nobody wrote down.
+//
+// scenes.json: { "SceneName": { "objects": [ ... ], "fields": { ... } }, ... }
+//   "objects": the scripts the scene holds, in order; one GameObject each (a root object, a placeholder).
+//     "TypeName"                                   one object named after the type
+//     { "type": "WheelController", "name": "Wheel", "count": 5 }   five objects, Wheel1..Wheel5
+//     { "type": "LineManager", "children": 30 }   also 30 child placeholders named 1..30 (or a list of names)
+//   "fields": serialized arrays, keyed "ScriptType.field":
+//     "TableController.WildWheels": 5             the length (default 0)
+//     "WheelController.myIcons": ["icon1", ...]    the element objects' names (the length is the count)
+// Loading: every serialized field (public, or [SerializeField]) still null is filled: a script type the scene
+// holds -> that script (an array of it -> all of them in order); GameObject -> a placeholder child of the
+// script's object named after the field; a component -> such a child with that component (a game script made
+// so is filled the same way); Texture2D/AudioClip/Material/Shader... -> a blank asset; strings -> "" and
+// arrays/lists -> the table's length, elements named by the table or field name + index from 1. Then Awake and
+// OnEnable on all; Start comes before the first Update.
+// A placeholder makes a missing child on FindChild and a missing component on GetComponent (Awake run).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    internal static class SceneLoader
+    {
+        static Dictionary<string, JsonElement> table;
+        static List<Component> held = new List<Component>();
+        static JsonElement fields;
+        static List<MonoBehaviour> deferred;
+
+        static Dictionary<string, JsonElement> Table
+        {
+            get
+            {
+                if (table == null)
+                {
+                    using (var stream = typeof(SceneLoader).Assembly.GetManifestResourceStream("UnityEngine.scenes.json"))
+                    using (var reader = new StreamReader(stream))
+                    {
+                        table = JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(reader.ReadToEnd());
+                    }
+                }
+                return table;
+            }
+        }
+
+        internal static bool Has(string scene) => Table.ContainsKey(scene);
+
+        internal static void Load(string scene)
+        {
+            var spec = Table[scene];
+            fields = spec.TryGetProperty("fields", out var f) ? f : default;
+            held = new List<Component>();
+            Batch(() =>
+            {
+                foreach (var entry in spec.TryGetProperty("objects", out var objects) ? objects.EnumerateArray() : Enumerable.Empty<JsonElement>())
+                {
+                    AddObjects(entry);
+                }
+                foreach (var c in held.ToArray())
+                {
+                    Fill(c, new List<Component> { c });
+                }
+            });
+        }
+
+        static void AddObjects(JsonElement entry)
+        {
+            bool simple = entry.ValueKind == JsonValueKind.String;
+            string typeName = simple ? entry.GetString() : entry.GetProperty("type").GetString();
+            string name = !simple && entry.TryGetProperty("name", out var n) ? n.GetString() : typeName;
+            int count = !simple && entry.TryGetProperty("count", out var k) ? k.GetInt32() : 1;
+            var type = FindType(typeName);
+            for (int i = 1; i <= count; i++)
+            {
+                var go = new GameObject(count > 1 ? name + i : name) { placeholder = true };
+                if (type == null)
+                {
+                    Debug.LogWarning("The referenced script (" + typeName + ") on this Behaviour is missing!");
+                }
+                else
+                {
+                    held.Add(go.AddComponent(type));
+                }
+                if (!simple && entry.TryGetProperty("children", out var children))
+                {
+                    var names = children.ValueKind == JsonValueKind.Number
+                        ? Enumerable.Range(1, children.GetInt32()).Select(j => j.ToString())
+                        : children.EnumerateArray().Select(j => j.GetString());
+                    foreach (var childName in names)
+                    {
+                        MakeChild(go, childName);
+                    }
+                }
+            }
+        }
+
+        static Type FindType(string name)
+        {
+            foreach (var assembly in Player.ScriptAssemblies.Append(typeof(SceneLoader).Assembly))
+            {
+                var type = assembly.GetTypes().FirstOrDefault(t => (t.Name == name || t.FullName == name) && typeof(Component).IsAssignableFrom(t));
+                if (type != null)
+                {
+                    return type;
+                }
+            }
+            return null;
+        }
+
+        static bool IsScript(Type type) => Player.ScriptAssemblies.Contains(type.Assembly);
+
+        // Components added inside a batch wake (if active) when the batch ends, after every field is filled.
+        internal static bool Defer(MonoBehaviour b)
+        {
+            deferred?.Add(b);
+            return deferred != null;
+        }
+
+        static void Batch(Action build)
+        {
+            if (deferred != null)
+            {
+                build();
+                return;
+            }
+            deferred = new List<MonoBehaviour>();
+            try
+            {
+                build();
+            }
+            finally
+            {
+                var woken = deferred;
+                deferred = null;
+                foreach (var b in woken)
+                {
+                    if (b.owner.activeInHierarchy)
+                    {
+                        Messages.Awaken(b);
+                    }
+                }
+            }
+        }
+
+        internal static GameObject MakeChild(GameObject parent, string name)
+        {
+            var go = new GameObject(name) { placeholder = true };
+            go.transform.SetParent(parent.transform, false);
+            return go;
+        }
+
+        internal static GameObject MakeAsset(string name) => new GameObject(name) { placeholder = true, asset = true };
+
+        internal static T MakeComponent<T>(GameObject go)
+        {
+            var type = typeof(T);
+            if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type == typeof(Transform))
+            {
+                return default;
+            }
+            Component c = null;
+            Batch(() =>
+            {
+                c = go.AddComponent(type);
+                if (IsScript(type))
+                {
+                    Fill(c, new List<Component> { c });
+                }
+            });
+            return (T)(object)c;
+        }
+
+        static void Fill(Component c, List<Component> making)
+        {
+            for (var t = c.GetType(); t != null && IsScript(t); t = t.BaseType)
+            {
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    bool serialized = (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute));
+                    if (serialized && f.GetValue(c) == null)
+                    {
+                        var value = Make(f.FieldType, c, f.Name, c.GetType().Name + "." + f.Name, t.Name + "." + f.Name, making);
+                        if (value != null)
+                        {
+                            f.SetValue(c, value);
+                        }
+                    }
+                }
+            }
+        }
+
+        static object Make(Type type, Component owner, string name, string key, string declaredKey, List<Component> making)
+        {
+            if (type == typeof(string))
+            {
+                return "";
+            }
+            bool isList = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
+            if (type.IsArray || isList)
+            {
+                var element = isList ? type.GetGenericArguments()[0] : type.GetElementType();
+                var items = Elements(element, owner, name, Spec(key) ?? Spec(declaredKey), making);
+                var array = Array.CreateInstance(element, items.Count);
+                for (int i = 0; i < items.Count; i++)
+                {
+                    array.SetValue(items[i], i);
+                }
+                return isList ? Activator.CreateInstance(type, array) : array;
+            }
+            return typeof(Object).IsAssignableFrom(type) ? Single(type, owner, name, making) : null;
+        }
+
+        static JsonElement? Spec(string key) =>
+            fields.ValueKind == JsonValueKind.Object && fields.TryGetProperty(key, out var spec) ? spec : (JsonElement?)null;
+
+        static List<object> Elements(Type element, Component owner, string name, JsonElement? spec, List<Component> making)
+        {
+            if (spec == null && typeof(Object).IsAssignableFrom(element) && held.Any(element.IsInstanceOfType))
+            {
+                return held.Where(element.IsInstanceOfType).Cast<object>().ToList();
+            }
+            var names = spec?.ValueKind == JsonValueKind.Array ? spec.Value.EnumerateArray().Select(e => e.GetString()).ToList() : null;
+            int count = names?.Count ?? (spec?.ValueKind == JsonValueKind.Number ? spec.Value.GetInt32() : 0);
+            var items = new List<object>();
+            for (int i = 0; i < count; i++)
+            {
+                string itemName = names?[i] ?? name + (i + 1);
+                if (element == typeof(string))
+                {
+                    items.Add(names?[i] ?? "");
+                }
+                else if (typeof(Object).IsAssignableFrom(element))
+                {
+                    items.Add(Single(element, owner, itemName, making));
+                }
+                else
+                {
+                    items.Add(element.IsValueType ? Activator.CreateInstance(element) : null);
+                }
+            }
+            return items;
+        }
+
+        static object Single(Type type, Component owner, string name, List<Component> making)
+        {
+            var existing = held.Concat(making).FirstOrDefault(type.IsInstanceOfType);
+            if (existing != null)
+            {
+                return existing;
+            }
+            if (type == typeof(GameObject))
+            {
+                return MakeChild(owner.gameObject, name);
+            }
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                var go = MakeChild(owner.gameObject, name);
+                if (type.IsAssignableFrom(typeof(Transform)))
+                {
+                    return go.transform;
+                }
+                if (type.IsAbstract)
+                {
+                    return null;
+                }
+                var c = go.AddComponent(type);
+                if (IsScript(type))
+                {
+                    Fill(c, making.Append(c).ToList());
+                }
+                return c;
+            }
+            var asset = type == typeof(Texture) ? new Texture2D() : type.IsAbstract || type == typeof(Object) ? null : (Object)Activator.CreateInstance(type, true);
+            if (asset != null)
+            {
+                asset.name = name;
+            }
+            return asset;
+        }
+    }
+}
