@@ -82,6 +82,11 @@ public class LocalUserAccount : UserAccount
 		return mInstance;
 	}
 
+	public bool IsAnonymousAccount
+	{
+		get { return username == Global.SystemInfo.DeviceUniqueIdentifier; }
+	}
+
 	public bool IsFacebookLocalSessionValid()
 	{
 		var isValid = !string.IsNullOrEmpty(AccessToken) &&
