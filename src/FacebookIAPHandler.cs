@@ -215,6 +215,29 @@ public class FacebookIAPHandler : MonoBehaviour
         this.PaymentCallback(fbResult);
     }
     
+    public void RewardPurchase(Constants.IAP_Item_Properties product)
+    {
+        int reward = 0;
+        if (!product.itemID.Equals(PayHelper.IAPItemIDBeforeDiscount)){
+            Constants.IAP_Item_Properties before = GetFacebookIAPProduct(PayHelper.IAPItemIDBeforeDiscount);
+            if (before != null ){
+                reward = before.regularCount + before.regularBonus;
+            }
+        }else{
+            reward = product.regularCount + product.regularBonus;
+        }
+
+        if (reward > 0){
+            if (product.productType == Constants.ProductType.Coins){
+                GamePlayer.Instance.BuyCoinToAccount(reward);
+            }else if (product.productType == Constants.ProductType.Gems){
+                GamePlayer.Instance.BuyGemsToAccount(reward);
+            }
+        }else{
+            PayHelper.SetPayResult(-1);
+        }
+    }
+
     public void PaymentCallback(FBResult response)
     {
         if (response.Text.Contains("cancel"))
@@ -238,25 +261,7 @@ public class FacebookIAPHandler : MonoBehaviour
                 Debug.Log("Payment complete");
                 Debug.Log("Payment id:" + paymentID);
 
-                int reward = 0;
-                if (!activeFacebookIAPProduct.itemID.Equals(PayHelper.IAPItemIDBeforeDiscount)){
-                    Constants.IAP_Item_Properties before = GetFacebookIAPProduct(PayHelper.IAPItemIDBeforeDiscount);
-                    if (before != null ){
-                        reward = before.regularCount + before.regularBonus;
-                    }
-                }else{
-                    reward = activeFacebookIAPProduct.regularCount + activeFacebookIAPProduct.regularBonus;
-                }
-
-                if (reward > 0){
-                    if (activeFacebookIAPProduct.productType == Constants.ProductType.Coins){
-                        GamePlayer.Instance.BuyCoinToAccount(reward);
-                    }else if (activeFacebookIAPProduct.productType == Constants.ProductType.Gems){
-                        GamePlayer.Instance.BuyGemsToAccount(reward);
-                    }
-                }else{
-                    PayHelper.SetPayResult(-1);
-                }
+                RewardPurchase(activeFacebookIAPProduct);
                      
                 // Eg. storying to GA
                 GAHelper.FacebookPayment(response);

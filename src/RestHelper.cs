@@ -132,16 +132,7 @@ public class RestHelper : MonoBehaviour {
 		if (!string.IsNullOrEmpty(Global.Version.AppVersion)) {
 			dataDictionary.Add("GAVersion", Global.Version.AppVersion);
 		}
-		string dataValue = JsonMapper.ToJson(dataDictionary);
-		var encodingData = System.Text.Encoding.ASCII.GetBytes(dataValue);
-
-		WWWForm form = new WWWForm();
-		var headers = form.headers;
-		headers["Content-Type"] = "application/json";
-		headers["X-BAASBOX-APPCODE"] = "YOUR_APPCODE";
-		headers["Authorization"] = "Basic YOUR_CREDENTIALS";
-
-		WWW putRequest = new WWW(url, encodingData, headers);
+		WWW putRequest = NewRestRequest(url, dataDictionary);
 		yield return putRequest;
 		if (putRequest.isDone && putRequest.error == null && putRequest.progress == 1) {
 			if (onUpdated != null) {
@@ -154,6 +145,23 @@ public class RestHelper : MonoBehaviour {
 			}
 		}
 		isPreviousRequestInProgressing = false;
+	}
+
+	// A JSON request with the REST headers: a POST of data, or a GET when data is null.
+	// method names another HTTP method for the server (X-HTTP-Method-Override), as WWW only sends GET and POST.
+	public static WWW NewRestRequest(string url, object data, string method = null) {
+		var encodingData = data == null ? null : System.Text.Encoding.ASCII.GetBytes(JsonMapper.ToJson(data));
+
+		WWWForm form = new WWWForm();
+		var headers = form.headers;
+		headers["Content-Type"] = "application/json";
+		headers["X-BAASBOX-APPCODE"] = "YOUR_APPCODE";
+		headers["Authorization"] = "Basic YOUR_CREDENTIALS";
+		if (method != null) {
+			headers["X-HTTP-Method-Override"] = method;
+		}
+
+		return new WWW(url, encodingData, headers);
 	}
 
 	private static string AddZeroPrefix(int number) {
