@@ -1,10 +1,10 @@
-// Stand-in for NGUI's RealTime: the frame's time step (the game never scales time, so it is Time's step).
+// Stand-in for NGUI's RealTime: the frame's unscaled time step.
 using UnityEngine;
 
 public class RealTime : MonoBehaviour
 {
     public static float deltaTime
     {
-        get { return Time.deltaTime; }
+        get { return Time.unscaledDeltaTime; }
     }
 }

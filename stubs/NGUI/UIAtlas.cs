@@ -3,5 +3,5 @@ using UnityEngine;
 
 public class UIAtlas : MonoBehaviour
 {
-    public Material spriteMaterial { get; set; }
+    public Material spriteMaterial { get; set; } = new Material();
 }

@@ -10,6 +10,7 @@ public static class UICamera
     }
 
     // A tap reaches the object as a click would: not when it is inactive, its collider is off or its button disabled.
+    // Each receiver runs as script code (an exception is logged, the others still get the click).
     public static bool Tap(GameObject go)
     {
         if (go == null || !go.activeInHierarchy)
@@ -35,12 +36,12 @@ public static class UICamera
         {
             if (listener.onClick != null)
             {
-                listener.onClick(go);
+                Player.Execute(() => listener.onClick(go));
             }
         }
         foreach (var button in buttons)
         {
-            EventDelegate.Execute(button.onClick);
+            Player.Execute(() => EventDelegate.Execute(button.onClick));
         }
         go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         return true;
