@@ -67,7 +67,7 @@ namespace UnityEngine
             }
             if (!owner.gameObject.activeInHierarchy || owner.destroyed)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
             var co = new Coroutine { owner = owner, methodName = methodName };

@@ -234,6 +234,7 @@ namespace UnityEngine
             ScaledTime += DeltaTime;
             Execute(() =>
             {
+                FlushDestroys();
                 RunStarts();
                 scheduler.Drain();
                 CallAll("Update");
@@ -281,7 +282,8 @@ namespace UnityEngine
             }
         }
 
-        static void EndOfFrame()
+        // Destroys asked for between frames (in a scene's Awake, in a tap) happen before the next frame's Start.
+        static void FlushDestroys()
         {
             while (destroyQueue.Count > 0)
             {
@@ -289,6 +291,11 @@ namespace UnityEngine
                 destroyQueue = new List<Object>();
                 batch.ForEach(DestroyNow);
             }
+        }
+
+        static void EndOfFrame()
+        {
+            FlushDestroys();
             if (pendingScene == null)
             {
                 return;

@@ -54,6 +54,7 @@ namespace UnityEngine
         internal static void Load(string scene)
         {
             var spec = Table[scene];
+            types.Clear();
             fields = spec.TryGetProperty("fields", out var f) ? f : default;
             held = new List<Component>();
             Batch(() =>
@@ -100,17 +101,18 @@ namespace UnityEngine
             }
         }
 
+        static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+
         static Type FindType(string name)
         {
-            foreach (var assembly in Player.ScriptAssemblies.Append(typeof(SceneLoader).Assembly))
+            if (!types.TryGetValue(name, out var found))
             {
-                var type = assembly.GetTypes().FirstOrDefault(t => (t.Name == name || t.FullName == name) && typeof(Component).IsAssignableFrom(t));
-                if (type != null)
-                {
-                    return type;
-                }
+                found = Player.ScriptAssemblies.Append(typeof(SceneLoader).Assembly)
+                    .SelectMany(a => a.GetTypes())
+                    .FirstOrDefault(t => (t.Name == name || t.FullName == name) && typeof(Component).IsAssignableFrom(t));
+                types[name] = found;
             }
-            return null;
+            return found;
         }
 
         static bool IsScript(Type type) => Player.ScriptAssemblies.Contains(type.Assembly);

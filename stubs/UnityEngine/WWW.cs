@@ -16,7 +16,7 @@ namespace UnityEngine
         // Host name -> base URL, e.g. "graph.facebook.com" -> "http://127.0.0.1:5000".
         public static Dictionary<string, string> HostMap { get; set; } = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
-        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
+        static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(20) };
 
         volatile bool done;
         byte[] data = new byte[0];
