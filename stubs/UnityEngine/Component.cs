@@ -18,13 +18,9 @@ namespace UnityEngine
 
         public T GetComponent<T>() => owner.GetComponent<T>();
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
-        public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
         public T[] GetComponents<T>() => owner.GetComponents<T>();
         public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => owner.GetComponentsInChildren<T>(includeInactive);
-        public void SendMessage(string methodName) => owner.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => owner.SendMessage(methodName, value);
-        public void SendMessage(string methodName, SendMessageOptions options) => owner.SendMessage(methodName, options);
     }
 
     public class Behaviour : Component

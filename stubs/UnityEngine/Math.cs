@@ -9,20 +9,11 @@ namespace UnityEngine
 
         public Vector2(float x, float y) { this.x = x; this.y = y; }
 
-        public static Vector2 zero => new Vector2(0, 0);
-        public static Vector2 one => new Vector2(1, 1);
-
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-        public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-        public static bool operator ==(Vector2 a, Vector2 b) => a.x == b.x && a.y == b.y;
-        public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 
-        public override bool Equals(object o) => o is Vector2 v && v == this;
-        public override int GetHashCode() => HashCode.Combine(x, y);
         public override string ToString() => $"({x:F1}, {y:F1})";
     }
 
@@ -37,19 +28,11 @@ namespace UnityEngine
         public static Vector3 one => new Vector3(1, 1, 1);
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return a + (b - a) * t;
-        }
-
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static Vector3 operator *(float d, Vector3 a) => a * d;
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
         public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
@@ -70,8 +53,6 @@ namespace UnityEngine
     public struct Quaternion
     {
         Vector3 euler;
-
-        public static Quaternion identity => new Quaternion();
 
         public static Quaternion Euler(float x, float y, float z) => new Quaternion { euler = new Vector3(Wrap(x), Wrap(y), Wrap(z)) };
 
@@ -98,23 +79,10 @@ namespace UnityEngine
         public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
         public static Color white => new Color(1, 1, 1, 1);
-        public static Color black => new Color(0, 0, 0, 1);
         public static Color red => new Color(1, 0, 0, 1);
         public static Color green => new Color(0, 1, 0, 1);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1);
         public static Color grey => gray;
-        public static Color clear => new Color(0, 0, 0, 0);
-
-        public static Color Lerp(Color x, Color y, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-        }
-
-        public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
-        public static bool operator !=(Color x, Color y) => !(x == y);
-        public override bool Equals(object o) => o is Color c && c == this;
-        public override int GetHashCode() => HashCode.Combine(r, g, b, a);
         public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
     }
 
@@ -132,25 +100,13 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
 
         public static float Abs(float f) => Math.Abs(f);
-        public static int Abs(int i) => Math.Abs(i);
         public static float Acos(float f) => (float)Math.Acos(f);
         public static float Atan(float f) => (float)Math.Atan(f);
         public static float Cos(float f) => (float)Math.Cos(f);
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-        public static float Min(float a, float b) => a < b ? a : b;
-        public static float Max(float a, float b) => a > b ? a : b;
-        public static int Min(int a, int b) => a < b ? a : b;
-        public static int Max(int a, int b) => a > b ? a : b;
-        public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-        public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
-        public static float Clamp01(float v) => Clamp(v, 0f, 1f);
-        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-        public static int RoundToInt(float f) => (int)Math.Round(f);
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
-        public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-        public static bool Approximately(float a, float b) => Math.Abs(a - b) < 1e-6f;
+        public static float Lerp(float a, float b, float t) => a + (b - a) * (t < 0 ? 0 : t > 1 ? 1 : t);
     }
 
     public static class Random
@@ -163,7 +119,5 @@ namespace UnityEngine
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
 
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-
-        public static float value => (float)rng.NextDouble();
     }
 }

@@ -5,9 +5,7 @@ namespace UnityEngine
     {
         public static float time => (float)Player.ScaledTime;
         public static float deltaTime => Player.DeltaTime;
-        public static float unscaledTime => (float)Player.UnscaledTime;
         public static float unscaledDeltaTime => Player.UnscaledDeltaTime;
-        public static float realtimeSinceStartup => (float)Player.UnscaledTime;
         public static int frameCount => Player.FrameCount;
         public static float timeScale { get; set; } = 1f;
     }

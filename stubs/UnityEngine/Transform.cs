@@ -63,8 +63,6 @@ namespace UnityEngine
 
         public Transform root => parentTransform == null ? this : parentTransform.root;
 
-        public void SetParent(Transform newParent) => SetParent(newParent, true);
-
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             if (newParent == parentTransform || destroyed)
@@ -121,8 +119,6 @@ namespace UnityEngine
             }
             return t;
         }
-
-        public Transform Find(string name) => FindChild(name);
 
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }
