@@ -1,0 +1,4 @@
+public static class CommonConstants
+{
+    public const int REALS_PER_REEL = 32;
+}
