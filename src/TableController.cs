@@ -239,7 +239,7 @@ public class TableController : MonoBehaviour {
             {
                 if (Global.isStrikeBackPowerActive)
                 {                    
-                    if ((i == 0 && StrikeBackHelper.Instance.GetStrikeType() == Global.StrikeType.Exit) ||
+                    if ((i == 0 && StrikeBackHelper.Instance.GetStrikeType() == Global.StrikeType.DuctTape) ||
                         (i == 2 && StrikeBackHelper.Instance.GetStrikeType() == Global.StrikeType.Whack))
                     {
                         myAllWheels[i].SetBonusGameWildIcons();
@@ -671,7 +671,7 @@ public class TableController : MonoBehaviour {
                 yield return null;
             }
 
-            if (Global.isPuppyTrickPowerActive && PuppyTricksHelper.Instance.GetTrickType() == Global.PuppyTricks.MoreFreeSpin)
+            if (Global.isPuppyTrickPowerActive && PuppyTricksHelper.Instance.GetTrickType() == Global.TrickType.CatchBall)
             {
                 PuppyAnimationManager.Instance.StopPuppyAnimation();
                 PuppyAnimationManager.Instance.PlayPuppyTricksAnimation(PuppyTricksHelper.Instance.GetTrickType());
