@@ -176,6 +176,8 @@ public static class User
             Logger.Log("User logined and synced, login type: " + loginType);
             mIsAccountSynced = true;
             NetworkingHelper.InvokeNetworkingEvent(NetworkingEvent.User_Login);
+            LimitedTimeOfferManager.StartGetLimitedTimeOffer();
+            ParseHelper.CreateUpdateParseUsersOnBaasBox(LocalUserAccount.GetInstance());
             if (FacebookUserProfile.IsUserProfileGot)
             {
                 ParseHelper.UpdateMyUserInfo();
@@ -217,6 +219,7 @@ public static class User
         FacebookUserProfile.OnUserProfileGot = () =>
         {
             LocalUserAccount.GetInstance().UpdateLocalFacebookUserProfileInfo();
+            FacebookHelper.GetDeepLink();
             if (mIsAccountSynced)
             {
                 ParseHelper.UpdateMyUserInfo();

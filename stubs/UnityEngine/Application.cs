@@ -1,5 +1,6 @@
 // Stands in for UnityEngine.Application: scene loading through Player, the platform setting, the data folder,
 // and OpenURL / ExternalCall recorded (and logged) instead of reaching a browser or a web page.
+using System;
 using System.Collections.Generic;
 using System.IO;
 
@@ -9,7 +10,10 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static string persistentDataPath => Player.DataPath;
-        public static string dataPath => Path.Combine(Player.DataPath, "Data");
+        // The installed player: its folder, holding the StreamingAssets the game ships with.
+        public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
+        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
+        public static bool isEditor => false;
         public static bool isWebPlayer => false;
         public static bool isPlaying => true;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;

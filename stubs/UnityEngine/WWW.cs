@@ -142,7 +142,8 @@ namespace UnityEngine
 
         void ReadFile(string url)
         {
-            string path = url.StartsWith("jar:") ? url.Substring(4) : url;
+            // Android's jar:file://<dataPath>!/assets/ is the StreamingAssets folder.
+            string path = url.StartsWith("jar:") ? url.Substring(4).Replace("!/assets/", "/StreamingAssets/") : url;
             path = "/" + path.Substring("file://".Length).TrimStart('/').Replace("!/", "/");
             if (Path.DirectorySeparatorChar == '\\')
             {
