@@ -12,6 +12,7 @@ class Program
 {
     static void Main()
     {
+        RestServer.Start();
         Player.Start("Init", typeof(GamePlayer).Assembly);
         string line;
         while ((line = Console.ReadLine()) != null)
