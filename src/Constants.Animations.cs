@@ -52,16 +52,16 @@ public static partial class Constants
 
     public static Dictionary<AnimationManager.PuppyHealthState, AnimationDefinition> PUPPY_HEALTH_STATE_ANIMATION_DEFINITION = new Dictionary<AnimationManager.PuppyHealthState, AnimationDefinition>
     {
-        { AnimationManager.PuppyHealthState.Happy, new AnimationDefinition("PuppyHealthState", "Puppy_Happy", 8, 3) },
-        { AnimationManager.PuppyHealthState.Hungry, new AnimationDefinition("PuppyHealthState", "Puppy_Hungry", 3, 8) },
-        { AnimationManager.PuppyHealthState.VeryHungry, new AnimationDefinition("PuppyHealthState", "Puppy_VeryHungry", 3, 8) },
-        { AnimationManager.PuppyHealthState.Sad, new AnimationDefinition("PuppyHealthState", "Puppy_Sad", 6, 4) },
-        { AnimationManager.PuppyHealthState.Starving, new AnimationDefinition("PuppyHealthState", "Puppy_Starving", 5, 8) }
+        { AnimationManager.PuppyHealthState.Happy, new AnimationDefinition("Happy", "Puppy_Happy", 8, 3) },
+        { AnimationManager.PuppyHealthState.Hungry, new AnimationDefinition("Hungry", "Puppy_Hungry", 3, 8) },
+        { AnimationManager.PuppyHealthState.VeryHungry, new AnimationDefinition("VeryHungry", "Puppy_VeryHungry", 3, 8) },
+        { AnimationManager.PuppyHealthState.Sad, new AnimationDefinition("Sad", "Puppy_Sad", 6, 4) },
+        { AnimationManager.PuppyHealthState.Starving, new AnimationDefinition("Starving", "Puppy_Starving", 5, 8) }
     };
 
     public static Dictionary<PuppyAnimationManager.PuppyFeedType, AnimationDefinition> PUPPY_FEEDTYPE_ANIMATION_DEFINITION = new Dictionary<PuppyAnimationManager.PuppyFeedType, AnimationDefinition>
     {
-        { PuppyAnimationManager.PuppyFeedType.FillBowl, new AnimationDefinition("PuppyFeed", "FillBowl", 10, 3) }
+        { PuppyAnimationManager.PuppyFeedType.FillBowl, new AnimationDefinition("FillBowl", "FillBowl", 10, 3) }
     };
 
     /// <summary>
@@ -69,11 +69,11 @@ public static partial class Constants
     /// </summary>
     public static Dictionary<Global.TrickType, AnimationDefinition> PUPPY_TRICK_ANIMATION_DEFINITION = new Dictionary<Global.TrickType, AnimationDefinition>
     {
-        { Global.TrickType.Jump, new AnimationDefinition("PuppyTrick_Jump", "Jump", 12, 3, PuppyBark) },
-        { Global.TrickType.CatchTreat, new AnimationDefinition("PuppyTrick_CatchTreat", "CatchTreat", 12, 3, PuppyBark) },
-        { Global.TrickType.CatchBall, new AnimationDefinition("PuppyTrick_CatchBall", "CatchBall", 12, 3, PuppyBark) },
-        { Global.TrickType.ChaseTail, new AnimationDefinition("PuppyTrick_ChaseTail", "ChaseTail", 12, 3, PuppyBark) },
-        { Global.TrickType.ShakeHand, new AnimationDefinition("PuppyTrick_ShakeHand", "ShakeHand", 12, 3, PuppyBark) }
+        { Global.TrickType.Jump, new AnimationDefinition("Jump", "Jump", 12, 3, PuppyBark) },
+        { Global.TrickType.CatchTreat, new AnimationDefinition("CatchTreat", "CatchTreat", 12, 3, PuppyBark) },
+        { Global.TrickType.CatchBall, new AnimationDefinition("CatchBall", "CatchBall", 12, 3, PuppyBark) },
+        { Global.TrickType.ChaseTail, new AnimationDefinition("ChaseTail", "ChaseTail", 12, 3, PuppyBark) },
+        { Global.TrickType.ShakeHand, new AnimationDefinition("ShakeHand", "ShakeHand", 12, 3, PuppyBark) }
     };
 
     private static void PuppyBark()

@@ -12,6 +12,7 @@ namespace UnityEngine
         // A stand-in for a scene object whose children and components were not written down:
         // it makes them on first FindChild / GetComponent (see SceneLoader).
         internal bool placeholder;
+        internal string sceneKey;   // a placeholder's place in the scene table: "Script.field/child/..."
         // A prefab asset (from an AssetBundle): not in the scene, never active, its scripts never run.
         internal bool asset;
 

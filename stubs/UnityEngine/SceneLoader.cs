@@ -6,6 +6,11 @@
 //     "TypeName"                                   one object named after the type
 //     { "type": "WheelController", "name": "Wheel", "count": 5 }   five objects, Wheel1..Wheel5
 //     { "type": "LineManager", "children": 30 }   also 30 child placeholders named 1..30 (or a list of names)
+//     { ..., "values": { "WheelNumber": [1, 2, 3, 4, 5] } }   serialized values (an array: one for each object)
+//     { ..., "parent": "UIRoot/Table/Reels" }     placed under that path (a root object, then placeholders)
+//   "components": components (with their serialized values) on a field's placeholder, keyed "ScriptType.field":
+//     "BubbleManager.RightBubblePanel": [ { "type": "TweenScale", "tweenGroup": 1 } ]
+//     "WheelController.BonusCoinsGroup/*/*": [ ... ]   children the code finds under it; * is any one name
 //   "fields": serialized arrays, keyed "ScriptType.field":
 //     "TableController.WildWheels": 5             the length (default 0)
 //     "WheelController.myIcons": ["icon1", ...]    the element objects' names (the length is the count)
@@ -31,6 +36,7 @@ namespace UnityEngine
         static Dictionary<string, JsonElement> table;
         static List<Component> held = new List<Component>();
         static JsonElement fields;
+        static JsonElement components;
         static List<MonoBehaviour> deferred;
 
         static Dictionary<string, JsonElement> Table
@@ -56,6 +62,7 @@ namespace UnityEngine
             var spec = Table[scene];
             types.Clear();
             fields = spec.TryGetProperty("fields", out var f) ? f : default;
+            components = spec.TryGetProperty("components", out var k) ? k : default;
             held = new List<Component>();
             Batch(() =>
             {
@@ -80,13 +87,25 @@ namespace UnityEngine
             for (int i = 1; i <= count; i++)
             {
                 var go = new GameObject(count > 1 ? name + i : name) { placeholder = true };
+                if (!simple && entry.TryGetProperty("parent", out var parent))
+                {
+                    go.transform.SetParent(PathObject(parent.GetString()).transform, false);
+                }
                 if (type == null)
                 {
                     Debug.LogWarning("The referenced script (" + typeName + ") on this Behaviour is missing!");
                 }
                 else
                 {
-                    held.Add(go.AddComponent(type));
+                    var script = go.AddComponent(type);
+                    held.Add(script);
+                    if (!simple && entry.TryGetProperty("values", out var values))
+                    {
+                        foreach (var value in values.EnumerateObject())
+                        {
+                            SetValue(script, value.Name, value.Value.ValueKind == JsonValueKind.Array && count > 1 ? value.Value[i - 1] : value.Value);
+                        }
+                    }
                 }
                 if (!simple && entry.TryGetProperty("children", out var children))
                 {
@@ -99,6 +118,19 @@ namespace UnityEngine
                     }
                 }
             }
+        }
+
+        // The object at a path: its first name is a root object of the scene (made if missing), the rest placeholders.
+        static GameObject PathObject(string path)
+        {
+            var names = path.Split('/');
+            var current = held.Select(c => c.gameObject).FirstOrDefault(g => g.name == names[0] && g.transform.parent == null)
+                ?? new GameObject(names[0]) { placeholder = true };
+            foreach (var name in names.Skip(1))
+            {
+                current = current.transform.FindChild(name).gameObject;
+            }
+            return current;
         }
 
         static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
@@ -154,6 +186,11 @@ namespace UnityEngine
         {
             var go = new GameObject(name) { placeholder = true };
             go.transform.SetParent(parent.transform, false);
+            if (parent.sceneKey != null)
+            {
+                go.sceneKey = parent.sceneKey + "/" + name;
+                AddComponents(go);
+            }
             return go;
         }
 
@@ -191,9 +228,55 @@ namespace UnityEngine
                         if (value != null)
                         {
                             f.SetValue(c, value);
+                            var go = value as GameObject ?? (value as Component)?.gameObject;
+                            if (go != null && go.placeholder)
+                            {
+                                go.sceneKey = c.GetType().Name + "." + f.Name;
+                                AddComponents(go);
+                            }
                         }
                     }
                 }
+            }
+        }
+
+        // The components the table lists for a field's placeholder, with their values set by member name.
+        static void AddComponents(GameObject go)
+        {
+            if (components.ValueKind != JsonValueKind.Object)
+            {
+                return;
+            }
+            var key = go.sceneKey.Split('/');
+            var list = components.EnumerateObject().Select(p => (pattern: p.Name.Split('/'), p.Value))
+                .FirstOrDefault(p => p.pattern.Length == key.Length && p.pattern.Zip(key).All(n => n.First == "*" || n.First == n.Second)).Value;
+            if (list.ValueKind != JsonValueKind.Array)
+            {
+                return;
+            }
+            foreach (var entry in list.EnumerateArray())
+            {
+                var component = go.AddComponent(FindType(entry.GetProperty("type").GetString()));
+                foreach (var value in entry.EnumerateObject().Where(p => p.Name != "type"))
+                {
+                    SetValue(component, value.Name, value.Value);
+                }
+            }
+        }
+
+        // A serialized value by member name (a field, public or not, or a property).
+        static void SetValue(Component component, string name, JsonElement value)
+        {
+            var member = component.GetType().GetMember(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).First();
+            var memberType = member is FieldInfo field ? field.FieldType : ((PropertyInfo)member).PropertyType;
+            var converted = JsonSerializer.Deserialize(value.GetRawText(), memberType);
+            if (member is FieldInfo f)
+            {
+                f.SetValue(component, converted);
+            }
+            else
+            {
+                ((PropertyInfo)member).SetValue(component, converted);
             }
         }
 

@@ -19,6 +19,7 @@ namespace UnityEngine
         static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(20) };
 
         volatile bool done;
+        readonly int startFrame = Time.frameCount;
         byte[] data = new byte[0];
         string failure;
         Texture2D textureCache;
@@ -69,10 +70,11 @@ namespace UnityEngine
         }
 
         public string url { get; }
-        public bool isDone => done;
-        public float progress => done ? 1f : 0f;
-        public string error => done ? failure : null;
-        public byte[] bytes => done ? data : new byte[0];
+        // As in Unity, a request is never done within the frame that made it.
+        public bool isDone => done && Time.frameCount > startFrame;
+        public float progress => isDone ? 1f : 0f;
+        public string error => isDone ? failure : null;
+        public byte[] bytes => isDone ? data : new byte[0];
         public string text => Encoding.UTF8.GetString(bytes);
 
         public Texture2D texture
