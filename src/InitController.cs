@@ -12,6 +12,7 @@ public class InitController : MonoBehaviour
     {
         Global.IsWebPlayer = Application.isWebPlayer || Application.platform == RuntimePlatform.WebGLPlayer;
         Global.IsEditor = Application.isEditor;
+        Global.IsFirstBoot = true;
         Global.SystemInfo.PersistentDataPath = Application.persistentDataPath;
         Global.SystemInfo.ApplationDataPath = Application.dataPath;
         Global.SystemInfo.StreamingAssetsPath = Application.streamingAssetsPath;
