@@ -11,6 +11,8 @@
 //   "components": components (with their serialized values) on a field's placeholder, keyed "ScriptType.field":
 //     "BubbleManager.RightBubblePanel": [ { "type": "TweenScale", "tweenGroup": 1 } ]
 //     "WheelController.BonusCoinsGroup/*/*": [ ... ]   children the code finds under it; * is any one name
+//   "parents": where a field's placeholder sits, a path under the script's object, keyed "ScriptType.field":
+//     "PopupWindowManager.MiddleButton": "NormalPopupWindow/MiddleButtonTitle"   (a child of that name is reused)
 //   "fields": serialized arrays, keyed "ScriptType.field":
 //     "TableController.WildWheels": 5             the length (default 0)
 //     "WheelController.myIcons": ["icon1", ...]    the element objects' names (the length is the count)
@@ -37,6 +39,7 @@ namespace UnityEngine
         static List<Component> held = new List<Component>();
         static JsonElement fields;
         static JsonElement components;
+        static JsonElement parents;
         static List<MonoBehaviour> deferred;
 
         static Dictionary<string, JsonElement> Table
@@ -63,6 +66,7 @@ namespace UnityEngine
             types.Clear();
             fields = spec.TryGetProperty("fields", out var f) ? f : default;
             components = spec.TryGetProperty("components", out var k) ? k : default;
+            parents = spec.TryGetProperty("parents", out var p) ? p : default;
             held = new List<Component>();
             Batch(() =>
             {
@@ -298,7 +302,9 @@ namespace UnityEngine
                 }
                 return isList ? Activator.CreateInstance(type, array) : array;
             }
-            return typeof(Object).IsAssignableFrom(type) ? Single(type, owner, name, making) : null;
+            var under = parents.ValueKind == JsonValueKind.Object && parents.TryGetProperty(key, out var path)
+                ? owner.transform.FindChild(path.GetString()).gameObject : owner.gameObject;
+            return typeof(Object).IsAssignableFrom(type) ? Single(type, owner, name, making, under) : null;
         }
 
         static JsonElement? Spec(string key) =>
@@ -332,20 +338,22 @@ namespace UnityEngine
             return items;
         }
 
-        static object Single(Type type, Component owner, string name, List<Component> making)
+        static object Single(Type type, Component owner, string name, List<Component> making, GameObject under = null)
         {
+            under = under ?? owner.gameObject;
             var existing = held.Concat(making).FirstOrDefault(type.IsInstanceOfType);
             if (existing != null)
             {
                 return existing;
             }
+            var made = under.transform.children.Find(c => c.name == name && !c.destroyed)?.gameObject;
             if (type == typeof(GameObject))
             {
-                return MakeChild(owner.gameObject, name);
+                return made ?? MakeChild(under, name);
             }
             if (typeof(Component).IsAssignableFrom(type))
             {
-                var go = MakeChild(owner.gameObject, name);
+                var go = made ?? MakeChild(under, name);
                 if (type.IsAssignableFrom(typeof(Transform)))
                 {
                     return go.transform;
