@@ -13,6 +13,8 @@
 //     "WheelController.BonusCoinsGroup/*/*": [ ... ]   children the code finds under it; * is any one name
 //   "parents": where a field's placeholder sits, a path under the script's object, keyed "ScriptType.field":
 //     "PopupWindowManager.MiddleButton": "NormalPopupWindow/MiddleButtonTitle"   (a child of that name is reused)
+//   "inactive": the fields whose placeholder the scene keeps hidden until the code shows it, as "ScriptType.field":
+//     [ "PurchaseManager.MainPurchaseShop" ]
 //   "fields": serialized arrays, keyed "ScriptType.field":
 //     "TableController.WildWheels": 5             the length (default 0)
 //     "WheelController.myIcons": ["icon1", ...]    the element objects' names (the length is the count)
@@ -39,6 +41,7 @@ namespace UnityEngine
         static List<Component> held = new List<Component>();
         static JsonElement fields;
         static JsonElement components;
+        static JsonElement inactive;
         static JsonElement parents;
         static List<MonoBehaviour> deferred;
 
@@ -66,6 +69,7 @@ namespace UnityEngine
             types.Clear();
             fields = spec.TryGetProperty("fields", out var f) ? f : default;
             components = spec.TryGetProperty("components", out var k) ? k : default;
+            inactive = spec.TryGetProperty("inactive", out var h) ? h : default;
             parents = spec.TryGetProperty("parents", out var p) ? p : default;
             held = new List<Component>();
             Batch(() =>
@@ -237,6 +241,10 @@ namespace UnityEngine
                             {
                                 go.sceneKey = c.GetType().Name + "." + f.Name;
                                 AddComponents(go);
+                                if (inactive.ValueKind == JsonValueKind.Array && inactive.EnumerateArray().Any(e => e.GetString() == go.sceneKey))
+                                {
+                                    go.SetActive(false);
+                                }
                             }
                         }
                     }
