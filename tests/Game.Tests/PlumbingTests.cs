@@ -36,12 +36,12 @@ public class PlumbingTests
         Play.Tap("EnterGameBtn");
         Play.Wait(5);
         Play.Tap("mConnectWithFacebook/LoginFacebookBtn");
-        Play.Wait(5);
+        Play.Wait(3);
         Assert.Equal(22, FacebookUserProfile.FriendList.Count);
         Assert.All(FacebookUserProfile.FriendList, f => Assert.Null(f.Picture));
 
         WWW.HostMap["graph.facebook.com"] = pictureHost;
-        Play.Wait(5);
+        Play.Wait(3);
         Assert.All(FacebookUserProfile.FriendList, f => Assert.NotNull(f.Picture));
 
         var infos = User.FriendUserInfoList;
