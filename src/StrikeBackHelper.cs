@@ -513,8 +513,8 @@ public class StrikeBackHelper : MonoBehaviour
 
     private void SelectWeapon(int index)
     {
-        index          = index > (int) Global.StrikeType.WaterBucket ? (int) Global.StrikeType.WaterBucket : index; // 4
-        index          = index < (int) Global.StrikeType.DuctTape ? (int) Global.StrikeType.DuctTape : index; // 0
+        index          = index > (int) Global.StrikeType.DuctTape ? (int) Global.StrikeType.DuctTape : index; // 4
+        index          = index < (int) Global.StrikeType.WaterBucket ? (int) Global.StrikeType.WaterBucket : index; // 0
         UIPositionSelected = index;
 
         SetLeftRightArrowsStatus();
@@ -535,12 +535,12 @@ public class StrikeBackHelper : MonoBehaviour
         RightSelectionArrow.GetComponent<BoxCollider>().enabled = true;
         RightSelectionArrow.GetComponent<UIButton>().state = UIButtonColor.State.Normal;
 
-        if (UIPositionSelected == (int)Global.StrikeType.WaterBucket)
+        if (UIPositionSelected == (int)Global.StrikeType.DuctTape)
         {
             RightSelectionArrow.GetComponent<BoxCollider>().enabled = false;
             RightSelectionArrow.GetComponent<UIButton>().state = UIButtonColor.State.Disabled;
         }
-        else if (UIPositionSelected == (int)Global.StrikeType.DuctTape)
+        else if (UIPositionSelected == (int)Global.StrikeType.WaterBucket)
         {
             LeftSelectionArrow.GetComponent<BoxCollider>().enabled = false;
             LeftSelectionArrow.GetComponent<UIButton>().state = UIButtonColor.State.Disabled;
