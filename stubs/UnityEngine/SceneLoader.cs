@@ -18,6 +18,7 @@
 //   "fields": serialized arrays, keyed "ScriptType.field":
 //     "TableController.WildWheels": 5             the length (default 0)
 //     "WheelController.myIcons": ["icon1", ...]    the element objects' names (the length is the count)
+//     "AssetBundleInfo.ResourcesName": ["*"]       strings; "*" is the object's own name past its platform prefix
 // Loading: every serialized field (public, or [SerializeField]) still null is filled: a script type the scene
 // holds -> that script (an array of it -> all of them in order); GameObject -> a placeholder child of the
 // script's object named after the field; a component -> such a child with that component (a game script made
@@ -332,7 +333,7 @@ namespace UnityEngine
                 string itemName = names?[i] ?? name + (i + 1);
                 if (element == typeof(string))
                 {
-                    items.Add(names?[i] ?? "");
+                    items.Add(names?[i] == "*" ? owner.name.Substring(owner.name.IndexOf('_') + 1) : names?[i] ?? "");
                 }
                 else if (typeof(Object).IsAssignableFrom(element))
                 {
