@@ -627,6 +627,7 @@ public class MainUI : MonoBehaviour
     /// in the installed app.
     /// </summary>
     private void OnSwithUser(MyTask<bool> task) {
+        PopupWindowManager.Instance.CloseNormalPopupWindow();
         if (task.Result) {
             OnLogined(task);
         }
