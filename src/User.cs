@@ -178,6 +178,10 @@ public static class User
             NetworkingHelper.InvokeNetworkingEvent(NetworkingEvent.User_Login);
             LimitedTimeOfferManager.StartGetLimitedTimeOffer();
             ParseHelper.CreateUpdateParseUsersOnBaasBox(LocalUserAccount.GetInstance());
+            if (FacebookHelper.IsFacebookLogined)
+            {
+                LocalUserAccount.GetInstance().UpdateLocalFacebookUserProfileInfo();
+            }
             if (FacebookUserProfile.IsUserProfileGot)
             {
                 ParseHelper.UpdateMyUserInfo();
