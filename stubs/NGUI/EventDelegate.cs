@@ -1,5 +1,8 @@
-// Stand-in for NGUI's EventDelegate: a callback kept in the lists of buttons, sliders, inputs and tweens.
+// Stand-in for NGUI's EventDelegate: a callback kept in the lists of buttons, sliders, inputs and tweens; a scene
+// wires one as a target script and the name of its method.
 using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
 
 public class EventDelegate
 {
@@ -10,6 +13,12 @@ public class EventDelegate
     public EventDelegate(Callback call)
     {
         mCallback = call;
+    }
+
+    public EventDelegate(MonoBehaviour target, string methodName)
+    {
+        var method = target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        mCallback = () => method.Invoke(target, null);
     }
 
     public void Execute()

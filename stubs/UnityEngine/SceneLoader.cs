@@ -11,6 +11,8 @@
 //   "components": components (with their serialized values) on a field's placeholder, keyed "ScriptType.field":
 //     "BubbleManager.RightBubblePanel": [ { "type": "TweenScale", "tweenGroup": 1 } ]
 //     "WheelController.BonusCoinsGroup/*/*": [ ... ]   children the code finds under it; * is any one name
+//     a component of the field's own type is the field's component; "onFinished": [ { "target": "FeedBackManager",
+//     "method": "SubmitAnswers" } ] wires a tween's end to a script the scene holds
 //   "parents": where a field's placeholder sits, a path under the script's object, keyed "ScriptType.field":
 //     "PopupWindowManager.MiddleButton": "NormalPopupWindow/MiddleButtonTitle"   (a child of that name is reused)
 //   "inactive": the fields whose placeholder the scene keeps hidden until the code shows it, as "ScriptType.field":
@@ -267,9 +269,12 @@ namespace UnityEngine
             {
                 return;
             }
+            var listed = new List<Component>();
             foreach (var entry in list.EnumerateArray())
             {
-                var component = go.AddComponent(FindType(entry.GetProperty("type").GetString()));
+                var type = FindType(entry.GetProperty("type").GetString());
+                var component = go.GetComponents<Component>().FirstOrDefault(c => c.GetType() == type && !listed.Contains(c)) ?? go.AddComponent(type);
+                listed.Add(component);
                 foreach (var value in entry.EnumerateObject().Where(p => p.Name != "type"))
                 {
                     SetValue(component, value.Name, value.Value);
@@ -282,7 +287,10 @@ namespace UnityEngine
         {
             var member = component.GetType().GetMember(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).First();
             var memberType = member is FieldInfo field ? field.FieldType : ((PropertyInfo)member).PropertyType;
-            var converted = JsonSerializer.Deserialize(value.GetRawText(), memberType);
+            var converted = memberType == typeof(List<EventDelegate>)
+                ? value.EnumerateArray().Select(d => new EventDelegate((MonoBehaviour)held.First(c => c.GetType().Name == d.GetProperty("target").GetString()),
+                    d.GetProperty("method").GetString())).ToList()
+                : JsonSerializer.Deserialize(value.GetRawText(), memberType);
             if (member is FieldInfo f)
             {
                 f.SetValue(component, converted);
