@@ -150,7 +150,6 @@ public class SocialTests
         Assert.NotEqual(alex, Play.Account.username);
         Assert.Equal(2, Rows("_User").Length);
         Assert.Contains("logged in with Facebook", Player.Find("PopupMessage").GetComponent<UILabel>().text);
-        foreach (var line in UICamera.Screen()) Console.WriteLine("SCREEN " + line);
     }
 
     [Fact]
@@ -368,8 +367,12 @@ public class SocialTests
     // The child at a path of the active row (an object of that name) that shows that text in one of its labels.
     static GameObject RowChild(string rowName, string text, string path)
     {
-        var row = Player.ActiveObjects.First(go => go.name == rowName && go.GetComponentsInChildren<UILabel>().Any(l => l.text == text));
-        return row.transform.FindChild(path).gameObject;
+        var row = Player.ActiveObjects.First(go => go.name == rowName && go.GetComponentsInChildren<UILabel>().Any(l => l.text == text)).transform;
+        foreach (var name in path.Split('/'))
+        {
+            row = row.Cast<Transform>().First(child => child.name == name);
+        }
+        return row.gameObject;
     }
 
     // The account file of the latest log-in, as the game saved it.
