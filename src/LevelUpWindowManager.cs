@@ -63,6 +63,7 @@ public class LevelUpWindowManager : MonoBehaviour
         {
             GamePlayer.Instance.AddBonusGemsToAccount(levelProperties.LevelUpGems);
         }
+        LevelUpManager.InvokeLevelUpEvent();
 
         for (float elapsed = 0f; mIsWindowShowing && elapsed < AutoCloseSeconds; elapsed += Time.deltaTime)
         {
