@@ -86,6 +86,81 @@ public class ServiceTests
         Assert.False(Shown("RunOutChipsWindow"));
     }
 
+    // From a new account on episode 1 to a big win (a seeded spin), at level 10 or at level 1, its win panel closed.
+    static void BigWin(bool atLevel10)
+    {
+        UnityEngine.Random.InitState(1);
+        Play.ToEpisode1();
+        FirstSpin();
+        if (atLevel10)
+        {
+            Player.Execute(() => GamePlayer.Instance.UpdateExperienceToAccount(4000));
+        }
+        UnityEngine.Random.InitState(4);
+        Play.Tap("mySpinBtn");
+        Play.Wait(10);
+        Assert.Equal(WinType.BigWin, SpinResult.Instance.WinType);
+        Assert.False(Shown("RateUsWindow"));
+        Play.Tap("CloseButtonObject");
+        Play.Wait(2);
+    }
+
+    [Fact]
+    public void RateTheApp()
+    {
+        Sandbox.Run(typeof(ServiceTests), nameof(RateBelowLevel10Body));
+        Sandbox.Run(typeof(ServiceTests), nameof(RateWithFourStarsBody));
+        Sandbox.Run(typeof(ServiceTests), nameof(RateWithFiveStarsBody));
+    }
+
+    static void RateBelowLevel10Body()
+    {
+        BigWin(false);
+        Assert.False(Shown("RateUsWindow"));
+    }
+
+    static void RateWithFourStarsBody()
+    {
+        BigWin(true);
+        Assert.True(Shown("RateUsWindow"));
+        int credits = Play.Account.totalcurrentcredits;
+        Play.Tap("OkBtn");
+        Assert.Equal("Please rate us 1 to 5 stars.", Label("RemindInfo"));
+        Play.Tap("RateAppManager/Star4");
+        Play.Tap("OkBtn");
+        Play.Tap("SubmitBtn");
+        Assert.Equal("Please kindly provide your comments/suggestions to help us do better.", Label("RemindInfo"));
+        Assert.Empty(Rows("UserRateAPP"));
+
+        Player.Execute(() => RateAppManager.Instance.Suggestion.text = "More episodes");
+        Play.Tap("SubmitBtn");
+        Play.Wait(2);
+        var row = Assert.Single(Rows("UserRateAPP"));
+        Assert.Equal(4L, row["GameRate"]);
+        Assert.Equal("More episodes", row["Suggestion"]);
+        Assert.Equal("1.0.0", row["GAVersion"]);
+        Assert.Equal(credits + 1000, Play.Account.totalcurrentcredits);
+        Assert.False(Shown("RateUsWindow"));
+        var saved = Play.SavedAccount();
+        Assert.True(saved.HasAskedToRateApp);
+        Assert.Contains("\"Rate\":4", saved.AppRate);
+        bool askAgain = true;
+        Player.Execute(() => askAgain = RateAppManager.Instance.CheckShowRateUsWindowCondition());
+        Assert.False(askAgain);
+    }
+
+    static void RateWithFiveStarsBody()
+    {
+        BigWin(true);
+        Play.Tap("RateAppManager/Star5");
+        Play.Tap("OkBtn");
+        Play.Tap("RateItBtn");
+        Play.Wait(2);
+        Assert.Equal("market://details?id=com.zenteliointeractive.zentelioslots", Assert.Single(Application.OpenedURLs));
+        Assert.Equal(5L, Assert.Single(Rows("UserRateAPP"))["GameRate"]);
+        Assert.False(Shown("RateUsWindow"));
+    }
+
     [Fact]
     public void SettingsSocialAndAbout() => Sandbox.Run(typeof(ServiceTests), nameof(SettingsSocialAndAboutBody));
 
