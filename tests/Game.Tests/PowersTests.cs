@@ -14,7 +14,6 @@ public class PowersTests
     const int KingUnderStrikeSeed = 1;
 
     const int ShakeHand = (int)Global.TrickType.ShakeHand;
-    const int ChaseTail = (int)Global.TrickType.ChaseTail;
     const int Jump = (int)Global.TrickType.Jump;
     const int WaterBucket = (int)Global.StrikeType.WaterBucket;
     const int KetchUp = (int)Global.StrikeType.KetchUp;
@@ -169,11 +168,11 @@ public class PowersTests
         Play.Tap("GoBtn");
         Play.Wait(5);
         int xp = Play.Account.totalspinedcredits;
-        Spin(KingSeed);
+        Spin(KingUnderTrickSeed);
         Assert.Equal(xp + 3 * 30, Play.Account.totalspinedcredits);
 
         // The second spin of the power asks to heal the weak puppy; not now stops the power.
-        UnityEngine.Random.InitState(KingSeed);
+        UnityEngine.Random.InitState(KingUnderTrickSeed);
         Play.Tap("mySpinBtn");
         Assert.True(Player.RunUntil(() => Player.Find("DialogNotNowBtn") != null, 10), "no heal prompt");
         Play.Tap("DialogNotNowBtn");
