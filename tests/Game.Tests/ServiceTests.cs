@@ -42,6 +42,7 @@ public class ServiceTests
         UnityEngine.Random.InitState(1);
         Play.ToEpisode1();
         FirstSpin();
+        // Down to 10 chips, with no out-of-chips deal fetched (with one, the deal is shown instead of this window).
         Player.Execute(() =>
         {
             GamePlayer.Instance.CostCredits(Play.Account.totalcurrentcredits - 10);
