@@ -441,6 +441,10 @@ public class UpMenu : MonoBehaviour
 
 		if(button == mySoundSwitchBtn) {
 
+			// Set Sound Switch Button State in Local
+			LocalUserAccount.GetInstance().SoundOn = !LocalUserAccount.GetInstance().SoundOn;
+			LocalUserAccount.GetInstance().SyncLocalUserAccount();
+
 			// Change Sound Switch Button Normal State
             if (button.gameObject.GetComponent<UIButton>().normalSprite.ToString().Equals("Settings_Checkbox_Pressed"))
             {
@@ -452,10 +456,6 @@ public class UpMenu : MonoBehaviour
                 button.gameObject.GetComponent<UIButton>().normalSprite = "Settings_Checkbox_Pressed";
                 SoundManager.Instance.UnPauseBackgroundMusic();
             }
-
-			// Set Sound Switch Button State in Local
-			LocalUserAccount.GetInstance().SoundOn = !LocalUserAccount.GetInstance().SoundOn;
-			LocalUserAccount.GetInstance().SyncLocalUserAccount();
 
 			string newSwitchState = LocalUserAccount.GetInstance().SoundOn ? "On" : "Off";
 			GAEventHelper.CreateGAEvent ("Settings:Sound:" + newSwitchState, false);
