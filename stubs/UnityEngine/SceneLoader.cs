@@ -21,6 +21,7 @@
 //     "TableController.WildWheels": 5             the length (default 0)
 //     "WheelController.myIcons": ["icon1", ...]    the element objects' names (the length is the count)
 //     "AssetBundleInfo.ResourcesName": ["*"]       strings; "*" is the object's own name past its platform prefix
+//     "AnimationManager.mKingPuppyUIAtlas": "KingPuppy"   a single field's placeholder: its object's name
 // Loading: every serialized field (public, or [SerializeField]) still null is filled: a script type the scene
 // holds -> that script (an array of it -> all of them in order); GameObject -> a placeholder child of the
 // script's object named after the field; a component -> such a child with that component (a game script made
@@ -318,6 +319,10 @@ namespace UnityEngine
                     array.SetValue(items[i], i);
                 }
                 return isList ? Activator.CreateInstance(type, array) : array;
+            }
+            if (Spec(key) is { ValueKind: JsonValueKind.String } objectName)
+            {
+                name = objectName.GetString();
             }
             var under = parents.ValueKind == JsonValueKind.Object && parents.TryGetProperty(key, out var path)
                 ? owner.transform.FindChild(path.GetString()).gameObject : owner.gameObject;
