@@ -105,15 +105,9 @@ public class IconManager : MonoBehaviour
             return false;
         }
 
-        foreach (KeyValuePair<SlotsConstants.Symbols, string> item in Constants.IconSpriteName)
-        {
-            if (icon.spriteName.StartsWith(item.Value))
-            {
-                symbol = item.Key;
-                return true;
-            }
-        }
-        return false;
+        // WheelController's look-up falls back to WILD; only a name that starts with the symbol's is one.
+        symbol = TableController.Instance.myAllWheels[0].GetSymbol(icon.spriteName);
+        return icon.spriteName.StartsWith(Constants.IconSpriteName[symbol]);
     }
 
     public UISprite GetIconToHighlight(UISprite icon, int wheelIndex)
