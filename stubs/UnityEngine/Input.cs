@@ -44,6 +44,8 @@ namespace UnityEngine
         MouseDown = 0,
         MouseUp = 1,
         MouseDrag = 3,
+        Repaint = 7,
+        Layout = 8,
         Ignore = 11
     }
 

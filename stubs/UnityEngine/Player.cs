@@ -1,8 +1,8 @@
 // Stands in for the Unity player itself: the host API that starts a scene and runs frames on simulated time.
 // A frame: wait (real time, bounded) for pending background work, advance Time, Start for new scripts, Update,
-// coroutines and InvokeRepeating, LateUpdate, then end-of-frame destroys and a pending scene load. All script
-// code runs on the calling (main) thread under MainThreadScheduler, so Task continuations that scripts attach
-// run in the frame loop too.
+// coroutines and InvokeRepeating, LateUpdate, OnGUI (a Layout and a Repaint event: there is no input), then
+// end-of-frame destroys and a pending scene load. All script code runs on the calling (main) thread under
+// MainThreadScheduler, so Task continuations that scripts attach run in the frame loop too.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -243,6 +243,8 @@ namespace UnityEngine
                 scheduler.Drain();
                 CallAll("LateUpdate");
                 scheduler.Drain();
+                CallOnGUI();
+                scheduler.Drain();
                 EndOfFrame();
                 scheduler.Drain();
             });
@@ -280,6 +282,17 @@ namespace UnityEngine
                     Messages.Call(b, message);
                 }
             }
+        }
+
+        // OnGUI runs once an event, with Event.current set to it (null outside OnGUI).
+        static void CallOnGUI()
+        {
+            foreach (var type in new[] { EventType.Layout, EventType.Repaint })
+            {
+                Event.current = new Event { type = type };
+                CallAll("OnGUI");
+            }
+            Event.current = null;
         }
 
         // Destroys asked for between frames (in a scene's Awake, in a tap) happen before the next frame's Start.

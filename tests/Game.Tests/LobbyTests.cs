@@ -39,6 +39,22 @@ public class LobbyTests
         Assert.Equal("Level 10", Label("Episode3/statusText/lockRemind"));
         Play.Wait(2);
         Assert.Null(Player.Find("Episode3/GoodToKnow"));
+        Assert.StartsWith("Deep in the jungles", Label("PreScrollView/gameDescription"));
+
+        for (int episode = 4; episode <= 10; episode++)
+        {
+            Play.Tap("rightArrow");
+            Play.Wait(2);
+            Assert.Equal(episode, PreScrollView.Instance.currentLevelIndex);
+        }
+        Assert.Equal("Arrow_null", Player.Find("RightIndication").GetComponent<UISprite>().spriteName);
+        for (int episode = 9; episode >= 1; episode--)
+        {
+            Play.Tap("leftArrow");
+            Play.Wait(2);
+            Assert.Equal(episode, PreScrollView.Instance.currentLevelIndex);
+        }
+        Assert.Equal("Arrow_null", Player.Find("LeftIndication").GetComponent<UISprite>().spriteName);
 
         Play.Tap("Episode1");
         Play.Wait(20);
