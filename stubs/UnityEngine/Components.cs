@@ -1,16 +1,56 @@
 // Stands in for Unity's built-in components the game touches; they keep their state and do nothing else:
 // Animator, AudioSource, AudioListener, Collider, BoxCollider, ParticleSystem, Renderer, SpriteRenderer.
+// The Animator plays its clip's events (scene data, see SceneLoader) at their times, at its speed.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    public sealed class AnimationEvent
+    {
+        public string functionName { get; set; }
+        public float time { get; set; }
+    }
+
     public sealed class Animator : Behaviour
     {
+        static readonly List<Animator> all = new List<Animator>();
+
         readonly Dictionary<string, int> integers = new Dictionary<string, int>();
+        AnimationEvent[] events = new AnimationEvent[0];   // the clip's, in time order
+        float time;
+        int next;
+
+        Animator() => all.Add(this);
 
         public float speed { get; set; } = 1f;
 
         public void SetInteger(string name, int value) => integers[name] = value;
+
+        // Enabled again (or its object activated): the clip starts over.
+        internal void Rewind()
+        {
+            time = 0;
+            next = 0;
+        }
+
+        // The animation update of a frame: each active animator's clip moves on; the events it passes call the
+        // object's scripts, until one of them deactivates it.
+        internal static void Tick()
+        {
+            all.RemoveAll(a => a.destroyed);
+            foreach (var a in all.ToArray())
+            {
+                if (!a.isActiveAndEnabled)
+                {
+                    continue;
+                }
+                a.time += Time.deltaTime * a.speed;
+                while (a.next < a.events.Length && a.events[a.next].time <= a.time && a.isActiveAndEnabled)
+                {
+                    Messages.Send(a.owner, a.events[a.next++].functionName, null, false, true);
+                }
+            }
+        }
     }
 
     public sealed class AudioSource : Behaviour

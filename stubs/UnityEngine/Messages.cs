@@ -95,6 +95,10 @@ namespace UnityEngine
 
         internal static void EnableChanged(Behaviour behaviour, bool enabled)
         {
+            if (behaviour is Animator a && enabled)
+            {
+                a.Rewind();
+            }
             if (behaviour is MonoBehaviour b && b.awoken)
             {
                 Player.Execute(() => Call(b, enabled ? "OnEnable" : "OnDisable"));
@@ -106,6 +110,10 @@ namespace UnityEngine
         {
             foreach (var c in go.components.ToArray())
             {
+                if (c is Animator a && active)
+                {
+                    a.Rewind();
+                }
                 if (c is MonoBehaviour b && !b.destroyed)
                 {
                     if (active)

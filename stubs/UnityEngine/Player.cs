@@ -241,6 +241,8 @@ namespace UnityEngine
                 scheduler.Drain();
                 Coroutines.Tick();
                 scheduler.Drain();
+                Animator.Tick();
+                scheduler.Drain();
                 CallAll("LateUpdate");
                 scheduler.Drain();
                 EndOfFrame();

@@ -13,6 +13,7 @@
 //     "WheelController.BonusCoinsGroup/*/*": [ ... ]   children the code finds under it; * is any one name
 //     a component of the field's own type is the field's component; "onFinished": [ { "target": "FeedBackManager",
 //     "method": "SubmitAnswers" } ] wires a tween's end to a script the scene holds
+//     an Animator's "events": [ { "functionName": "addCoin", "time": 1 } ] are its clip's, sent to the object's scripts
 //   "parents": where a field's placeholder sits, a path under the script's object, keyed "ScriptType.field":
 //     "PopupWindowManager.MiddleButton": "NormalPopupWindow/MiddleButtonTitle"   (a child of that name is reused)
 //   "inactive": the fields whose placeholder the scene keeps hidden until the code shows it, as "ScriptType.field":
