@@ -1,8 +1,8 @@
-using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The win panel: title and credits, coins flying for big and huge wins, fireworks and a close button.
+/// The win panel: title and credits, coins flying (their clip's events count the chips up and show the close
+/// button of a big or huge win), fireworks for big and huge wins.
 /// Global.IsGameWinPanelClosed is false while it shows a win and true once it is closed.
 /// </summary>
 public class GameWinPanel : MonoBehaviour
@@ -15,9 +15,6 @@ public class GameWinPanel : MonoBehaviour
     public Firework Firework;
     public UILabel WinTypeLabel;
     public UILabel WinCreditLabel;
-
-    // Seconds of coin flight before the close button of a big or huge win shows.
-    public float CoinFlySeconds = 3f;
 
     private bool mIsShown;
 
@@ -39,7 +36,6 @@ public class GameWinPanel : MonoBehaviour
     public void Play(WinType winType, int winCredits, bool isPlayCoins = false, bool isPlayFireworks = false)
     {
         gameObject.SetActive(true);
-        StopAllCoroutines();
         HideContent();
         mIsShown = true;
         Global.IsGameWinPanelClosed = false;
@@ -49,18 +45,14 @@ public class GameWinPanel : MonoBehaviour
         WinCreditLabel.gameObject.SetActive(true);
         WinCreditLabel.text = Global.ConvertToStringWithComma(winCredits);
 
-        if (winType == WinType.BigWin || winType == WinType.HugeWin)
+        if (isPlayCoins)
         {
-            if (isPlayCoins)
-            {
-                CoinArray.gameObject.SetActive(true);
-                CoinDown.gameObject.SetActive(winType == WinType.HugeWin);
-            }
-            if (isPlayFireworks)
-            {
-                Firework.Play();
-            }
-            StartCoroutine(ShowCloseButtonAfterCoinFly());
+            CoinArray.gameObject.SetActive(true);
+            CoinDown.gameObject.SetActive(winType == WinType.HugeWin);
+        }
+        if (isPlayFireworks && (winType == WinType.BigWin || winType == WinType.HugeWin))
+        {
+            Firework.Play();
         }
     }
 
@@ -88,12 +80,6 @@ public class GameWinPanel : MonoBehaviour
     public void StopFireworksWithoutBtnAndCredits()
     {
         Firework.Stop();
-    }
-
-    private IEnumerator ShowCloseButtonAfterCoinFly()
-    {
-        yield return new WaitForSeconds(CoinFlySeconds);
-        CoinArray.ShowCloseButton();
     }
 
     private void OnCloseButtonClick(GameObject button)

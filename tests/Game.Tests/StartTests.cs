@@ -10,6 +10,7 @@ public class StartTests
         Play.ToEpisode1();
         Assert.Equal(10000, Play.Account.totalcurrentcredits);
 
+        UnityEngine.Random.InitState(1);   // a spin that wins
         Play.Tap("mySpinBtn");
         Play.Wait(5);
         Play.Tap("OKButton");
@@ -19,5 +20,7 @@ public class StartTests
         Assert.Equal(30, saved.totalspinedcredits);
         Assert.Equal(10000 - 30 + SpinResult.Instance.TotalWin, saved.totalcurrentcredits);
         Assert.True(saved.HasShownLockReelDemo);
+        Assert.True(SpinResult.Instance.TotalWin > 0);
+        Assert.Equal(Global.ConvertToStringWithComma(saved.totalcurrentcredits), UpMenu.Instance.myCoinTxt.text);
     }
 }
