@@ -165,10 +165,11 @@ public sealed class FB
         callback?.Invoke(new FBResult(Json.Serialize(json)));
     }
 
+    // An error answer: the Graph error in the text, and the HTTP status in Error, as the SDK gives it.
     static void GraphError(FacebookDelegate callback, string message, int code)
     {
-        Answer(callback, new Dictionary<string, object> { { "error", new Dictionary<string, object> {
-            { "message", message }, { "type", "OAuthException" }, { "code", code } } } });
+        callback?.Invoke(new FBResult(Json.Serialize(new Dictionary<string, object> { { "error", new Dictionary<string, object> {
+            { "message", message }, { "type", "OAuthException" }, { "code", code } } } }), "400 Bad Request"));
     }
 
     static Dictionary<string, object> Me(FacebookSettings s, bool withEdges = true)

@@ -86,11 +86,13 @@ namespace Parse
 
     public static class ParseFacebookUtils
     {
-        // Finds the user whose authData holds this Facebook id, or signs up a new one.
+        // Finds the user whose authData holds this Facebook id, or signs up a new one; refuses a log-in with no id.
         public static Task<ParseUser> LogInAsync(string facebookId, string accessToken, DateTime expiration, CancellationToken cancellationToken)
         {
             return ParseStore.Run(cancellationToken, () =>
             {
+                if (string.IsNullOrEmpty(facebookId))
+                    throw new ParseException(ParseException.ObjectNotFound, "Facebook auth is invalid for this user.");
                 var row = ParseStore.Rows("_User").FirstOrDefault(r => FacebookId(r) == facebookId);
                 var user = row == null ? new ParseUser { Username = ParseStore.NewId(25) } : (ParseUser)ParseObject.FromRow("_User", row);
                 user["authData"] = new Dictionary<string, object> { { "facebook", new Dictionary<string, object> {
