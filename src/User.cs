@@ -82,7 +82,8 @@ public static class User
     }
 
     /// <summary>
-    /// Logs in again with the saved Facebook session when it is still valid, else with the saved user name.
+    /// Logs in again with the saved Facebook session when it is still valid and Facebook takes it, else through
+    /// Facebook's log-in; then with Parse.
     /// </summary>
     public static void LoginWithLatestLoginAccount()
     {
@@ -90,7 +91,7 @@ public static class User
         var localUserAccount = LocalUserAccount.GetInstance();
         if (!localUserAccount.IsFacebookLocalSessionValid())
         {
-            LoginParse(LoginType.LoginWithLatestLoginAccount, null);
+            LoginFacebookAsync();
             return;
         }
 
@@ -103,12 +104,21 @@ public static class User
             }
             if (t.Result)
             {
-                FacebookHelper.AfterFacebookLoginedProcessing();
-                LoginParse(LoginType.LoginWithFacebook, null);
+                // Facebook answers first: a session it refuses is logged out and its saved token cleared (FacebookHelper).
+                FacebookHelper.API("/me", Facebook.HttpMethod.GET, null, result =>
+                {
+                    if (!FacebookHelper.IsFacebookLogined)
+                    {
+                        LoginFacebookAsync();
+                        return;
+                    }
+                    FacebookHelper.AfterFacebookLoginedProcessing();
+                    LoginParse(LoginType.LoginWithFacebook, null);
+                });
             }
             else
             {
-                LoginParse(LoginType.LoginWithLatestLoginAccount, null);
+                LoginFacebookAsync();
             }
         });
     }

@@ -125,6 +125,60 @@ public class SocialTests
     }
 
     [Fact]
+    public void NextStartWithASavedFacebookSessionNoLongerGood()
+    {
+        var first = Sandbox.NewDataFolder();
+        Sandbox.Run(typeof(SocialTests), nameof(FirstStartWithFacebookAnd11000), first);
+        foreach (var secondStart in new[] { nameof(SecondStartWithAnExpiredSession), nameof(SecondStartWithARefusedSession) })
+        {
+            var folder = Sandbox.NewDataFolder();
+            foreach (var file in Directory.GetFiles(first))
+            {
+                File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+            }
+            Sandbox.Run(typeof(SocialTests), secondStart, folder);
+        }
+    }
+
+    static void FirstStartWithFacebookAnd11000()
+    {
+        ToLobbyWithFacebook();
+        Play.Tap("RightButton");
+        Play.Tap("DailyBonusTree");
+        Play.Wait(31);
+    }
+
+    static void SecondStartWithAnExpiredSession()
+    {
+        var account = SavedSession();
+        account["AccessTokenExpiresAt"] = DateTime.Now.AddDays(-1).ToString(System.Globalization.CultureInfo.InvariantCulture);
+        File.WriteAllText(SavedFile(), account.ToJson());
+        SecondStartLogsInWithFacebookAgain();
+    }
+
+    // The player changed their Facebook password: Facebook refuses the saved token and gives a new one at the log-in.
+    static void SecondStartWithARefusedSession()
+    {
+        FacebookSettings.Current.AccessToken = "EAAnewstandintoken0001";
+        SecondStartLogsInWithFacebookAgain();
+    }
+
+    // Facebook's log-in again, into the same server account with its chips.
+    static void SecondStartLogsInWithFacebookAgain()
+    {
+        Play.Start();
+        Play.Wait(20);
+        Assert.True(User.IsLogined);
+        Assert.Equal(11000, Play.Account.totalcurrentcredits);
+        Assert.Equal(11000, Rows("_User").Single().Get<int>("totalcurrentcredits"));
+        Assert.Equal(FacebookSettings.Current.AccessToken, (string)SavedSession()["AccessToken"]);
+    }
+
+    static string SavedFile() => Path.Combine(Application.persistentDataPath, Saved().username + "_LocalUserAccount.dat");
+
+    static JsonData SavedSession() => JsonMapper.ToObject(File.ReadAllText(SavedFile()));
+
+    [Fact]
     public void SwitchAccount() => Sandbox.Run(typeof(SocialTests), nameof(SwitchAccountBody));
 
     static void SwitchAccountBody()
