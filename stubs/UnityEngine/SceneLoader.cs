@@ -15,6 +15,8 @@
 //     "method": "SubmitAnswers" } ] wires a tween's end to a script the scene holds
 //   "parents": where a field's placeholder sits, a path under the script's object, keyed "ScriptType.field":
 //     "PopupWindowManager.MiddleButton": "NormalPopupWindow/MiddleButtonTitle"   (a child of that name is reused)
+//     "AnimationManager.KingAnimInPreview": "/StrikeBackHelper/StrikeBackPanel"   (from a root object of the scene)
+//     "LockWheelsManager.WheelLockNumber": [ "LockWheelGroup1", ... ]   an array's elements: one path each (or one for all)
 //   "inactive": the fields whose placeholder the scene keeps hidden until the code shows it, as "ScriptType.field":
 //     [ "PurchaseManager.MainPurchaseShop" ]
 //   "fields": serialized arrays, keyed "ScriptType.field":
@@ -312,7 +314,7 @@ namespace UnityEngine
             if (type.IsArray || isList)
             {
                 var element = isList ? type.GetGenericArguments()[0] : type.GetElementType();
-                var items = Elements(element, owner, name, Spec(key) ?? Spec(declaredKey), making);
+                var items = Elements(element, owner, name, Spec(key) ?? Spec(declaredKey), making, key);
                 var array = Array.CreateInstance(element, items.Count);
                 for (int i = 0; i < items.Count; i++)
                 {
@@ -324,15 +326,24 @@ namespace UnityEngine
             {
                 name = objectName.GetString();
             }
-            var under = parents.ValueKind == JsonValueKind.Object && parents.TryGetProperty(key, out var path)
-                ? owner.transform.FindChild(path.GetString()).gameObject : owner.gameObject;
-            return typeof(Object).IsAssignableFrom(type) ? Single(type, owner, name, making, under) : null;
+            return typeof(Object).IsAssignableFrom(type) ? Single(type, owner, name, making, Under(owner, key, 0)) : null;
+        }
+
+        // Where the table places a field's placeholder (an array's element: one path for all, or a list, one each).
+        static GameObject Under(Component owner, string key, int index)
+        {
+            if (parents.ValueKind != JsonValueKind.Object || !parents.TryGetProperty(key, out var path))
+            {
+                return owner.gameObject;
+            }
+            string place = (path.ValueKind == JsonValueKind.Array ? path[index] : path).GetString();
+            return place.StartsWith("/") ? PathObject(place.Substring(1)) : owner.transform.FindChild(place).gameObject;
         }
 
         static JsonElement? Spec(string key) =>
             fields.ValueKind == JsonValueKind.Object && fields.TryGetProperty(key, out var spec) ? spec : (JsonElement?)null;
 
-        static List<object> Elements(Type element, Component owner, string name, JsonElement? spec, List<Component> making)
+        static List<object> Elements(Type element, Component owner, string name, JsonElement? spec, List<Component> making, string key)
         {
             if (spec == null && typeof(Object).IsAssignableFrom(element) && held.Any(element.IsInstanceOfType))
             {
@@ -350,7 +361,7 @@ namespace UnityEngine
                 }
                 else if (typeof(Object).IsAssignableFrom(element))
                 {
-                    items.Add(Single(element, owner, itemName, making));
+                    items.Add(Single(element, owner, itemName, making, Under(owner, key, i)));
                 }
                 else
                 {

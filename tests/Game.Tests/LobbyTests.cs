@@ -210,6 +210,11 @@ public class LobbyTests
         Assert.Null(Player.Find("DailyBonusTree"));
         Assert.InRange(TimeSpan.Parse(Label("DailyBonusTime")), TimeSpan.FromHours(3.9), TimeSpan.FromHours(4));
         Assert.False(UICamera.Tap("CollectBonusBtn"));
+        // Closing a window turns the menu's buttons back on; the bonus button stays hidden with its tree.
+        Play.Tap("Coin");
+        Play.Tap("ShopCloseBtn");
+        Assert.False(UICamera.Tap("CollectBonusBtn"));
+        Assert.False(UICamera.Tap("ChipsButton1"));
 
         Player.Execute(() => Play.Account.getDailyBonusTime = DateTime.UtcNow.AddHours(-4));
         Play.Wait(2);

@@ -127,7 +127,7 @@ public class ServiceTests
         int credits = Play.Account.totalcurrentcredits;
         Play.Tap("OkBtn");
         Assert.Equal("Please rate us 1 to 5 stars.", Label("RemindInfo"));
-        Play.Tap("RateAppManager/Star4");
+        Play.Tap("RateContent/Star4");
         Play.Tap("OkBtn");
         Play.Tap("SubmitBtn");
         Assert.Equal("Please kindly provide your comments/suggestions to help us do better.", Label("RemindInfo"));
@@ -153,7 +153,7 @@ public class ServiceTests
     static void RateWithFiveStarsBody()
     {
         BigWin(true);
-        Play.Tap("RateAppManager/Star5");
+        Play.Tap("RateContent/Star5");
         Play.Tap("OkBtn");
         Play.Tap("RateItBtn");
         Play.Wait(2);
@@ -174,8 +174,8 @@ public class ServiceTests
         Play.Tap("mySocialBtn");
         Assert.False(Shown("PreUpMenu/mySettingWindow"));
         Assert.True(Shown("PreUpMenu/mySocialWindow"));
-        Assert.Equal("User Name", Label("PreUpMenu/myName"));
-        Assert.Equal("$10,000", Label("PreUpMenu/myTotalCredits"));
+        Assert.Equal("User Name", Label("mySocialWindow/myName"));
+        Assert.Equal("$10,000", Label("mySocialWindow/myTotalCredits"));
         Play.Tap("mySocialCloseBtn");
         Assert.False(Shown("PreUpMenu/mySocialWindow"));
 

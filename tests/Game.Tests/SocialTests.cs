@@ -134,6 +134,8 @@ public class SocialTests
         var alex = Play.Account.username;
 
         // "Not you?", then Cancel before the switch is done: logged out, still Alex's account.
+        Play.Tap("mySetting");
+        Play.Tap("mySocialBtn");
         Play.Tap("fb_logout_btn");
         Play.Tap("RightButton");
         Play.Wait(5);
@@ -142,6 +144,9 @@ public class SocialTests
 
         // The device's Facebook user is now Blake: the switch logs Blake in, with an account of Blake's own.
         FacebookSettings.Current = Blake();
+        Play.Tap("MiddleButton");
+        Play.Tap("mySetting");
+        Play.Tap("mySocialBtn");
         Play.Tap("fb_logout_btn");
         Play.Wait(5);
         Assert.True(User.IsLogined);
