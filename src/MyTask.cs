@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 /// <summary>
 /// A task that is finished once, by SetResult or SetCanceled; the first call wins.
-/// Its continuations run in the order they were added, on the main thread.
+/// Its continuations run in the order they were added, on the main thread; one added after it finished runs on the next update.
 /// </summary>
 public class MyTask
 {
@@ -114,7 +114,7 @@ public class MyTask<T> : MyTask
         }
         if (isFinished)
         {
-            RunInMainThread(() => Run(new List<Continuation> { continuation }));
+            ExecuteTimer.ExecuteInMainThread(() => Run(new List<Continuation> { continuation }));
         }
         return this;
     }

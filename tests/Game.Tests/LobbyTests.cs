@@ -44,6 +44,9 @@ public class LobbyTests
         Play.Wait(20);
         Assert.Equal("MainGame", Scene);
         Assert.Equal(1, LevelManager.Instance.CurrentLevel.Index);
+        // The king's greeting: the episode's frames and his words.
+        Assert.StartsWith("Lvl_01_", Player.Find("AnimationManager/King").GetComponent<UISprite>().spriteName);
+        Assert.Equal("COME TO MY CASINO!\nMAYBE YOU WILL WIN!", Label("RightBubbleContent"));
 
         Play.Tap("myBackBtn");
         Play.Wait(15);

@@ -82,7 +82,7 @@ public class PlumbingTests
 
     // The rules the callers count on where no caller shows them here: a second result or a cancel after the first
     // is ignored (FacebookHelper cancels a log-in, then sets its result); continuations run in the order added; one
-    // added to a finished task runs at once; a cancel runs the continuations.
+    // added to a finished task runs on the next update, after its caller; a cancel runs the continuations.
     static void TaskCompletionRulesBody()
     {
         Play.Start();
@@ -102,7 +102,9 @@ public class PlumbingTests
             canceled.SetCanceled();
             canceled.SetResult(true);
         });
-        Assert.Equal(new[] { "a1", "b1", "late1", "canceled True False" }, runs);
+        Assert.Equal(new[] { "a1", "b1", "canceled True False" }, runs);
+        Play.Wait(0.1f);
+        Assert.Equal(new[] { "a1", "b1", "canceled True False", "late1" }, runs);
     }
 
     [Fact]

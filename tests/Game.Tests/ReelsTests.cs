@@ -121,7 +121,7 @@ public class ReelsTests
     static void FreeSpinsBody()
     {
         Play.ToEpisode1();
-        UnityEngine.Random.InitState(10);
+        UnityEngine.Random.InitState(2); // no strike-back offer from the king during these free spins
         FirstSpin();
 
         // Four lights collected before; a spin with a scatter brings the fifth.
