@@ -378,7 +378,10 @@ public class AnimationManager : MonoBehaviour {
 
 	private void OnStrikeBackWhenCatchedCompleted() {
 		mIsKingRandomRunClicked = false;
-		StartAnimation(AnimClip.KingRandomRun);
+		ResourcesManager.Instance.LoadAtlasAsync(GetAtlasName(AnimClip.KingRandomRun), false).ContinueWith((t)=>{
+			mKingRandomRunAtlas = t.Result;
+			StartAnimation(AnimClip.KingRandomRun);
+		});
 	}
 
 	private IEnumerator StartKingTimeoutAndStrikeLoop() {
@@ -991,7 +994,10 @@ public class AnimationManager : MonoBehaviour {
 		if (gameObj == King) {
 			King.GetComponent<BoxCollider>().enabled=false;
 			mCurrentKingStrikeBackHitCount++;
-			PlayAnimation(GetStrikeBackWhenCatchedAnimClip(mStrikeType));
+			ResourcesManager.Instance.LoadAtlasAsync(GetAtlasName(GetStrikeBackWhenCatchedAnimClip(mStrikeType)), false).ContinueWith((t)=>{
+				mStrikeKingAtlas = t.Result;
+				PlayAnimation(GetStrikeBackWhenCatchedAnimClip(mStrikeType));
+			});
 			mIsKingRandomRunClicked = true;
 		}
 	}

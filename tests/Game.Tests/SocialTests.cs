@@ -282,13 +282,15 @@ public class SocialTests
         Assert.True(UICamera.Tap(RowChild("DynamicInfoRow(Clone)", "Help", "Action/ActionButton")));
         Play.Wait(10);
 
-        // The king's scene lists Blake's request; Help, tap the King, then back to the casino the player came from.
+        // The king's scene lists Blake's request; Help, tap the King (caught, he runs off), then back to the casino
+        // the player came from.
         Assert.Equal("StrikeBackKing", SceneManager.CurrentScene.SceneName);
         Assert.Equal("Blake Friend", Player.Find("HelpFriendInfoRowTemplate(Clone)/FriendName").GetComponent<UILabel>().text);
         Play.Tap("HelpButton");
         Assert.Null(Player.Find("HelpButton"));
         Play.Tap("King");
         Play.Wait(5);
+        Assert.StartsWith("Pos", Player.Find("AnimationManager/King").GetComponent<UISprite>().spriteName);
         Play.Tap("CloseButton");
         Play.Wait(10);
         Assert.Equal("MainGame", SceneManager.CurrentScene.SceneName);
