@@ -61,9 +61,8 @@ public class AnimationManager : MonoBehaviour {
 	[SerializeField]
 	private UIAtlas mKingPuppyUIAtlas; //UIAtlas对象
 
-	private Action<int> mOnStrikeBackKingGameFinished; //Action对象
+	public Action<int> mOnStrikeBackKingGameFinished; //Action对象
 	private bool mIsHelpFriendStrikeBackKing;
-	private int mStrikeBackKingEarnedCredits;
 
 	private bool mIsKingRandomRunClicked;
 	private int mCurrentKingRandomRunCount = mKingRandomRunCount; //当前随机数
@@ -435,7 +434,7 @@ public class AnimationManager : MonoBehaviour {
 		}
 
 		if (mOnStrikeBackKingGameFinished != null) {
-			mOnStrikeBackKingGameFinished(mStrikeBackKingEarnedCredits);
+			mOnStrikeBackKingGameFinished(GetKingCatchedBonusCredits ());
 		}
 
 		MaskManager.Instance.HideMask();

@@ -15,6 +15,7 @@ public class HelpFriendInfoRow : MonoBehaviour
 	{
 		UIEventListener.Get( HelpButton ).onClick = delegate(GameObject gameObj)
 		{
+			AnimationManager.Instance.mOnStrikeBackKingGameFinished = OnGameFinished;
 			FriendHelpManager.Instance.Main.SetActive( false );
 			FriendHelpManager.Instance.ClearHelpFriendInfo();
 		};
