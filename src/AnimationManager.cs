@@ -61,9 +61,8 @@ public class AnimationManager : MonoBehaviour {
 	[SerializeField]
 	private UIAtlas mKingPuppyUIAtlas; //UIAtlas对象
 
-	private Action<int> mOnStrikeBackKingGameFinished; //Action对象
+	public Action<int> mOnStrikeBackKingGameFinished; //Action对象
 	private bool mIsHelpFriendStrikeBackKing;
-	private int mStrikeBackKingEarnedCredits;
 
 	private bool mIsKingRandomRunClicked;
 	private int mCurrentKingRandomRunCount = mKingRandomRunCount; //当前随机数
@@ -378,7 +377,10 @@ public class AnimationManager : MonoBehaviour {
 
 	private void OnStrikeBackWhenCatchedCompleted() {
 		mIsKingRandomRunClicked = false;
-		StartAnimation(AnimClip.KingRandomRun);
+		ResourcesManager.Instance.LoadAtlasAsync(GetAtlasName(AnimClip.KingRandomRun), false).ContinueWith((t)=>{
+			mKingRandomRunAtlas = t.Result;
+			StartAnimation(AnimClip.KingRandomRun);
+		});
 	}
 
 	private IEnumerator StartKingTimeoutAndStrikeLoop() {
@@ -432,7 +434,7 @@ public class AnimationManager : MonoBehaviour {
 		}
 
 		if (mOnStrikeBackKingGameFinished != null) {
-			mOnStrikeBackKingGameFinished(mStrikeBackKingEarnedCredits);
+			mOnStrikeBackKingGameFinished(GetKingCatchedBonusCredits ());
 		}
 
 		MaskManager.Instance.HideMask();
@@ -991,7 +993,10 @@ public class AnimationManager : MonoBehaviour {
 		if (gameObj == King) {
 			King.GetComponent<BoxCollider>().enabled=false;
 			mCurrentKingStrikeBackHitCount++;
-			PlayAnimation(GetStrikeBackWhenCatchedAnimClip(mStrikeType));
+			ResourcesManager.Instance.LoadAtlasAsync(GetAtlasName(GetStrikeBackWhenCatchedAnimClip(mStrikeType)), false).ContinueWith((t)=>{
+				mStrikeKingAtlas = t.Result;
+				PlayAnimation(GetStrikeBackWhenCatchedAnimClip(mStrikeType));
+			});
 			mIsKingRandomRunClicked = true;
 		}
 	}
