@@ -23,7 +23,7 @@ public class ServiceTests
 
     static string Playing() => string.Join(",", SoundManager.Instance.GetComponents<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name));
 
-    static string LogFile => Path.Combine(Application.persistentDataPath, "KingBlingLog_" + Global.SystemInfo.DeviceUniqueIdentifier + ".txt");
+    static string LogFile => Directory.GetFiles(Application.persistentDataPath, "*Log_" + Global.SystemInfo.DeviceUniqueIdentifier + ".txt").FirstOrDefault() ?? "";
 
     // The first spin of a new account, past its lock-reel demo.
     static void FirstSpin()
