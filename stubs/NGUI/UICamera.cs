@@ -13,25 +13,11 @@ public static class UICamera
     // Each receiver runs as script code (an exception is logged, the others still get the click).
     public static bool Tap(GameObject go)
     {
-        if (go == null || !go.activeInHierarchy)
+        if (!Reaches(go))
         {
             return false;
         }
-        foreach (var box in go.GetComponents<BoxCollider>())
-        {
-            if (!box.enabled)
-            {
-                return false;
-            }
-        }
         var buttons = go.GetComponents<UIButton>();
-        foreach (var button in buttons)
-        {
-            if (!button.isEnabled)
-            {
-                return false;
-            }
-        }
         foreach (var listener in go.GetComponents<UIEventListener>())
         {
             if (listener.onClick != null)
@@ -44,6 +30,64 @@ public static class UICamera
             Player.Execute(() => EventDelegate.Execute(button.onClick));
         }
         go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        return true;
+    }
+
+    static bool Reaches(GameObject go)
+    {
+        if (go == null || !go.activeInHierarchy)
+        {
+            return false;
+        }
+        foreach (var box in go.GetComponents<BoxCollider>())
+        {
+            if (!box.enabled)
+            {
+                return false;
+            }
+        }
+        foreach (var button in go.GetComponents<UIButton>())
+        {
+            if (!button.isEnabled)
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+
+    // Typing reaches a field as a tap does: its UIInput takes the text (its onChange runs) and its label shows it;
+    // a field without a UIInput is the label the code reads.
+    public static bool Type(string nameOrPath, string text)
+    {
+        var go = Player.Find(nameOrPath);
+        if (!Reaches(go))
+        {
+            return false;
+        }
+        Player.Execute(() =>
+        {
+            go.GetComponent<UILabel>().text = text;
+            foreach (var input in go.GetComponents<UIInput>())
+            {
+                input.value = text;
+            }
+        });
+        return true;
+    }
+
+    // A drag reaches a slider as a tap does and sets its value (0 to 1; its onChange runs).
+    public static bool Slide(string nameOrPath, float value)
+    {
+        var go = Player.Find(nameOrPath);
+        if (!Reaches(go))
+        {
+            return false;
+        }
+        foreach (var slider in go.GetComponents<UIProgressBar>())
+        {
+            Player.Execute(() => slider.value = value);
+        }
         return true;
     }
 

@@ -98,13 +98,17 @@ namespace UnityEngine
             return true;
         }
 
-        // The first active object with that name, or whose path ends with "a/b/c".
+        // The first active object with that name, or whose path ends with "a/b/c"; "NAME#N" is the N-th of them,
+        // in the order the screen lists them.
         public static GameObject Find(string nameOrPath)
         {
+            var place = nameOrPath.Split('#');
+            int skip = place.Length > 1 ? int.Parse(place[1]) - 1 : 0;
+            nameOrPath = place[0];
             bool isPath = nameOrPath.Contains('/');
             foreach (var go in ActiveObjects)
             {
-                if (isPath ? ("/" + PathOf(go)).EndsWith("/" + nameOrPath) : go.name == nameOrPath)
+                if ((isPath ? ("/" + PathOf(go)).EndsWith("/" + nameOrPath) : go.name == nameOrPath) && skip-- == 0)
                 {
                     return go;
                 }

@@ -140,11 +140,10 @@ public class LobbyTests
         Play.Tap("Gem");
         Assert.Equal("1,000", Label("TradeBg/iconIcon/iconsNum"));
         Assert.Equal("1", Label("TradeBg/gemsIcon/gemsNum"));
-        var slider = Player.Find("TradelRatioBar").GetComponent<UISlider>();
-        Player.Execute(() => slider.value = 0.55f);
+        Play.Slide("TradelRatioBar", 0.55f);
         Assert.Equal("5,000", Label("TradeBg/iconIcon/iconsNum"));
         Assert.Equal("5", Label("TradeBg/gemsIcon/gemsNum"));
-        Player.Execute(() => slider.value = 1f);
+        Play.Slide("TradelRatioBar", 1f);
         Play.Tap("tradeBtn");
         Play.Tap("ConfirmDialog/YesBtn");
         Assert.Equal(0, Play.Account.totalcurrentcredits);

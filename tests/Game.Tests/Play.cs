@@ -3,8 +3,8 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-// The player's part in the tests, as the start (example/Program.cs) does it: start from Init, tap objects by name
-// and wait; and what the game saved, read back from its data folder.
+// The player's part in the tests, as the start (example/Program.cs) does it: start from Init, tap objects by name,
+// type into fields, drag sliders and wait; and what the game saved, read back from its data folder.
 static class Play
 {
     public static void Start()
@@ -20,6 +20,16 @@ static class Play
     public static void Tap(string nameOrPath)
     {
         Assert.True(UICamera.Tap(nameOrPath), "no active object: " + nameOrPath);
+    }
+
+    public static void Type(string nameOrPath, string text)
+    {
+        Assert.True(UICamera.Type(nameOrPath, text), "no active field: " + nameOrPath);
+    }
+
+    public static void Slide(string nameOrPath, float value)
+    {
+        Assert.True(UICamera.Slide(nameOrPath, value), "no active slider: " + nameOrPath);
     }
 
     /// <summary>First start: the comic on the first Loading, then "Later" on the Facebook prompt (an anonymous log-in).</summary>

@@ -71,7 +71,7 @@ public class ServiceTests
         Assert.Empty(Rows("UserFeedback"));
         Assert.Equal(10, Play.Account.totalcurrentcredits);
 
-        Player.Execute(() => form.GeneralComments.text = "More episodes, please");
+        Play.Type("GeneralComments", "More episodes, please");
         Play.Tap("SendBtn");
         Play.Wait(2);
         var row = Assert.Single(Rows("UserFeedback"));
@@ -133,7 +133,7 @@ public class ServiceTests
         Assert.Equal("Please kindly provide your comments/suggestions to help us do better.", Label("RemindInfo"));
         Assert.Empty(Rows("UserRateAPP"));
 
-        Player.Execute(() => RateAppManager.Instance.Suggestion.text = "More episodes");
+        Play.Type("Suggestion", "More episodes");
         Play.Tap("SubmitBtn");
         Play.Wait(2);
         var row = Assert.Single(Rows("UserRateAPP"));

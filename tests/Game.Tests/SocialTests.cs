@@ -196,7 +196,7 @@ public class SocialTests
 
     static void Search(string text)
     {
-        Player.Execute(() => Player.Find("mSearch").GetComponent<UIInput>().value = text);
+        Play.Type("mSearch", text);
     }
 
     [Fact]
