@@ -160,16 +160,16 @@ public sealed class FB
         return (++lastId).ToString();
     }
 
-    static void Answer(FacebookDelegate callback, object json)
+    static void Answer(FacebookDelegate callback, object json, string error = null)
     {
-        callback?.Invoke(new FBResult(Json.Serialize(json)));
+        callback?.Invoke(new FBResult(Json.Serialize(json), error));
     }
 
     // An error answer: the Graph error in the text, and the HTTP status in Error, as the SDK gives it.
     static void GraphError(FacebookDelegate callback, string message, int code)
     {
-        callback?.Invoke(new FBResult(Json.Serialize(new Dictionary<string, object> { { "error", new Dictionary<string, object> {
-            { "message", message }, { "type", "OAuthException" }, { "code", code } } } }), "400 Bad Request"));
+        Answer(callback, new Dictionary<string, object> { { "error", new Dictionary<string, object> {
+            { "message", message }, { "type", "OAuthException" }, { "code", code } } } }, "400 Bad Request");
     }
 
     static Dictionary<string, object> Me(FacebookSettings s, bool withEdges = true)

@@ -174,7 +174,12 @@ public class SocialTests
         Assert.Equal(FacebookSettings.Current.AccessToken, (string)SavedSession()["AccessToken"]);
     }
 
-    static string SavedFile() => Path.Combine(Application.persistentDataPath, Saved().username + "_LocalUserAccount.dat");
+    // The saved account's file: the first name in the saved list.
+    static string SavedFile()
+    {
+        var names = JsonMapper.ToObject<string[]>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "LocalUserAccountNameList.dat")));
+        return Path.Combine(Application.persistentDataPath, names[0] + "_LocalUserAccount.dat");
+    }
 
     static JsonData SavedSession() => JsonMapper.ToObject(File.ReadAllText(SavedFile()));
 
@@ -437,11 +442,7 @@ public class SocialTests
     }
 
     // The account file of the latest log-in, as the game saved it.
-    static UserAccount Saved()
-    {
-        var names = JsonMapper.ToObject<string[]>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "LocalUserAccountNameList.dat")));
-        return JsonMapper.ToObject<UserAccount>(File.ReadAllText(Path.Combine(Application.persistentDataPath, names[0] + "_LocalUserAccount.dat")));
-    }
+    static UserAccount Saved() => JsonMapper.ToObject<UserAccount>(File.ReadAllText(SavedFile()));
 
     // A row another player's game wrote on the server.
     static void Row(string className, params object[] keysAndValues)
