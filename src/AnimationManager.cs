@@ -509,6 +509,7 @@ public class AnimationManager : MonoBehaviour {
 			break;
 		case AnimClip.KingRandomRun:
 			StartKingRandomRunAnimation();
+			mOnAnimationCompleted = null; // the leg's end is its TweenPosition's OnKingRandomRunFinished
 			break;
 		case AnimClip.KingTimeout:
 			mOnAnimationCompleted = OnStrikeBackLoopIdleCompleted;
@@ -650,6 +651,29 @@ public class AnimationManager : MonoBehaviour {
 			int orientation = tweenPositionComponent.to.x > tweenPositionComponent.from.x ? 0 : 1;
 			mFramesInfo.SetKingRandomRunOrientation(orientation);
 		}
+	}
+
+	// The King sprite's TweenPosition finished a leg: he stands, tappable, for the wait time, then runs on; after the
+	// last leg the strike-back clip ends the friend's game (StrikeBackKing) or he goes back to his idle (MainGame).
+	public void OnKingRandomRunFinished() {
+		if (mCurrentKingRandomRunCount == -1) {
+			mCurrentKingRandomRunCount = mKingRandomRunCount;
+			if (SceneManager.TargetScene.SceneName.Equals ("StrikeBackKing")) {
+				PlayAnimation(GetStrikeBackAnimClip(mStrikeType));
+				return;
+			}
+			MenuHelper.EnableMenu(true);
+			MaskManager.Instance.HideMask();
+			StartAnimation(AnimClip.KingPuppyIdle);
+		} else {
+			int runCount = mCurrentKingRandomRunCount; // a catch that has ended has run the next leg already
+			ExecuteTimer.ExecuteAfterSeconds(GetKingRandomRunWaitTime(), ()=> {
+				if (!mIsKingRandomRunClicked && runCount == mCurrentKingRandomRunCount) {
+					StartAnimation(AnimClip.KingRandomRun);
+				}
+			});
+		}
+		King.GetComponent<BoxCollider>().enabled = true;
 	}
 
 	public void StopAllAniamtion() {

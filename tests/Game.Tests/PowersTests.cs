@@ -3,7 +3,8 @@ using UnityEngine;
 using Xunit;
 
 // The bonus powers: the puppy's tricks on three bonus symbols (job 6), feeding and healing the puppy (job 7) and
-// striking back the king on his winning line (job 8), each from a new device through the first spin's reels.
+// striking back the king on his winning line (job 8), each from a new device through the first spin's reels; and
+// catching the king, whose run keeps the reels off until it ends.
 public class PowersTests
 {
     // Seeds for the first spin's reels: three BONUS symbols; a winning line with the king's symbol. The reels start
@@ -212,6 +213,30 @@ public class PowersTests
         Assert.Equal(xp + 2 * 30, saved.totalspinedcredits);
         Assert.Equal(credits - 30 + SpinResult.Instance.TotalWin, saved.totalcurrentcredits);
         Assert.Equal(2, StrikeBackHelper.CountRemaining);
+    }
+
+    [Fact]
+    public void CatchTheKing() => Sandbox.Run(typeof(PowersTests), nameof(CatchTheKingBody));
+
+    static void CatchTheKingBody()
+    {
+        // Caught, the king runs off with the reels' buttons gone; his run ends in his idle and the reels spin again.
+        Play.ToEpisode1();
+        Play.Tap("King");
+        Play.Wait(2);
+        var spinButton = DownMenu.Instance.mySpinBtn.GetComponent<BoxCollider>();
+        Assert.False(spinButton.enabled);
+        Assert.True(Player.RunUntil(() => spinButton.enabled, 60), "the king's run never ends");
+        Assert.Equal(AnimClip.KingPuppyIdle, AnimationManager.Instance.mAnimationClip);
+        Play.Tap("mySpinBtn");
+        Play.Wait(5);
+        Play.Tap("OKButton");
+        Play.Wait(15);
+        Assert.Equal(30, Play.SavedAccount().totalspinedcredits);
+
+        // Between spins he can be caught again.
+        Play.Tap("King");
+        Assert.True(Player.RunUntil(() => AnimationManager.Instance.mAnimationClip == AnimClip.StrikeBackDuctTapeWhenCatched, 1));
     }
 
     [Fact]

@@ -346,8 +346,9 @@ public class SocialTests
         Assert.True(UICamera.Tap(RowChild("DynamicInfoRow(Clone)", "Help", "Action/ActionButton")));
         Play.Wait(10);
 
-        // The king's scene lists Blake's request; Help, tap the King (caught, he runs off), then back to the casino
-        // the player came from.
+        // The king's scene lists Blake's request; Help, tap the King (caught, he runs off); after his run the
+        // strike-back clip ends the game: the request is done, Blake gets his chips and a post, and the game goes back
+        // to the casino the player came from.
         Assert.Equal("StrikeBackKing", SceneManager.CurrentScene.SceneName);
         Assert.Equal("Blake Friend", Player.Find("HelpFriendInfoRowTemplate(Clone)/FriendName").GetComponent<UILabel>().text);
         Play.Tap("HelpButton");
@@ -355,8 +356,12 @@ public class SocialTests
         Play.Tap("King");
         Play.Wait(5);
         Assert.StartsWith("Pos", Player.Find("AnimationManager/King").GetComponent<UISprite>().spriteName);
-        Play.Tap("CloseButton");
-        Play.Wait(10);
+        Assert.Empty(FB.Shares);
+        Play.Wait(30);
+        Assert.True(Rows("DynamicInfo").Single(r => r.Get<int>("Type") == (int)DynamicInfoType.HelpMeEarn).Get<bool>("Done"));
+        var helped = Rows("DynamicInfo").Single(r => r.Get<int>("Type") == (int)DynamicInfoType.HelpedMeEarn);
+        Assert.Equal(("100000000000002", 20), (helped.Get<string>("To"), helped.Get<int>("CreditsForFriend")));
+        Assert.Single(FB.Shares);
         Assert.Equal("MainGame", SceneManager.CurrentScene.SceneName);
     }
 
