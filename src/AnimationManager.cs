@@ -540,7 +540,7 @@ public class AnimationManager : MonoBehaviour {
 		mCurrentKingFrameIndex = 0;
 		mCurrentKingFramesInfo = mFramesInfo.GetKingFramesInfo(animationClip); //得到对应King的动画框架
 
-		DestroyPreviousAnimationResource(mPreviousAnimationClip); 
+		DestroyPreviousAnimationResource(animationClip); 
 		mPreviousAnimationClip = animationClip; //保存之前的动画类型
 
 		if (animationClip == AnimClip.KingPuppyIdle) {
@@ -871,7 +871,7 @@ public class AnimationManager : MonoBehaviour {
 	}
 
 	public void PlayLevelGreetingAnimation () {
-		if (!FreeSpinManager.Instance.IsInFreeSpin () || !AutoSpinManager.Instance.IsInAutoSpin ()) {
+		if (!FreeSpinManager.Instance.IsInFreeSpin () && !AutoSpinManager.Instance.IsInAutoSpin ()) {
 			BubbleManager.Instance.SetKingBubblePosition (new Vector3 (-667f, 130f));
 			BubbleManager.Instance.ResetKingBubblePosition ();
 			if (!Global.isStrikeBackPowerActive) {
@@ -992,7 +992,9 @@ public class AnimationManager : MonoBehaviour {
 			StartAnimation(AnimClip.GameWin);
 		}
 		ExecuteTimer.ExecuteForNextUpdate(() => {
-			mAnimationClip = AnimClip.None;
+			if (mAnimationClip != AnimClip.GameWin) {
+				mAnimationClip = AnimClip.None;
+			}
 
 			if (FreeSpinManager.Instance.IsInFreeSpin() || AutoSpinManager.Instance.IsInAutoSpin()) {
 				if (FreeSpinManager.Instance.IsLastFreeSpin() || AutoSpinManager.Instance.IsLastAutoSpin()) {
