@@ -39,6 +39,7 @@ public class BubbleManager : MonoBehaviour
 
     private TweenScale mShowTweener;
     private TweenScale mHideTweener;
+    private int mBubbleRequest;
 
     void Awake()
     {
@@ -87,6 +88,8 @@ public class BubbleManager : MonoBehaviour
             mBubbleContent = RightBubbleContent;
         }
 
+        mShowTweener = mBubblePanel.GetComponents<TweenScale>().FirstOrDefault(t => t.tweenGroup == 0);
+        mHideTweener = mBubblePanel.GetComponents<TweenScale>().FirstOrDefault(t => t.tweenGroup == 1);
         mBubbleContent.text = words;
         SetKingBubblePosition(position);
         mBubblePanel.SetActive(true);
@@ -107,6 +110,9 @@ public class BubbleManager : MonoBehaviour
             mBubbleContent = RightBubbleContent;
         }
 
+        mShowTweener = mBubblePanel.GetComponents<TweenScale>().FirstOrDefault(t => t.tweenGroup == 0);
+        mHideTweener = mBubblePanel.GetComponents<TweenScale>().FirstOrDefault(t => t.tweenGroup == 1);
+        mBubbleRequest++;
         StopCoroutine("ShowKingBubbleEnumerator");
         StartCoroutine("ShowKingBubbleEnumerator", words);
         mBubblePanel.SetActive(true); 
@@ -218,8 +224,13 @@ public class BubbleManager : MonoBehaviour
         mHideTweener.ResetToBeginning();
         mHideTweener.PlayForward();
 
+        int request = mBubbleRequest;
         ExecuteTimer.ExecuteAfterSeconds(mHideTweener.duration, () =>
         {
+            if (request != mBubbleRequest)
+            {
+                return;
+            }
             mHideTweener.enabled = false;
             IsBubbleShowing = false;
             HideKingBubble();
