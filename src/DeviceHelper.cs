@@ -46,6 +46,12 @@ public class DeviceHelper
         var query = ParseObject.GetQuery("Device").WhereEqualTo(DeviceHelper.Columns.hwid, hwid);
         query.FindAsync().ContinueWith(t =>
         {
+            if (t.IsFaulted || t.IsCanceled)
+            {
+                Debug.LogError("Device query failed: " + t.Exception);
+                return;
+            }
+
             IEnumerable<ParseObject> result = t.Result;
             if (result != null && result.GetEnumerator().MoveNext())
             {
