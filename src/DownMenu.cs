@@ -329,7 +329,7 @@ public class DownMenu : MonoBehaviour {
         BonusGameRewardInfo.GetComponent<TweenScale>().onFinished.Add(new EventDelegate(delegate ()
         {
             BonusGameRewardInfo.transform.parent.GetComponent<UIPanel>().sortingOrder = 2;
-        }));
+        }) { oneShot = true });
         BonusGameRewardInfo.GetComponent<TweenScale>().ResetToBeginning();
         BonusGameRewardInfo.GetComponent<TweenScale>().enabled = true;
         BonusGameRewardInfo.GetComponent<UILabel>().text = rewardText;
@@ -448,6 +448,7 @@ public class DownMenu : MonoBehaviour {
     void HideHigherBetInfo()
     {
         StopCoroutine("ShowHigherBetInfo");
+        myHigherBetInfo.SetActive(false);
     }
 
     void ClickHandler(GameObject button)
@@ -621,6 +622,7 @@ public class DownMenu : MonoBehaviour {
     public void DisableBetButtonClickEvent()
     {
         StopCoroutine("ShowHigherBetInfo");
+        myHigherBetInfo.SetActive(false);
         StopCoroutine("FlashRaiseBetBtn");
         myReduceBetBtn.gameObject.GetComponent<UIButton>().SetState(UIButtonColor.State.Disabled, true);
         myReduceBetBtn.gameObject.GetComponent<BoxCollider>().enabled = false;

@@ -10,6 +10,8 @@ public class EventDelegate
 
     private readonly Callback mCallback;
 
+    public bool oneShot;
+
     public EventDelegate(Callback call)
     {
         mCallback = call;
@@ -39,6 +41,10 @@ public class EventDelegate
         {
             if (del != null)
             {
+                if (del.oneShot)
+                {
+                    list.Remove(del);
+                }
                 del.Execute();
             }
         }
