@@ -160,6 +160,7 @@ public class FacebookHelper
             if (t.IsCanceled) 
             {
                 Logger.Log("FacebookHelper:GetFriendListAsync task canceled");
+                taskSource.SetCanceled();
                 return;
             }
             if (t.Result.NetworkingEvent == NetworkingEvent.FB_GetFriendListSuccess)
@@ -203,6 +204,7 @@ public class FacebookHelper
             if (t.IsCanceled)
             {
                 Logger.Log("FacebookHelper:GetInvitableFriendListAsync task canceled");
+                taskSource.SetCanceled();
                 return;
             }
             if (t.Result.NetworkingEvent == NetworkingEvent.FB_GetInvitableFriendsSuccess)
