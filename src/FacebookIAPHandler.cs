@@ -381,7 +381,7 @@ public class FacebookIAPHandler : MonoBehaviour
             foreach (object priceData in priceList)
             {
                 Dictionary<string, object> priceDataDictionary = (Dictionary<string, object>)priceData;
-                productPackage.price[(string)priceDataDictionary["currency"]] = (double)priceDataDictionary["amount"];
+                productPackage.price[(string)priceDataDictionary["currency"]] = Convert.ToDouble(priceDataDictionary["amount"]);
                 
                 Debug.Log(productPackage.url + " " + productPackage.price[(string)priceDataDictionary["currency"]]);
             }
