@@ -128,7 +128,7 @@ public class FacebookJavaScriptSdkHelper : IFacebookHelper
     public MyTask<NetworkingEvent> FeedAsync(string toId = "", string link = "", string linkName = "", string linkCaption = "", string linkDescription = "", string picture = "", string mediaSource = "", string actionName = "", string actionLink = "", string reference = "", Dictionary<string, string[]> properties = null)
     {
         feedTaskSource = new MyTaskCompletionSource<NetworkingEvent>();
-		link = "https://www.game-links.example/api/trackfacebookclick?redirect=" + link;
+		link = "https://www.game-links.example/api/trackfacebookclick?redirect=" + Uri.EscapeDataString(link ?? string.Empty);
         Application.ExternalCall("FBFeed", toId, link, linkName, linkCaption, linkDescription, picture, reference);
 
         return feedTaskSource.Task;
@@ -188,7 +188,7 @@ public class FacebookJavaScriptSdkHelperObject : MonoBehaviour
 
     public void FacebookLoginCallback(string result)
     {
-        Logger.LogVerbose("The FacebookLoginCallback is called, result: " + (result ?? "null"));
+        Logger.LogVerbose("The FacebookLoginCallback is called, result: " + (result == null ? "null" : "received"));
         if (string.IsNullOrEmpty(result))
         {
             FacebookJavaScriptSdkHelper.Instance.loginTaskSource.SetResult(NetworkingEvent.FB_LoginFailed);
@@ -245,6 +245,11 @@ public class FacebookJavaScriptSdkHelperObject : MonoBehaviour
             return;
         }
         var dictionary = Json.Deserialize(result) as Dictionary<String, object>;
+        if (dictionary == null)
+        {
+            FacebookJavaScriptSdkHelper.Instance.appRequestTaskSource.SetResult(NetworkingEvent.FB_InviteFriendFailed);
+            return;
+        }
         string error = getDataValueForKey(dictionary, "error");
         string cancel = getDataValueForKey(dictionary, "cancel");
         string request = getDataValueForKey(dictionary, "request");
@@ -274,6 +279,11 @@ public class FacebookJavaScriptSdkHelperObject : MonoBehaviour
             return;
         }
         var dictionary = Json.Deserialize(result) as Dictionary<String, object>;
+        if (dictionary == null)
+        {
+            FacebookJavaScriptSdkHelper.Instance.feedTaskSource.SetResult(NetworkingEvent.FB_PostFailed);
+            return;
+        }
         string error = getDataValueForKey(dictionary, "error");
         string cancel = getDataValueForKey(dictionary, "cancel");
         string post_id = getDataValueForKey(dictionary, "post_id");
@@ -312,6 +322,10 @@ public class FacebookJavaScriptSdkHelperObject : MonoBehaviour
             object result;
             if (dict.TryGetValue(key, out result))
             {
+                if (result is Dictionary<String, object>)
+                {
+                    return Json.Serialize(result);
+                }
                 return (string)result;
             }
             return string.Empty;

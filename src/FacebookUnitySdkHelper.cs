@@ -25,7 +25,7 @@ public class FacebookUnitySdkHelper : IFacebookHelper
         MyTaskCompletionSource<NetworkingEvent> taskSource = new MyTaskCompletionSource<NetworkingEvent>();
         FB.LogInWithReadPermissions(scope, delegate (FBResult result)
         {
-            Logger.LogVerbose("LoginFacebookAsync, result: " + result.Text);
+            Logger.LogVerbose("LoginFacebookAsync, result: " + (result.Text == null ? "null" : "received"));
             NetworkingEvent networkingEvent;
             if (!string.IsNullOrEmpty(result.Error))
             {
@@ -210,7 +210,7 @@ public class FacebookUnitySdkHelper : IFacebookHelper
                 }
             }
         };
-        link = "https://www.game-links.example/api/trackfacebookclick?redirect=" + link;
+        link = "https://www.game-links.example/api/trackfacebookclick?redirect=" + Uri.EscapeDataString(link ?? string.Empty);
         FB.ShareLink(link, linkName, linkDescription,
                      picture, callback);
         return taskSource.Task;
