@@ -71,7 +71,7 @@ public class FacebookJavaScriptSdkHelper : IFacebookHelper
     public void API(string url, HttpMethod method, Dictionary<string, string> formData, Action<FBResult> action)
     {
         Logger.Log("Start to call FacebookRestHelper.Instance.API");
-        FacebookRestHelper.API(url, null, action);
+        FacebookRestHelper.API(url, formData, action);
     }
 
     public MyTask<FacebookResult<string>> GetDeepLinkAsync()

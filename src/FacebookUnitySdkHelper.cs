@@ -104,10 +104,10 @@ public class FacebookUnitySdkHelper : IFacebookHelper
     public void API(string url, HttpMethod method, Dictionary<string, string> formData, Action<FBResult> action)
     {
         Logger.Log("Start to call FB.API");
-        FB.API(url, HttpMethod.GET, delegate (FBResult result) {
+        FB.API(url, method, delegate (FBResult result) {
             IsAccessTokenExpired(result.Text);
             action(result);
-        });
+        }, formData);
     }
 
     public MyTask<FacebookResult<string>> GetDeepLinkAsync()

@@ -82,7 +82,7 @@ public sealed class FB
         AccessTokenExpiresAt = default(DateTime);
     }
 
-    public static void API(string query, HttpMethod method, FacebookDelegate callback)
+    public static void API(string query, HttpMethod method, FacebookDelegate callback, Dictionary<string, string> formData = null)
     {
         var s = FacebookSettings.Current;
         if (!IsLoggedIn || string.IsNullOrEmpty(AccessToken))
