@@ -7,6 +7,7 @@ public class FlyAnimation : MonoBehaviour
 {
     private static FlyAnimation mFlyAnimationGameObj;
     private List<CoroutineTask> mCoroutineTaskList = new List<CoroutineTask>();
+    private List<GameObject> mFlyObjList = new List<GameObject>();
 
     [SerializeField]
     private Texture2D mCoinTexture;
@@ -37,6 +38,7 @@ public class FlyAnimation : MonoBehaviour
         coin.transform.parent = transform;
         coin.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
         coin.SetActive(false);
+        mFlyObjList.Add(coin);
         return coin;
     }
 
@@ -52,6 +54,7 @@ public class FlyAnimation : MonoBehaviour
         gem.transform.parent = transform;
         gem.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
         gem.SetActive(false);
+        mFlyObjList.Add(gem);
         return gem;
     }
 
@@ -74,6 +77,14 @@ public class FlyAnimation : MonoBehaviour
             task.Stop();
         }
         mCoroutineTaskList.Clear();
+        foreach (var flyObj in mFlyObjList)
+        {
+            if (flyObj != null)
+            {
+                Destroy(flyObj);
+            }
+        }
+        mFlyObjList.Clear();
     }
 
     public void PlayGemFlyAnimation(Vector2 startPosition, Vector2 endPosition, float flySeconds, int gemNum, Action onFlyFinished)
@@ -111,10 +122,12 @@ public class FlyAnimation : MonoBehaviour
         flyObj.SetActive(true);
         int currentFrame = 0;
         int totalFrame = (int)(flySeconds * 60);
+        float elapsedSeconds = 0f;
         while (true)
         {
             if (currentFrame > totalFrame)
             {
+                mFlyObjList.Remove(flyObj);
                 if (flyObj != null)
                 {
                     DestroyImmediate(flyObj, true);
@@ -137,7 +150,8 @@ public class FlyAnimation : MonoBehaviour
             {
                 flyObj.transform.localPosition = GetCurrentPosition(startPosition, endPosition, totalFrame, currentFrame);
             }
-            currentFrame++;
+            elapsedSeconds += Time.deltaTime;
+            currentFrame = (int)(elapsedSeconds * 60);
             yield return null;
         }
     }
