@@ -197,7 +197,7 @@ public class FramesInfo {
 		Frame[] frames = null;
 		switch (animationClip) {
 			case AnimClip.KingPuppyIdle:		frames = mPuppyIdelFrames; break;
-			case AnimClip.KingPuppyStop:		frames = mKingStopFrames; break;			
+			case AnimClip.KingPuppyStop:		frames = mPuppyStopFrames; break;			
 		}
 		return frames;
 	}
