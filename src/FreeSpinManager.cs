@@ -217,13 +217,14 @@ public class FreeSpinManager : MonoBehaviour
 	#region free spin flow
 	IEnumerator PlayStartFreeSpinAnimation ()
 	{
+		HighlightVine.gameObject.SetActive (true);
 		HighlightVine.color = new Color (HighlightVine.color.r, HighlightVine.color.g, HighlightVine.color.b, 0f);
-		HighlightBgFrame.color = new Color (HighlightVine.color.r, HighlightVine.color.g, HighlightVine.color.b, 0f);
+		HighlightBgFrame.color = new Color (HighlightBgFrame.color.r, HighlightBgFrame.color.g, HighlightBgFrame.color.b, 0f);
 		yield return null;
 
 		while (true) {
 			HighlightVine.color = new Color (HighlightVine.color.r, HighlightVine.color.g, HighlightVine.color.b, Mathf.Lerp (HighlightVine.color.a, 1f, mFreeSpinTransitionTime));
-			HighlightBgFrame.color = new Color (HighlightVine.color.r, HighlightVine.color.g, HighlightVine.color.b, Mathf.Lerp (HighlightVine.color.a, 1f, mFreeSpinTransitionTime));
+			HighlightBgFrame.color = new Color (HighlightBgFrame.color.r, HighlightBgFrame.color.g, HighlightBgFrame.color.b, Mathf.Lerp (HighlightVine.color.a, 1f, mFreeSpinTransitionTime));
 			yield return null;
 			if (HighlightVine.color.a > 0.99) {
 				break;
@@ -234,17 +235,17 @@ public class FreeSpinManager : MonoBehaviour
 
 	IEnumerator PlayEndFreeSpinAnimation ()
 	{
-		HighlightVine.gameObject.SetActive (false);
-		HighlightBgFrame.gameObject.SetActive (false);
 
 		while (true) {
 			HighlightVine.color = new Color (HighlightVine.color.r, HighlightVine.color.g, HighlightVine.color.b, Mathf.Lerp (HighlightVine.color.a, 0f, mFreeSpinTransitionTime));
-			HighlightBgFrame.color = new Color (HighlightVine.color.r, HighlightVine.color.g, HighlightVine.color.b, Mathf.Lerp (HighlightVine.color.a, 0f, mFreeSpinTransitionTime));
+			HighlightBgFrame.color = new Color (HighlightBgFrame.color.r, HighlightBgFrame.color.g, HighlightBgFrame.color.b, Mathf.Lerp (HighlightVine.color.a, 0f, mFreeSpinTransitionTime));
 			yield return null;
 			if (HighlightVine.color.a < 0.01) {
 				break;
 			}
 		}
+		HighlightVine.gameObject.SetActive (false);
+		HighlightBgFrame.gameObject.SetActive (false);
 		StopCoroutine ("PlayEndFreeSpinAnimation");
 	}
 
