@@ -74,6 +74,8 @@ public class FriendHelpManager : MonoBehaviour
         }
         else
         {
+            CongratulationLabel.SetActive(false);
+            ExplainLabel.SetActive(true);
             foreach (var helpMeInfo in helpMeList)
             {
                 var row = Instantiate(HelpFriendInfoRowTemplate).GetComponent<HelpFriendInfoRow>();
