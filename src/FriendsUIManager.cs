@@ -261,6 +261,7 @@ public class FriendsUIManager : MonoBehaviour
         if (mSelectedFriendInfo != null)
         {
             mSelectedFriendInfo.SetOnNewDynamicInfosGotCallback(null);
+            mSelectedFriendInfo.SetOnNoDynamicInfoGotCallback(null);
         }
     }
 
@@ -362,6 +363,7 @@ public class FriendsUIManager : MonoBehaviour
         EnableFriendsPanel(!show);
 
         mSelectedFriendInfo.SetOnNewDynamicInfosGotCallback(null);
+        mSelectedFriendInfo.SetOnNoDynamicInfoGotCallback(null);
 
         mFriendPicture_DynamicInfosUI.spriteName = "FacebookAnonymousPic";
 
@@ -896,11 +898,11 @@ public class FriendsUIManager : MonoBehaviour
                         mSelectedInvitableFriendInfos.Remove(row.InvitableFriendInfo);
                         continue;
                     }
-                    if (!mSelectedFriendInfos.Contains(row.FriendInfo))
+                    if (row.FriendInfo != null && !mSelectedFriendInfos.Contains(row.FriendInfo))
                     {
                         mSelectedFriendInfos.Add(row.FriendInfo);
                     }
-                    if (!mSelectedInvitableFriendInfos.Contains(row.InvitableFriendInfo))
+                    if (row.InvitableFriendInfo != null && !mSelectedInvitableFriendInfos.Contains(row.InvitableFriendInfo))
                     {
                         mSelectedInvitableFriendInfos.Add(row.InvitableFriendInfo);
                     }
