@@ -383,6 +383,7 @@ public class GamePlayer
         this.isFreeSpin = isFreeSpin;
         ProcessBonusGameBeforeSpin(bet, playLines, isFreeSpin);
 
+        shouldSlowDownFreeSpins = false;
         if (GetFreeSpinResult().GetTotalLightsCollected() == 4)
         {
             shouldSlowDownFreeSpins = !UnityEngine.Random.Range(0, 3).Equals(0);
