@@ -383,7 +383,7 @@ public class Global
         {
             ScreenType = 0;
         }
-        else if (((float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height) <= 1.78)
+        else
         {
             ScreenType = 1;
         }
