@@ -72,7 +72,7 @@ public class InboxUIManager : MonoBehaviour
 
 		if ( show )
 		{
-			int UnreadMessageCount = User.AllInboxItemList.Count;
+			int UnreadMessageCount = User.AllInboxItemList.Count( item => !item.Done && ( item.Type == DynamicInfoType.InviteNewFriendWithGifts || item.Type == DynamicInfoType.FriendJoiningGameBonus ) );
 
 			if ( UnreadMessageCount > 0 )
 			{
