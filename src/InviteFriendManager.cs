@@ -27,7 +27,6 @@ public class InviteFriendManager
 			}
 			else if ( t.Result == NetworkingEvent.FB_InviteFriendCanceled )
 			{
-				inviteTask.SetCanceled();
 				inviteTask.SetResult( false );
 
 
