@@ -134,7 +134,7 @@ public class LevelUpManager {
 		int achievedLevel = GetAchievedLevel (totalSpinedChips);
 
 		float progress = 0;
-		if (achievedLevel == 51) { //当处于最后一个level时
+		if (totalSpinedChips >= this.AllLevelUpExperiences.Last ().Last ()) { //当处于最后一个level时
 			
 			progress = 0;
 
