@@ -230,34 +230,37 @@ public class LimitedTimeOfferManager
         GetAllRemoteOffersAsync((limitedTimeOfferList) =>
                                 {
                                     Logger.Log("GetAllRemoteOffersAsync-callback");
-                                    var limitOfferOfGems = limitedTimeOfferList.First(o => o.Type == LimitedTimeOfferType.FirstTimeDeal_Gems);
-                                    var limitOfferOfChips = limitedTimeOfferList.First(o => o.Type == LimitedTimeOfferType.FirstTimeDeal_Chips);
-                                    var limitOfferOfHoliday = limitedTimeOfferList.First(o => o.Type == LimitedTimeOfferType.HolidayDeal);
-                                    var limitOfferOfRegular = limitedTimeOfferList.First(o => o.Type == LimitedTimeOfferType.RegularDeal);
+                                    var limitOfferOfGems = limitedTimeOfferList.FirstOrDefault(o => o.Type == LimitedTimeOfferType.FirstTimeDeal_Gems);
+                                    var limitOfferOfChips = limitedTimeOfferList.FirstOrDefault(o => o.Type == LimitedTimeOfferType.FirstTimeDeal_Chips);
+                                    var limitOfferOfHoliday = limitedTimeOfferList.FirstOrDefault(o => o.Type == LimitedTimeOfferType.HolidayDeal);
+                                    var limitOfferOfRegular = limitedTimeOfferList.FirstOrDefault(o => o.Type == LimitedTimeOfferType.RegularDeal);
 
-                                    var limitedTimeOfferOutOfChips = limitedTimeOfferList.First(o => o.Type == LimitedTimeOfferType.OutOfChipsDeal);
+                                    var limitedTimeOfferOutOfChips = limitedTimeOfferList.FirstOrDefault(o => o.Type == LimitedTimeOfferType.OutOfChipsDeal);
 
-                                    if (AllowToGetOffer(limitOfferOfChips))
+                                    if (limitOfferOfChips != null && AllowToGetOffer(limitOfferOfChips))
                                     {
                                         if (LocalUserAccount.GetInstance().IsFirstTimeDeal_Chips)
                                         {
                                             OnRemoteLimitedTimeOfferGot(limitOfferOfChips);
                                         }
-                                        if (LocalUserAccount.GetInstance().IsFirstTimeDeal_Gems)
+                                        if (LocalUserAccount.GetInstance().IsFirstTimeDeal_Gems && limitOfferOfGems != null)
                                         {
                                             OnRemoteLimitedTimeOfferGot(limitOfferOfGems);
                                         }
                                     }
-                                    else if (AllowToGetOffer(limitOfferOfHoliday))
+                                    else if (limitOfferOfHoliday != null && AllowToGetOffer(limitOfferOfHoliday))
                                     {
                                         OnRemoteLimitedTimeOfferGot(limitOfferOfHoliday);
                                     }
-                                    else if (AllowToGetOffer(limitOfferOfRegular))
+                                    else if (limitOfferOfRegular != null && AllowToGetOffer(limitOfferOfRegular))
                                     {
                                         OnRemoteLimitedTimeOfferGot(limitOfferOfRegular);
                                     }
 
-                                    OnRemoteLimitedTimeOfferGot(limitedTimeOfferOutOfChips);
+                                    if (limitedTimeOfferOutOfChips != null)
+                                    {
+                                        OnRemoteLimitedTimeOfferGot(limitedTimeOfferOutOfChips);
+                                    }
                                     
                                 });
         
@@ -315,7 +318,7 @@ public class LimitedTimeOfferManager
                 {
                     Logger.Log("GetAllRemoteOffersAsync:GetAllLimitedTimeOffersAsync task canceled");
                 }
-                else if (t.IsSuccess && t.Result.Any())
+                else if (t.IsSuccess)
                 {
                     Logger.LogVerbose("Get LimitedTimeOffers successfully");
                     
