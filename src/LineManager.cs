@@ -176,6 +176,10 @@ public class LineManager : MonoBehaviour
         {
             foreach (UISprite icon in wheelIcons)
             {
+                if (icon == null)
+                {
+                    continue;
+                }
                 string spriteName = icon.GetComponent<UISprite>().spriteName;
                 SlotsConstants.Symbols symbol = SlotsConstants.Symbols.WILD;
                 if (IconManager.Instance.GetSymbolBySprite(icon, out symbol))
@@ -435,8 +439,8 @@ public class LineManager : MonoBehaviour
                     if (!bigSprite.spriteName.Contains("Null"))
                     {
                         showIcons.SetValue(bigSprite, index);
-                        index++;
                     }
+                    index++;
                 }
             }
 
