@@ -48,6 +48,7 @@ public class LockWheelsManager : MonoBehaviour {
 	public bool isLockedWheel = false;
 
 	private int expectedLockBtnIndex;
+	private Coroutine[] lockBgAnimations = new Coroutine[4];
 
 
 	private int tradedCredits = 0; //coin amount will use to trade for gems
@@ -224,7 +225,7 @@ public class LockWheelsManager : MonoBehaviour {
 		//init TradelRatioBar
 		UISlider slider = mTradeByCoins.transform.FindChild("TradelRatioBar").GetComponent<UISlider> ();
 		slider.value = 0f;
-		slider.onChange.Add (new EventDelegate (() => {
+		EventDelegate.Set (slider.onChange, new EventDelegate (() => {
 			ShowTradeAreaInfo (slider.value);
 		}));
 
@@ -388,7 +389,7 @@ public class LockWheelsManager : MonoBehaviour {
 			bubbleBox.gameObject.SetActive (true);
 
 			StopCoroutine ("ShowOrHideAllLocksAndChains");
-			StartCoroutine(ShowOrHideAllLocksAndChains (true));
+			StartCoroutine("ShowOrHideAllLocksAndChains", true);
 			PopupWindowManager.Instance.ShowOtherPopupWindow (PopupWindowManager.PopupWindowType.None);
 		} 
 		//not first
@@ -405,7 +406,7 @@ public class LockWheelsManager : MonoBehaviour {
 		LocalUserAccount.GetInstance ().HasShownLockReelDemo = true;
 
 		StopCoroutine ("ShowOrHideAllLocksAndChains");
-		StartCoroutine(ShowOrHideAllLocksAndChains (false));
+		StartCoroutine("ShowOrHideAllLocksAndChains", false);
 
 		bubbleBox.gameObject.SetActive (false);
 		PopupWindowManager.Instance.CloseOtherPopupWindow (PopupWindowManager.PopupWindowType.None);
@@ -414,7 +415,7 @@ public class LockWheelsManager : MonoBehaviour {
 	public void ShowWheelLock( int wheelNumber )
 	{
 		StopCoroutine("ShowLocksAnimation");
-		StartCoroutine (ShowLocksAnimation (wheelNumber));
+		StartCoroutine ("ShowLocksAnimation", wheelNumber);
 	}
 
 	private void HideAllLocks()
@@ -534,10 +535,10 @@ public class LockWheelsManager : MonoBehaviour {
 		LockWheelGroup [i].gameObject.SetActive (bShow);
 		LockWheelGroup[i].transform.FindChild("Lock").FindChild("GemsNotEnoughTip").gameObject.SetActive(false);
 
-		StopCoroutine ("PlayLockBgAnimation");
+		if (lockBgAnimations [i] != null) StopCoroutine (lockBgAnimations [i]);
 		if (bShow) 
 		{
-			StartCoroutine (PlayLockBgAnimation (LockWheelGroup [i].transform.FindChild ("Lock").FindChild ("Bg").gameObject));
+			lockBgAnimations [i] = StartCoroutine (PlayLockBgAnimation (LockWheelGroup [i].transform.FindChild ("Lock").FindChild ("Bg").gameObject));
 		}
 
 		WheelGemsIcon[i].gameObject.SetActive( bShow );

@@ -31,6 +31,12 @@ public class EventDelegate
         }
     }
 
+    public static void Set(List<EventDelegate> list, EventDelegate del)
+    {
+        list.Clear();
+        list.Add(del);
+    }
+
     public static void Execute(List<EventDelegate> list)
     {
         if (list == null)

@@ -27,6 +27,8 @@ namespace UnityEngine
 
         public void StopCoroutine(string methodName) => Coroutines.Stop(this, methodName);
 
+        public void StopCoroutine(Coroutine routine) => routine.done = true;
+
         public void StopAllCoroutines() => Coroutines.Stop(this, null);
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Coroutines.AddInvoke(this, methodName, time, repeatRate);
