@@ -93,7 +93,7 @@ public class Logger : MonoBehaviour
 
         List<LogInfo> infoList = null;
 
-        if (LogInfoList.Any())
+        if (LogInfoList.Count > 0)
         {
             lock (LogInfoList)
             {
@@ -102,7 +102,7 @@ public class Logger : MonoBehaviour
                 int itemCount = infoList.Count < mMaxLogItemCount ? infoList.Count : mMaxLogItemCount;
                 infoList = infoList.GetRange(0, itemCount);
 
-                LogInfoList.Clear();
+                LogInfoList.RemoveRange(0, itemCount);
             }
         }
 
@@ -113,7 +113,7 @@ public class Logger : MonoBehaviour
             {
                 GameObject[] logLabelArray = labelArray.Select(c => c.gameObject).ToArray<GameObject>();
 
-                for (int i = 0; i < infoList.Count; i++)
+                for (int i = 0; i < infoList.Count + logLabelArray.Length - mMaxLogItemCount; i++)
                 {
                     if (i < logLabelArray.Length)
                     {
