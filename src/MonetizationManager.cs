@@ -161,7 +161,7 @@ public class MonetizationManager : MonoBehaviour
 
     public void StopShowingNotice()
     {
-        StopCoroutine("ShowMonetizationOption");
+        StopCoroutine("ShowContextButton");
         Global.CanShowNoticeInMessageBox = false;
         HideAllMonetizationBtns();
     }
