@@ -66,7 +66,7 @@ public class NavigationManager : MonoBehaviour {
                 NextBtn.SetActive(true);
             }
         } else if (mCurrentChapter == 6) { // Last page
-            GoBtn.SetActive(false);
+            GoBtn.SetActive(true);
 
             if (Global.IsWebPlayer){
                 PreBtn.SetActive(true);
@@ -125,7 +125,7 @@ public class NavigationManager : MonoBehaviour {
 				UpdateNavigationPoints();
 				if(mCurrentChapter == 6)
 				{
-					GoBtn.SetActive(false);
+					GoBtn.SetActive(true);
 					GoBtn.GetComponent<BoxCollider>().enabled=true;
 					GoBtn.GetComponent<UIButton>().state = UIButtonColor.State.Normal;
 				}
