@@ -151,6 +151,9 @@ public class LevelUpManager {
 	public static void InvokeLevelUpEvent () {
 		if (OnLevelUpEvent != null) {
 			ExecuteTimer.ExecuteInMainThread (() => {
+				if (OnLevelUpEvent == null) {
+					return;
+				}
 				LevelProperties levelProperities = LevelUpManager.GetCurrentLevelProperties ();
 				foreach (OnLevelUpCallback callback in OnLevelUpEvent.GetInvocationList()) {
 					try {

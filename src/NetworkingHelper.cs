@@ -24,6 +24,10 @@ public static class NetworkingHelper
         {
             ExecuteTimer.ExecuteInMainThread(() =>
             {
+                if (OnNetworkingEvent == null)
+                {
+                    return;
+                }
                 foreach (var item in OnNetworkingEvent.GetInvocationList())
                 {
                     try
