@@ -280,7 +280,7 @@ public class ParseHelper
 
                     BaasBoxRestHelper.Instance.QueryRecord("ParseUsers", conditions, new Action<string>(delegate(string result)
                     {
-                        if (!string.IsNullOrEmpty(result) && !result.Contains("[]"))
+                        if (!string.IsNullOrEmpty(result))
                         {
                             string id = BaasBoxRestHelper.Instance.getRecordId(result);
                             if (!string.IsNullOrEmpty(id))
@@ -538,7 +538,7 @@ public class ParseHelper
             {
                 Dictionary<string, object> parseUserData = new Dictionary<string, object>();
 
-                if (!string.IsNullOrEmpty(result) && !result.Contains("[]"))
+                if (!string.IsNullOrEmpty(result) && !string.IsNullOrEmpty(BaasBoxRestHelper.Instance.getRecordId(result)))
                 {
                     // Set Parse User Data
                     SetParseUserData(userAccount, parseUserData, false);
