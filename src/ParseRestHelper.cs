@@ -71,7 +71,7 @@ public class ParseRestHelper
         // A failure is logged only when its error text is non-empty.
         if (cloudRequest.isDone && cloudRequest.error == null && cloudRequest.progress == 1f)
         {
-            Logger.Log(result);
+            Logger.Log("ParseRestAPI answered");
         }
         else if (!string.IsNullOrEmpty(error))
         {

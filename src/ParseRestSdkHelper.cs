@@ -76,7 +76,6 @@ public class ParseRestSdkHelper : IParseHelper
                     Logger.LogVerbose("sessionToken: " + (String.IsNullOrEmpty(sessionToken) ? string.Empty : "<hidden>") + ", objectId" + (objectId ?? string.Empty));
                     
                     if(String.IsNullOrEmpty(resultError) || !String.IsNullOrEmpty(sessionToken) || !String.IsNullOrEmpty(objectId)){
-                        taskSource.SetSuccess();    
                         UserAccount newUserAccount = NewUserAccount(resultObject);
                         if(newUserAccount == null){
                             taskSource.SetResult(null);
@@ -85,6 +84,7 @@ public class ParseRestSdkHelper : IParseHelper
                         
                         newUserAccount.IsNewUser = newUserAccount.createdAt.Equals(newUserAccount.updatedAt);
                         newUserAccount.IsFacebookLogined = true;
+                        taskSource.SetSuccess();
                         taskSource.SetResult(newUserAccount);                        
                         Logger.LogVerbose("LoginParseAsync successfully in ParseRestSdkHelper");
                     }else{
@@ -485,7 +485,7 @@ public class ParseRestSdkHelper : IParseHelper
         var appVersion = Global.Version.AppVersion.Split('.').First();
         Dictionary<string, object> where = new Dictionary<string, object>
         {
-            {"GAVersion", new Dictionary<string, object>{{ "$regex", "^" + appVersion }}},
+            {"GAVersion", new Dictionary<string, object>{{ "$regex", "^" + appVersion + "(\\.|$)" }}},
         };
         var query = "where=" + JsonMapper.ToJson(where);
         return GetDataFromQueryAsync("LimitedTimeOffers", query);
@@ -688,7 +688,7 @@ public class ParseRestSdkHelper : IParseHelper
     }
     
     private static bool CheckErrorForResult(string result){
-        Logger.Log("CheckError for result: " + result);
+        Logger.Log("CheckError for result");
         bool CheckResult = false;
         try{
             if(!String.IsNullOrEmpty(result)){
@@ -702,7 +702,7 @@ public class ParseRestSdkHelper : IParseHelper
                 CheckResult = true;
             }
         }catch(Exception e){
-            Logger.LogError("Throw exception when CheckErrorForResult: " + result + "\n exception: " + e);
+            Logger.LogError("Throw exception when CheckErrorForResult, exception: " + e);
             CheckResult = true;
         }
         return CheckResult;

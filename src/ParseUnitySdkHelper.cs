@@ -652,7 +652,7 @@ public class ParseUnitySdkHelper : IParseHelper
 		var gaVersionArray = Global.Version.AppVersion.Split ('.');
 		var maPrefixVersion = gaVersionArray.First ();
 		ParseQuery<ParseObject> query = ParseObject.GetQuery ("LimitedTimeOffers")
-            .WhereStartsWith ("GAVersion", maPrefixVersion);
+            .WhereMatches ("GAVersion", "^" + maPrefixVersion + "(\\.|$)");
 		return GetDataFromQueryAsync (query);
 	}
 

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -33,12 +34,12 @@ namespace Parse
             return this;
         }
 
-        public ParseQuery<T> WhereStartsWith(string key, string prefix)
+        public ParseQuery<T> WhereMatches(string key, string regex)
         {
             filters.Add(row =>
             {
                 var value = ParseStore.Value(row, key) as string;
-                return value != null && value.StartsWith(prefix, StringComparison.Ordinal);
+                return value != null && Regex.IsMatch(value, regex);
             });
             return this;
         }
