@@ -183,6 +183,7 @@ public class ParseUnitySdkHelper : IParseHelper
 			var cancellationTokenSouce = new CancellationTokenSource ();
 			mRunningTaskList.Add (cancellationTokenSouce);
 			ParseUser.CurrentUser.DeleteAsync (cancellationTokenSouce.Token).ContinueWith (t => {
+				ExecuteTimer.ExecuteInMainThread (() => {
 				mRunningTaskList.Remove (cancellationTokenSouce);
 				if (t.IsCanceled) {
 					Logger.Log ("DeleteRemoteUserAsync task canceled");
@@ -198,6 +199,7 @@ public class ParseUnitySdkHelper : IParseHelper
 					taskSource.SetResult (false);
 					LogErrorResult ("DeleteRemoteUserAsync", t);
 				}
+				});
 			});
 		}
 
@@ -348,6 +350,7 @@ public class ParseUnitySdkHelper : IParseHelper
 		var cancellationTokenSouce = new CancellationTokenSource ();
 		mRunningTaskList.Add (cancellationTokenSouce);
 		parseObject.SaveAsync (cancellationTokenSouce.Token).ContinueWith (t => {
+			ExecuteTimer.ExecuteInMainThread (() => {
 			mRunningTaskList.Remove (cancellationTokenSouce);
 			if (t.IsCanceled) {
 				Logger.Log ("SaveParseObjectAsync task canceled");
@@ -360,6 +363,7 @@ public class ParseUnitySdkHelper : IParseHelper
 				taskSource.SetSuccess ();
 			}
 			taskSource.SetResult (dataObject);
+			});
 		});
 
 		return taskSource.Task;
