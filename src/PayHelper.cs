@@ -47,7 +47,7 @@ public class PayHelper
                     {
                         Logger.Log("The Store Event Handler is null. Init it again.");
 
-                        handler = new GameObject("CyretecIAPEventHandler");
+                        handler = new GameObject("StoreEventHandler");
                         handler.AddComponent<CyretecIAPEventHandler>();
                     }
 
