@@ -117,6 +117,13 @@ public class PopupWindowManager : MonoBehaviour
 
     public void ShowWarningPopupWindow(string popupMessage, Action onShown = null, Action onClose = null, float? autoCloseSeconds = null)
     {
+        if (NormalPopupWindow.activeSelf)
+        {
+            // The warning takes over the layer of the popup already on screen
+            --mPopupWindowLayerCount;
+            mShowingPopupWindowTypeList.Remove(PopupWindowType.None);
+        }
+
         mOnPopupWindowShown = onShown;
         mOnPopupWindowClose = onClose;
 
@@ -241,6 +248,12 @@ public class PopupWindowManager : MonoBehaviour
 
     public void ShowSwitchUserWaitingPopupWindow()
     {
+        if (IsPopupWindowShowing)
+        {
+            AddToPopupList(ShowSwitchUserWaitingPopupWindow);
+            return;
+        }
+
         ShowNormalPopupWindow("Switching account, please wait...", alignment: NGUIText.Alignment.Center, displayOnTop: false);
         ShowWaitingAnimation();
         ShowRightButton("Cancel", ButtonColor.Red, () =>
@@ -320,6 +333,7 @@ public class PopupWindowManager : MonoBehaviour
         {
             OnPopupWindowClose();
         }
+        mOtherWindowCount = 0;
     }
     #endregion
 
@@ -468,7 +482,9 @@ public class PopupWindowManager : MonoBehaviour
 
         if (mOnPopupWindowShown != null)
         {
-            mOnPopupWindowShown();
+            var onShown = mOnPopupWindowShown;
+            mOnPopupWindowShown = null;
+            onShown();
         }
     }
 
@@ -499,7 +515,9 @@ public class PopupWindowManager : MonoBehaviour
         {
             if (mOnPopupWindowClose != null)
             {
-                mOnPopupWindowClose();
+                var onClose = mOnPopupWindowClose;
+                mOnPopupWindowClose = null;
+                onClose();
             }
         }
         catch (Exception exception)
