@@ -529,7 +529,7 @@ public class PreScrollView : MonoBehaviour
 
         float changedValue = (targetPositionX - currentPositionX) / 50;
 
-        for (int i = 0; i <= 50; i++)
+        for (int i = 0; i < 50; i++)
         {
             scrollView.gameObject.transform.localPosition = new Vector3(scrollView.gameObject.transform.localPosition.x + changedValue, scrollView.gameObject.transform.localPosition.y, scrollView.gameObject.transform.localPosition.z);
             scrollView.transform.GetComponent<UIPanel>().clipOffset = scrollView.transform.GetComponent<UIPanel>().clipOffset - new Vector2(changedValue, 0);
@@ -545,7 +545,6 @@ public class PreScrollView : MonoBehaviour
     {
         for (int i = 0; i < levelArray.Length; i++)
         {
-            Global.currentLevelIndex = i;
             GameObject gameObject = levelArray[i];
 
             GameObject background = gameObject.transform.FindChild("background").gameObject;
