@@ -191,6 +191,7 @@ public class PreUpMenu : MonoBehaviour
                     //Display special bonus
                     DailyBonusCountDown.SetActive(false);
                     DailyBonusTree.SetActive(true);
+                    DailyBonusTree.GetComponent<BoxCollider>().enabled = true;
                     CollectBonusBtn.GetComponent<BoxCollider>().enabled = true;
                     yield break;
                 }
@@ -202,6 +203,7 @@ public class PreUpMenu : MonoBehaviour
                         //Display special bonus  
                         DailyBonusCountDown.SetActive(false);
                         DailyBonusTree.SetActive(true);
+                        DailyBonusTree.GetComponent<BoxCollider>().enabled = true;
                         CollectBonusBtn.GetComponent<BoxCollider>().enabled = true;
                         yield break;
                     }
