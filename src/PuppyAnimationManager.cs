@@ -137,6 +137,7 @@ public class PuppyAnimationManager : MonoBehaviour {
             ExecuteFrameFunction(puppyAnimation.FramesGroup[i]);
         }
 
+        ResourcesManager.Instance.UnloadAtlas(mPuppyUIAtlasName);
         mPuppyUIAtlas = null;
         mPuppyUIAtlasName = string.Empty;
 
