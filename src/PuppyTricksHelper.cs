@@ -764,9 +764,12 @@ public class PuppyTricksHelper : MonoBehaviour
         }
         else if (button == DialogOKBtn)
         {
-            ClickDialogOKBtn();
-            SetPanelControlEnable(true);
             HidePuppyBubbleForPanel();
+            ClickDialogOKBtn();
+            if (!PromptDialogPanel.activeSelf)
+            {
+                SetPanelControlEnable(true);
+            }
         }
         else if (button == DialogNotNowBtn)
         {
