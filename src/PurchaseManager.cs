@@ -190,6 +190,7 @@ public class PurchaseManager : MonoBehaviour {
                 ShowTradeAreaInfo(0);
                 var slider = TradeArea.transform.FindChild("TradelRatioBar").GetComponent<UISlider>();
                 slider.value = 0;
+                slider.onChange.Clear();
                 slider.onChange.Add(new EventDelegate(() =>
                 {
                     ShowTradeAreaInfo(slider.value);
