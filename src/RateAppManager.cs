@@ -291,7 +291,8 @@ public class RateAppManager : MonoBehaviour
             }
             else if (t.Result == true)
             {
-                GamePlayer.Instance.AddBonusCreditsToAccount(1000, true);
+                if (gameRate < 5)
+                    GamePlayer.Instance.AddBonusCreditsToAccount(1000, true);
 
                 RemindInfo.color = Color.green;
                 RemindInfo.text = "Success!";
