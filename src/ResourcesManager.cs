@@ -87,6 +87,8 @@ public class ResourcesManager : MonoBehaviour
 			return;
 		}
 
+		LoadResourceInQueue ();
+
 		foreach (Resource resource in mResourceList) {
 			if (resource.ResourceRemoteDownloadStatus == Resource.RemoteDownloadStatus.StartDownload) {
 				resource.ResourceRemoteDownloadStatus = Resource.RemoteDownloadStatus.Downloading;
@@ -541,10 +543,12 @@ public class ResourcesManager : MonoBehaviour
 
 		if (resource.Atlas != null) {
 			tcs.SetResult(resource.Atlas);
-		} else if (!resource.IsLoading) {
+		} else {
 			resource.OnAtlasLoadedEvent += tcs.SetResult;
-			resource.NeedLoadToMemory = true;
-			DownloadResourceFromLocalDisk (resource);
+			if (!resource.IsLoading) {
+				resource.NeedLoadToMemory = true;
+				DownloadResourceFromLocalDisk (resource);
+			}
 		}
 
 		return tcs.Task;
@@ -990,6 +994,9 @@ public class ResourcesManager : MonoBehaviour
 				} catch (KeyNotFoundException) {
 					Logger.Log ("Do NOT find resource file");
 					resource.ResourceRemoteDownloadStatus = Resource.RemoteDownloadStatus.Failed;
+				} catch (InvalidOperationException) {
+					Logger.Log ("Do NOT find resource file");
+					resource.ResourceRemoteDownloadStatus = Resource.RemoteDownloadStatus.Failed;
 				}
 			} else {
 				Logger.Log ("Find resource failed");
@@ -1109,10 +1116,11 @@ public class ResourcesManager : MonoBehaviour
 			}
 
 			try {
-				Stream destination = File.Create (localResourcePath);
-				destination.Write (resourceBytes, 0, resourceBytes.Length);
-				destination.Close ();
-				destination.Dispose ();
+				using (Stream destination = File.Create (localResourcePath)) {
+					destination.Write (resourceBytes, 0, resourceBytes.Length);
+					destination.Close ();
+					destination.Dispose ();
+				}
 				resourceBytes = null;
 				successfullySaveResourceInLocalDisk = true;
 
