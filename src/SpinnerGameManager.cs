@@ -260,7 +260,7 @@ public class SpinnerGameManager : MonoBehaviour
         }
 
         //calculate the current wheel slot
-        int index = (int)(Wheel.transform.eulerAngles.z + 18) / 36;
+        int index = ((int)(Wheel.transform.eulerAngles.z + 18) / 36) % wheelNums.Length;
 
         if (index >= 0 && index < wheelNums.Length)
         {
