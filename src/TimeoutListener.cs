@@ -50,6 +50,8 @@ public class TimeoutListener
         {
             existingTimeoutTask.Task.Stop();
             existingTimeoutTask.Task = onTimeoutTask;
+            existingTimeoutTask.OnTimeout = onTimeout;
+            existingTimeoutTask.TimoutSeconds = timeoutSeconds;
         }
     }
 
