@@ -768,6 +768,8 @@ public class MainUI : MonoBehaviour
     {
         GamePlayer.IsFirstSync = false;
         User.SetOnHelpMeListGotCallback(null);
+        User.OnLocalFacebookUserPictureGot = null;
+        VersionManager.OnAppVersionGot = null;
         NetworkingHelper.OnNetworkingEvent -= OnFacebookEvent;
         // The scene-end event is logged with the previous and pre-previous scene names, since the
         // scene manager has already moved on by the time this object is destroyed.

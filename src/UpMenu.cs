@@ -155,7 +155,9 @@ public class UpMenu : MonoBehaviour
 	public void OnDestroy()
 	{
 	    GamePlayer.OnSlotsUIDataUpdated = null;
+	    User.OnLocalFacebookUserPictureGot = null;
 		LevelUpManager.OnLevelUpEvent -= OnLevelUpEvent;
+		NetworkingHelper.OnNetworkingEvent -= OnFacebookEvent;
 	}
 	
 	void OnLogined(MyTask<bool> t)
