@@ -116,6 +116,8 @@ public class UserInfo : UserObject<UserInfo>
                     }
                     else // first time
                     {
+                        SetDynamicInfoUpdateTime(newGotDynamicInfos);
+
                         mDynamicInfos = newGotDynamicInfos.ToList();
 
                         hasNewDataGot = true;
@@ -222,7 +224,7 @@ public class UserInfo : UserObject<UserInfo>
                     voidTask =>
                         {
                             SaveLocally(FacebookID);
-                            taskSource.SetResult(true);
+                            taskSource.SetResult(voidTask.IsSuccess);
                         });
             });
 
