@@ -35,6 +35,7 @@ public class UserPostHelper : MonoBehaviour {
         parameters.Add(T_GA_NewUserHistory_Columns.fbid, fbid);
         parameters.Add(T_GA_NewUserHistory_Columns.full_name, fullname);
         parameters.Add(T_GA_NewUserHistory_Columns.gender, gender);
+        parameters.Add(T_GA_NewUserHistory_Columns.pictureUrl, pictureUrl);
 
         BaasBoxRestHelper.Instance.CreateRecord(T_GA_NewUserHistory, parameters, null);
     }
