@@ -60,13 +60,7 @@ public class VersionManager
     {
         GetAppVersionAsync().ContinueWith(t =>
             {
-                int latestVersion = 0;
-                int appVersion = 0;
-
-                Int32.TryParse(t.Result.Version.Replace(".", string.Empty), out latestVersion);
-                Int32.TryParse(Global.Version.AppVersion.Replace(".", string.Empty), out appVersion);
-
-                IsNeedUpdateApp |= appVersion < latestVersion;
+                IsNeedUpdateApp |= CompareVersions(Global.Version.AppVersion, t.Result.Version) < 0;
                 AppVersion = t.Result;
                 IsAppVersionGot = true;
 
@@ -113,6 +107,20 @@ public class VersionManager
     }
 
     #region Private Methods
+
+    private static int CompareVersions(string a, string b)
+    {
+        string[] pa = a.Split('.');
+        string[] pb = b.Split('.');
+        for (int i = 0; i < Math.Max(pa.Length, pb.Length); i++)
+        {
+            int va = 0, vb = 0;
+            if (i < pa.Length) Int32.TryParse(pa[i], out va);
+            if (i < pb.Length) Int32.TryParse(pb[i], out vb);
+            if (va != vb) return va.CompareTo(vb);
+        }
+        return 0;
+    }
 
     private static MyTask<int> GetAssetBundleVersionAsync()
     {
