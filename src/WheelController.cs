@@ -130,7 +130,7 @@ public class WheelController : MonoBehaviour
 		while (true)
 		{
 			//when the wheel is not on max velocity
-			if (WheelVelocity < WheelMaxVelocity || WheelVelocity < DoubleWheelMaxVelocity)
+			if (WheelVelocity < maxVelocity || WheelVelocity < DoubleWheelMaxVelocity)
 			{
 				//wheel speed up
 				WheelVelocity = WheelVelocity + WheelAcc;
