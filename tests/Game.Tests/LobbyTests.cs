@@ -216,6 +216,17 @@ public class LobbyTests
     }
 
     [Fact]
+    public void TheOutOfChipsDealWithoutAHolidayDeal() => Sandbox.Run(typeof(LobbyTests), nameof(WithoutAHolidayDealBody));
+
+    static void WithoutAHolidayDealBody()
+    {
+        Parse.ParseObject.GetQuery("LimitedTimeOffers").WhereEqualTo("Type", (int)LimitedTimeOfferType.HolidayDeal)
+            .FirstAsync(System.Threading.CancellationToken.None).Result.DeleteAsync(System.Threading.CancellationToken.None).Wait();
+        Play.ToEpisode1();
+        Assert.True(LimitedTimeOfferManager.IsOutOfChipsOfferGot);
+    }
+
+    [Fact]
     public void HourlyBonus() => Sandbox.Run(typeof(LobbyTests), nameof(HourlyBonusBody));
 
     static void HourlyBonusBody()
@@ -236,6 +247,7 @@ public class LobbyTests
 
         Player.Execute(() => Play.Account.getDailyBonusTime = DateTime.UtcNow.AddHours(-4));
         Play.Wait(2);
+        Assert.True(Player.Find("DailyBonusTree").GetComponent<BoxCollider>().enabled);
         Play.Tap("CollectBonusBtn");
         Play.Wait(5);
         Assert.Equal(11000 + LevelUpManager.GetCurrentLevelProperties().HourlyBonus, Play.SavedAccount().totalcurrentcredits);

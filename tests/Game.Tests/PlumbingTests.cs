@@ -169,4 +169,27 @@ public class PlumbingTests
         Assert.Equal(2, retryTasks.Count);
         Assert.True(retryTasks[1].Result);
     }
+
+    [Fact]
+    public void AnEventWhoseLastListenerLeftBeforeItsFrame() => Sandbox.Run(typeof(PlumbingTests), nameof(AnEventWhoseLastListenerLeftBeforeItsFrameBody));
+
+    // NetworkingHelper queues the event for the next frame; a listener gone by then is not called, and the other
+    // actions queued for that frame still run.
+    static void AnEventWhoseLastListenerLeftBeforeItsFrameBody()
+    {
+        Play.Start();
+        Play.Wait(1);
+        bool called = false, ranAfter = false;
+        NetworkingHelper.OnNetworkingEventDelegate listener = e => called = true;
+        Player.Execute(() =>
+        {
+            NetworkingHelper.OnNetworkingEvent += listener;
+            NetworkingHelper.InvokeNetworkingEvent(NetworkingEvent.User_Logout);
+            NetworkingHelper.OnNetworkingEvent -= listener;
+            ExecuteTimer.ExecuteInMainThread(() => ranAfter = true);
+        });
+        Play.Wait(1);
+        Assert.True(ranAfter);
+        Assert.False(called);
+    }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -144,6 +145,52 @@ public class ReelsTests
         Assert.Equal(60, saved.totalspinedcredits);
         Assert.Equal(20 + won, saved.totalcurrentcredits);
         Assert.Equal(0, Play.Account.FreeSpinLightsCollected);
+    }
+
+    [Fact]
+    public void FourLightsMaySlowTheNextSpinOnly() => Sandbox.Run(typeof(ReelsTests), nameof(SlowedSpinBody));
+
+    // Four lights may give a spin the slowed table; a spin without them has the normal table again.
+    static void SlowedSpinBody()
+    {
+        Play.ToEpisode1();
+        var table = typeof(Slots).GetField("RETURN_REEL_DISTRIBUTION_TABLE", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+        var distribution = SlotsConstants.AllEpisodeReelDistribution[1][SlotsConstants.WinRateEnum.Low];
+        bool slowed = false;
+        Player.Execute(() =>
+        {
+            Play.Account.FreeSpinLightsCollected = 4;
+            for (int seed = 0; seed < 10 && !slowed; seed++)
+            {
+                UnityEngine.Random.InitState(seed);
+                GamePlayer.Instance.StartSpin(User.Slots, 1, 30, false);
+                slowed = table.GetValue(null) == distribution.tableNFS;
+            }
+            Play.Account.FreeSpinLightsCollected = 0;
+            GamePlayer.Instance.StartSpin(User.Slots, 1, 30, false);
+        });
+        Assert.True(slowed);
+        Assert.Same(distribution.table, table.GetValue(null));
+    }
+
+    [Fact]
+    public void AWinAsTheKingRunsBackPlaysAfterHisIdle() => Sandbox.Run(typeof(ReelsTests), nameof(RunBackWinBody));
+
+    // The king's remarks on a win come while his idle runs back (its frames 34 to 40): the win clip plays after it.
+    static void RunBackWinBody()
+    {
+        Play.ToEpisode1();
+        UnityEngine.Random.InitState(1);
+        FirstSpin();
+        Assert.True(SpinResult.Instance.TotalWin > 0);
+        Func<string> king = () => Object("AnimationManager/King").GetComponent<UISprite>().spriteName;
+        Player.Execute(() => AnimationManager.Instance.PlayAnimation(AnimClip.KingPuppyIdle));
+        Assert.True(Player.RunUntil(() => AnimationManager.Instance.mAnimationClip == AnimClip.KingPuppyIdle
+            && king() != null && king().StartsWith("King_") && int.Parse(king().Substring(5)) > 33, 60), "no run back");
+        Player.Execute(() => AnimationManager.Instance.PlayKingsRemarks());
+        bool won = false;
+        Player.RunUntil(() => won = AnimationManager.Instance.mAnimationClip == AnimClip.GameWin && !string.IsNullOrEmpty(king()) && !king().StartsWith("King_"), 20);
+        Assert.True(won);
     }
 
     [Fact]

@@ -153,10 +153,12 @@ public class ServiceTests
     static void RateWithFiveStarsBody()
     {
         BigWin(true);
+        int credits = Play.Account.totalcurrentcredits;
         Play.Tap("RateContent/Star5");
         Play.Tap("OkBtn");
         Play.Tap("RateItBtn");
         Play.Wait(2);
+        Assert.Equal(credits + 1000, Play.Account.totalcurrentcredits);
         Assert.Equal("market://details?id=com.zenteliointeractive.zentelioslots", Assert.Single(Application.OpenedURLs));
         Assert.Equal(5L, Assert.Single(Rows("UserRateAPP"))["GameRate"]);
         Assert.False(Shown("RateUsWindow"));
@@ -326,6 +328,20 @@ public class ServiceTests
         Assert.True(File.Exists(bundle));
         Assert.False(Shown("PopupMessage"));
         Assert.Empty(Application.OpenedURLs);
+    }
+
+    [Fact]
+    public void AnUpdateWithFewerVersionParts() => Sandbox.Run(typeof(ServiceTests), nameof(AnUpdateWithFewerVersionPartsBody));
+
+    // The server's 1.1 is newer than the app's 1.0.0, though its digits run together make a smaller number.
+    static void AnUpdateWithFewerVersionPartsBody()
+    {
+        var version = ParseObject.GetQuery("Version").WhereEqualTo("Type", "Android_App").FirstAsync(CancellationToken.None).Result;
+        version["Version"] = "1.1";
+        version.SaveAsync().Wait();
+        Play.ToLobby();
+        Assert.True(VersionManager.IsNeedUpdateApp);
+        Assert.False(Shown("PopupMessage"));
     }
 
     [Fact]

@@ -351,6 +351,8 @@ public class SocialTests
         // to the casino the player came from.
         Assert.Equal("StrikeBackKing", SceneManager.CurrentScene.SceneName);
         Assert.Equal("Blake Friend", Player.Find("HelpFriendInfoRowTemplate(Clone)/FriendName").GetComponent<UILabel>().text);
+        Assert.NotNull(Player.Find("ExplainLabel"));
+        Assert.Null(Player.Find("CongratulationLabel"));
         Play.Tap("HelpButton");
         Assert.Null(Player.Find("HelpButton"));
         Play.Tap("King");
