@@ -134,7 +134,7 @@ public class LevelUpManager {
 		int achievedLevel = GetAchievedLevel (totalSpinedChips);
 
 		float progress = 0;
-		if (achievedLevel == 51) { //当处于最后一个level时
+		if (totalSpinedChips >= this.AllLevelUpExperiences.Last ().Last ()) { //当处于最后一个level时
 			
 			progress = 0;
 
@@ -151,6 +151,9 @@ public class LevelUpManager {
 	public static void InvokeLevelUpEvent () {
 		if (OnLevelUpEvent != null) {
 			ExecuteTimer.ExecuteInMainThread (() => {
+				if (OnLevelUpEvent == null) {
+					return;
+				}
 				LevelProperties levelProperities = LevelUpManager.GetCurrentLevelProperties ();
 				foreach (OnLevelUpCallback callback in OnLevelUpEvent.GetInvocationList()) {
 					try {

@@ -10,6 +10,8 @@ public class EventDelegate
 
     private readonly Callback mCallback;
 
+    public bool oneShot;
+
     public EventDelegate(Callback call)
     {
         mCallback = call;
@@ -29,6 +31,12 @@ public class EventDelegate
         }
     }
 
+    public static void Set(List<EventDelegate> list, EventDelegate del)
+    {
+        list.Clear();
+        list.Add(del);
+    }
+
     public static void Execute(List<EventDelegate> list)
     {
         if (list == null)
@@ -39,6 +47,10 @@ public class EventDelegate
         {
             if (del != null)
             {
+                if (del.oneShot)
+                {
+                    list.Remove(del);
+                }
                 del.Execute();
             }
         }
