@@ -772,8 +772,7 @@ public class AnimationManager : MonoBehaviour {
 		float baseYDistance = to.y - from.y; //y的距离
 		float baseDistance = (float)Math.Sqrt(Mathf.Pow(baseXDistance, 2) + Mathf.Pow(baseYDistance, 2)); //Distance的距离
 		const float baseTime = 2100; //基础时间; 
-		float target = (baseDistance / baseTime);
-		return target;
+		return (baseDistance / baseTime);
 	}
 
 	/// <summary>
@@ -1170,10 +1169,10 @@ public class AnimationManager : MonoBehaviour {
 			break;
 		}
 
-		float widthToHeight =
+		float distance =
 			Mathf.Sqrt (Mathf.Pow ((toX - fromX), 2) + Mathf.Pow ((toY - fromY), 2));
 
-		float sinRandius = Mathf.Acos (widthToHeight / 2f / 900f);
+		float sinRandius = Mathf.Acos (distance / 2f / 900f);
 
 		float frameRandius = Mathf.PI - sinRandius * 2;
 
@@ -1221,8 +1220,7 @@ public class AnimationManager : MonoBehaviour {
 	}
 	//change frame time to secord
 	private float ChangeFrameTimeToSeconds(int frame) {
-		float target = frame / (float)FPS;
-		return target;
+		return frame / (float)FPS;
 	}
 
 	public void StopStrickBackAnimation() {

@@ -1,4 +1,4 @@
 public static class CommonConstants
 {
-    public const int REALS_PER_REEL = 32;
+    public const int SYMBOLS_PER_REEL = 32;
 }

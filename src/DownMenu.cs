@@ -34,7 +34,7 @@ public class DownMenu : MonoBehaviour {
 
     private int lineNum = 30;
 
-    public bool isMessgeInterruptable;
+    public bool isWinMessageLocked;
     private bool autoListDisappeared = true; 
     private Action<bool> spinBtnClick;
     static public int SelectedBetNum = 1;
@@ -337,9 +337,9 @@ public class DownMenu : MonoBehaviour {
 
     public void UpdateWinMsgWithScaleAnimation(string msg)
     {
-        if (!isMessgeInterruptable)
+        if (!isWinMessageLocked)
         {
-            isMessgeInterruptable = true;
+            isWinMessageLocked = true;
             myWinTxt.GetComponent<TweenScale>().PlayForward();
             myWinTxt.GetComponent<TweenScale>().ResetToBeginning();
             myWinTxt.color = new Color32(127, 14, 140, 255);
@@ -347,13 +347,13 @@ public class DownMenu : MonoBehaviour {
             myWinTxt.effectDistance = new Vector2(3, 2);
             myWinTxt.text = msg;
 
-            ExecuteTimer.ExecuteAfterSeconds(1, () => { isMessgeInterruptable = false; });
+            ExecuteTimer.ExecuteAfterSeconds(1, () => { isWinMessageLocked = false; });
         }
     }
 
     public void UpdateWinMsg(string msg)
     {
-        if (!isMessgeInterruptable)
+        if (!isWinMessageLocked)
         {
             myMonetizationMsg.gameObject.SetActive(false);
 

@@ -524,8 +524,8 @@ public class FacebookHelper
                     if (downloadingCount < fabookUserInfoList.Count)
                     {
                         friendInfo = fabookUserInfoList[downloadingCount];
-                        var tempGetTask = ResourcesManager.GetPictureAsync(friendInfo.PictureUrl).ContinueWith(task.GetContinuation());
-                        AddToFacebookTaskList(tempGetTask);
+                        var nextGetTask = ResourcesManager.GetPictureAsync(friendInfo.PictureUrl).ContinueWith(task.GetContinuation());
+                        AddToFacebookTaskList(nextGetTask);
                     }
                 }
                 else
@@ -590,15 +590,14 @@ public class FacebookHelper
         if (!string.IsNullOrEmpty(link) && !link.Equals("<platform dependent>"))
         {
             var isFromFeed = false;
-            var tempFBID = FacebookUserProfile.ID;
-            var tempUserName = FacebookUserProfile.UserFullName;
-            var tempGender = FacebookUserProfile.Gender;
-            var tempPictureUrl = FacebookUserProfile.PictureUrl;
-            var tempReferFBID = string.Empty;
-            var tempLoginedTime = System.DateTime.UtcNow.ToShortDateString() + " " + System.DateTime.UtcNow.ToShortTimeString();
+            var fbId = FacebookUserProfile.ID;
+            var userName = FacebookUserProfile.UserFullName;
+            var gender = FacebookUserProfile.Gender;
+            var pictureUrl = FacebookUserProfile.PictureUrl;
+            var referFbId = string.Empty;
 
             Logger.LogVerbose("deep link response.Text: " + link);
-            UserPostHelper.Create_GA_DeepLinkHistoryObject(link, tempFBID, tempUserName, tempGender, tempPictureUrl);
+            UserPostHelper.Create_GA_DeepLinkHistoryObject(link, fbId, userName, gender, pictureUrl);
 
             if (link.Contains("fb_source=feed"))
             {
@@ -610,9 +609,9 @@ public class FacebookHelper
                 var startIndex = link.IndexOf("fbid") + 5;
                 var endIndex = link.IndexOf("&fb_ref=");
                 if (endIndex > startIndex + 12 && endIndex < startIndex + 18) // FB ID length has a possible range
-                    tempReferFBID = link.Substring(startIndex, endIndex - startIndex);
+                    referFbId = link.Substring(startIndex, endIndex - startIndex);
                 else
-                    tempReferFBID = link.Substring(startIndex);
+                    referFbId = link.Substring(startIndex);
             }
             else
             {
@@ -634,12 +633,12 @@ public class FacebookHelper
 
             if (isFromFeed)
             {
-                var tempUserLoginType = string.Empty;
+                var userLoginType = string.Empty;
                 if (LocalUserAccount.GetInstance().IsNewUser)
-                    tempUserLoginType = "new";
+                    userLoginType = "new";
                 else
-                    tempUserLoginType = "return";
-                UserPostHelper.Create_GA_ReferUserHistoryObject(tempUserLoginType, tempReferFBID, tempFBID, tempUserName, tempGender, tempPictureUrl);
+                    userLoginType = "return";
+                UserPostHelper.Create_GA_ReferUserHistoryObject(userLoginType, referFbId, fbId, userName, gender, pictureUrl);
             }
 
             string notificationFrom = string.Empty;

@@ -19,16 +19,15 @@ public class FacebookRestHelper
             encodingData = Encoding.ASCII.GetBytes(dataValue);
         }
 
-        var form = new WWWForm();
         Logger.Log("Start the WWW of FacebookGraphEnumerator");
-        var putRequest = new WWW(url, encodingData);
-        yield return putRequest;
+        var request = new WWW(url, encodingData);
+        yield return request;
         Logger.Log("End the WWW of FacebookGraphEnumerator");
 
-        FBResult result = new FBResult(putRequest);
-        if (putRequest.isDone && putRequest.error == null && putRequest.progress == 1)
+        FBResult result = new FBResult(request);
+        if (request.isDone && request.error == null && request.progress == 1)
         {
-            Logger.Log(putRequest.text);
+            Logger.Log(request.text);
             if (onUpdated != null)
             {
                 onUpdated(result);
@@ -36,7 +35,7 @@ public class FacebookRestHelper
         }
         else
         {
-            Logger.LogError(putRequest.error);
+            Logger.LogError(request.error);
             if (onUpdated != null)
             {
                 onUpdated(result);

@@ -106,9 +106,9 @@ public class FacebookUIHelper : MonoBehaviour
         Logger.Log("InviteFriends(IEnumerable<FacebookUserInfo> invitableFriendInfos, string inviteMessage)");
         var inviteTask = new MyTaskCompletionSource<bool>();
 
-        var selectedFBIds = invitableFriendInfos.Where(info => info != null).ToArray();
+        var selectedFriends = invitableFriendInfos.Where(info => info != null).ToArray();
 
-        if (!selectedFBIds.Any())
+        if (!selectedFriends.Any())
         {
             inviteTask.SetResult(false);
             Logger.LogWarning("mSelectedInvitableFriends is empty");
@@ -119,8 +119,8 @@ public class FacebookUIHelper : MonoBehaviour
             return inviteTask.Task;
         }
 
-        var toIds = selectedFBIds.Select(info => info.UserID).ToArray();
-        var invitableFriendNames = selectedFBIds.Select(info => info.UserFullName);
+        var toIds = selectedFriends.Select(info => info.UserID).ToArray();
+        var invitableFriendNames = selectedFriends.Select(info => info.UserFullName);
 
         if (toIds.Any())
         {

@@ -32,21 +32,21 @@ public class FireworkManager : MonoBehaviour
                 continue;
             }
             //Instantiate object and set parent
-            GameObject goWin = GameObject.Instantiate(Firework) as GameObject;
+            GameObject firework = GameObject.Instantiate(Firework);
 
-            if (goWin != null)
+            if (firework != null)
             {
-                goWin.transform.parent = reelToPlayAnimation.transform;
+                firework.transform.parent = reelToPlayAnimation.transform;
                 //Set layer
-                goWin.layer = 0;
+                firework.layer = 0;
 
-                FireworkAnimator winType = goWin.GetComponent<FireworkAnimator>();
+                FireworkAnimator fireworkAnimator = firework.GetComponent<FireworkAnimator>();
 
                 //Register to this manager (Delete after play)
-                if (winType != null)
+                if (fireworkAnimator != null)
                 {
-                    winType.PlayFirework();
-                    fireworkAnimators.Add(winType);
+                    fireworkAnimator.PlayFirework();
+                    fireworkAnimators.Add(fireworkAnimator);
                 }
             }
         }
@@ -55,11 +55,11 @@ public class FireworkManager : MonoBehaviour
     public void StopAllFireworks()
     {
         //Stop all fireworks if current ui had removed.
-        foreach (FireworkAnimator winType in fireworkAnimators)
+        foreach (FireworkAnimator fireworkAnimator in fireworkAnimators)
         {
-            if (winType != null)
+            if (fireworkAnimator != null)
             {
-                winType.StopFirework();
+                fireworkAnimator.StopFirework();
             }
         }
         fireworkAnimators.Clear(); 

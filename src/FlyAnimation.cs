@@ -5,7 +5,7 @@ using System;
 
 public class FlyAnimation : MonoBehaviour
 {
-    private static FlyAnimation mFlyAnimationGameObj;
+    private static FlyAnimation mInstance;
     private List<CoroutineTask> mCoroutineTaskList = new List<CoroutineTask>();
     private List<GameObject> mFlyObjList = new List<GameObject>();
 
@@ -17,14 +17,14 @@ public class FlyAnimation : MonoBehaviour
 
     private void Awake()
     {
-        mFlyAnimationGameObj = this;
+        mInstance = this;
     }
 
     public static FlyAnimation Instance
     {
         get
         {
-            return mFlyAnimationGameObj;
+            return mInstance;
         }
     }
 

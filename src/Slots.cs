@@ -24,10 +24,10 @@ public class Slots
     {
         get
         {
-            SlotsConstants.Symbols[][] reelSyms = { new SlotsConstants.Symbols[32], new SlotsConstants.Symbols[32],
-                new SlotsConstants.Symbols[32], new SlotsConstants.Symbols[32], new SlotsConstants.Symbols[32] };
+            SlotsConstants.Symbols[][] reelSyms = { new SlotsConstants.Symbols[CommonConstants.SYMBOLS_PER_REEL], new SlotsConstants.Symbols[CommonConstants.SYMBOLS_PER_REEL],
+                new SlotsConstants.Symbols[CommonConstants.SYMBOLS_PER_REEL], new SlotsConstants.Symbols[CommonConstants.SYMBOLS_PER_REEL], new SlotsConstants.Symbols[CommonConstants.SYMBOLS_PER_REEL] };
 
-            for (int i = 0; i < 32; i++)
+            for (int i = 0; i < CommonConstants.SYMBOLS_PER_REEL; i++)
             {
                 reelSyms[0][i] = reel1.GetSymbolByKey(i);
                 reelSyms[1][i] = reel2.GetSymbolByKey(i);
@@ -70,33 +70,33 @@ public class Slots
 
     public void InitReels()
     {
-        SlotsConstants.Symbols[] reelSims1 = new SlotsConstants.Symbols[32];
-        SlotsConstants.Symbols[] reelSims2 = new SlotsConstants.Symbols[32];
-        SlotsConstants.Symbols[] reelSims3 = new SlotsConstants.Symbols[32];
-        SlotsConstants.Symbols[] reelSims4 = new SlotsConstants.Symbols[32];
-        SlotsConstants.Symbols[] reelSims5 = new SlotsConstants.Symbols[32];
+        SlotsConstants.Symbols[] reelSims1 = new SlotsConstants.Symbols[CommonConstants.SYMBOLS_PER_REEL];
+        SlotsConstants.Symbols[] reelSims2 = new SlotsConstants.Symbols[CommonConstants.SYMBOLS_PER_REEL];
+        SlotsConstants.Symbols[] reelSims3 = new SlotsConstants.Symbols[CommonConstants.SYMBOLS_PER_REEL];
+        SlotsConstants.Symbols[] reelSims4 = new SlotsConstants.Symbols[CommonConstants.SYMBOLS_PER_REEL];
+        SlotsConstants.Symbols[] reelSims5 = new SlotsConstants.Symbols[CommonConstants.SYMBOLS_PER_REEL];
 
-        for (int i = 0; i < 32; i++)
+        for (int i = 0; i < CommonConstants.SYMBOLS_PER_REEL; i++)
         {
             reelSims1[i] = (SlotsConstants.Symbols)RETURN_REEL_DISTRIBUTION_TABLE[0, i];
         }
 
-        for (int i = 0; i < 32; i++)
+        for (int i = 0; i < CommonConstants.SYMBOLS_PER_REEL; i++)
         {
             reelSims2[i] = (SlotsConstants.Symbols)RETURN_REEL_DISTRIBUTION_TABLE[1, i];
         }
 
-        for (int i = 0; i < 32; i++)
+        for (int i = 0; i < CommonConstants.SYMBOLS_PER_REEL; i++)
         {
             reelSims3[i] = (SlotsConstants.Symbols)RETURN_REEL_DISTRIBUTION_TABLE[2, i];
         }
 
-        for (int i = 0; i < 32; i++)
+        for (int i = 0; i < CommonConstants.SYMBOLS_PER_REEL; i++)
         {
             reelSims4[i] = (SlotsConstants.Symbols)RETURN_REEL_DISTRIBUTION_TABLE[3, i];
         }
 
-        for (int i = 0; i < 32; i++)
+        for (int i = 0; i < CommonConstants.SYMBOLS_PER_REEL; i++)
         {
             reelSims5[i] = (SlotsConstants.Symbols)RETURN_REEL_DISTRIBUTION_TABLE[4, i];
         }
@@ -203,11 +203,11 @@ public class Slots
 
     public SlotsConstants.Symbols[][] SpinReels()
     {
-        int testSpin = UnityEngine.Random.Range(0, 32);
-        int wush1 = UnityEngine.Random.Range(0, 32);
-        int wush2 = UnityEngine.Random.Range(0, 32);
-        int wush3 = UnityEngine.Random.Range(0, 32);
-        int wush4 = UnityEngine.Random.Range(0, 32);
+        int testSpin = UnityEngine.Random.Range(0, CommonConstants.SYMBOLS_PER_REEL);
+        int wush1 = UnityEngine.Random.Range(0, CommonConstants.SYMBOLS_PER_REEL);
+        int wush2 = UnityEngine.Random.Range(0, CommonConstants.SYMBOLS_PER_REEL);
+        int wush3 = UnityEngine.Random.Range(0, CommonConstants.SYMBOLS_PER_REEL);
+        int wush4 = UnityEngine.Random.Range(0, CommonConstants.SYMBOLS_PER_REEL);
 
         if (testSpin < 0 || testSpin > 31 || 
             wush1 < 0 || wush1 > 31 || 

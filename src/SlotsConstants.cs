@@ -76,7 +76,7 @@ public static class SlotsConstants
     private static int[,] BuildReelTable(int episode, bool slowFreeSpins)
     {
         int width = (int)SlotsSize.SLOTS_WIDTH;
-        int length = CommonConstants.REALS_PER_REEL;
+        int length = CommonConstants.SYMBOLS_PER_REEL;
         int[,] table = new int[width, length];
         for (int reel = 0; reel < width; reel++)
         {

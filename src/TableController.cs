@@ -385,7 +385,7 @@ public class TableController : MonoBehaviour {
 
     private void ShowWinResultOnMessageBar()
     {
-        DownMenu.Instance.isMessgeInterruptable = false;
+        DownMenu.Instance.isWinMessageLocked = false;
 
         string displayString = "Total Win: " + Global.ConvertToStringWithComma(SpinResult.Instance.TotalWin) + GetRewardText();
 

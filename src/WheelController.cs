@@ -528,7 +528,7 @@ public class WheelController : MonoBehaviour
 		lastReelPositionStart = reelPositionStart;
 		string[] contrast = new string[6];
 
-		int windex = CommonConstants.REALS_PER_REEL - 1;
+		int windex = CommonConstants.SYMBOLS_PER_REEL - 1;
 
 		for (int mindex = 0; mindex < 6; mindex++)
 		{
@@ -666,9 +666,9 @@ public class WheelController : MonoBehaviour
 			reelPositionStart = lastReelPositionStart;
 		}
 
-		int topRowReallyIndex = (reelPositionStart - (indexRow - 1) + CommonConstants.REALS_PER_REEL) % CommonConstants.REALS_PER_REEL;
-		int middleRowReallyIndex = (reelPositionStart - indexRow + CommonConstants.REALS_PER_REEL) % CommonConstants.REALS_PER_REEL;
-		int bottomRowReallyIndex = (reelPositionStart - (indexRow + 1) + CommonConstants.REALS_PER_REEL) % CommonConstants.REALS_PER_REEL;
+		int topRowReallyIndex = (reelPositionStart - (indexRow - 1) + CommonConstants.SYMBOLS_PER_REEL) % CommonConstants.SYMBOLS_PER_REEL;
+		int middleRowReallyIndex = (reelPositionStart - indexRow + CommonConstants.SYMBOLS_PER_REEL) % CommonConstants.SYMBOLS_PER_REEL;
+		int bottomRowReallyIndex = (reelPositionStart - (indexRow + 1) + CommonConstants.SYMBOLS_PER_REEL) % CommonConstants.SYMBOLS_PER_REEL;
 
 		SlotsConstants.Symbols topLeftSymbol, topRightSymbol,
 			bottomLeftSymbol, bottomRightSymbol;
@@ -726,7 +726,7 @@ public class WheelController : MonoBehaviour
 			reelPositionStart = lastReelPositionStart;
 		}
 
-		int middleRowReallyIndex = (reelPositionStart - indexRow + CommonConstants.REALS_PER_REEL) % CommonConstants.REALS_PER_REEL;
+		int middleRowReallyIndex = (reelPositionStart - indexRow + CommonConstants.SYMBOLS_PER_REEL) % CommonConstants.SYMBOLS_PER_REEL;
 
 
 		SlotsConstants.Symbols leftSymbol, rightSymbol;
@@ -770,9 +770,9 @@ public class WheelController : MonoBehaviour
 			reelPositionStart = lastReelPositionStart;
 		}
 
-		int topRowReallyIndex = (reelPositionStart - (indexRow - 1) + CommonConstants.REALS_PER_REEL) % CommonConstants.REALS_PER_REEL;
-		int middleRowReallyIndex = (reelPositionStart - indexRow + CommonConstants.REALS_PER_REEL) % CommonConstants.REALS_PER_REEL;
-		int bottomRowReallyIndex = (reelPositionStart - (indexRow + 1) + CommonConstants.REALS_PER_REEL) % CommonConstants.REALS_PER_REEL;
+		int topRowReallyIndex = (reelPositionStart - (indexRow - 1) + CommonConstants.SYMBOLS_PER_REEL) % CommonConstants.SYMBOLS_PER_REEL;
+		int middleRowReallyIndex = (reelPositionStart - indexRow + CommonConstants.SYMBOLS_PER_REEL) % CommonConstants.SYMBOLS_PER_REEL;
+		int bottomRowReallyIndex = (reelPositionStart - (indexRow + 1) + CommonConstants.SYMBOLS_PER_REEL) % CommonConstants.SYMBOLS_PER_REEL;
 
 		SlotsConstants.Symbols topSymbol, bottomSymbol;
 
@@ -808,11 +808,11 @@ public class WheelController : MonoBehaviour
 			reelPositionStart = lastReelPositionStart;
 		}
 
-		int topTopRowReallyIndex = (reelPositionStart - (indexRow - 2) + CommonConstants.REALS_PER_REEL) % CommonConstants.REALS_PER_REEL;
-		int topRowReallyIndex = (reelPositionStart - (indexRow - 1) + CommonConstants.REALS_PER_REEL) % CommonConstants.REALS_PER_REEL;
-		int middleRowReallyIndex = (reelPositionStart - indexRow + CommonConstants.REALS_PER_REEL) % CommonConstants.REALS_PER_REEL;
-		int bottomRowReallyIndex = (reelPositionStart - (indexRow + 1) + CommonConstants.REALS_PER_REEL) % CommonConstants.REALS_PER_REEL;
-		int bottomBottomRowReallyIndex = (reelPositionStart - (indexRow + 2) + CommonConstants.REALS_PER_REEL) % CommonConstants.REALS_PER_REEL;
+		int topTopRowReallyIndex = (reelPositionStart - (indexRow - 2) + CommonConstants.SYMBOLS_PER_REEL) % CommonConstants.SYMBOLS_PER_REEL;
+		int topRowReallyIndex = (reelPositionStart - (indexRow - 1) + CommonConstants.SYMBOLS_PER_REEL) % CommonConstants.SYMBOLS_PER_REEL;
+		int middleRowReallyIndex = (reelPositionStart - indexRow + CommonConstants.SYMBOLS_PER_REEL) % CommonConstants.SYMBOLS_PER_REEL;
+		int bottomRowReallyIndex = (reelPositionStart - (indexRow + 1) + CommonConstants.SYMBOLS_PER_REEL) % CommonConstants.SYMBOLS_PER_REEL;
+		int bottomBottomRowReallyIndex = (reelPositionStart - (indexRow + 2) + CommonConstants.SYMBOLS_PER_REEL) % CommonConstants.SYMBOLS_PER_REEL;
 
 		SlotsConstants.Symbols topSymbol, middleSymbol, bottomSymbol;
 
