@@ -149,24 +149,24 @@ public static partial class Constants
     public static Dictionary<ExchangeBtn, ExchangeProperty> ExchangeProperties = new Dictionary<ExchangeBtn, ExchangeProperty>
     {
         { ExchangeBtn.Exchage_DuctTape2X, new ExchangeProperty(DUCT_TAPE, 1, (int)Global.StrikeType.DuctTape, ExchangeProductType.Weapon) },
-        { ExchangeBtn.Exchage_DuctTape10X, new ExchangeProperty(DUCT_TAPE, 5, (int)Global.StrikeType.DuctTape, ExchangeProductType.Weapon) },
+        { ExchangeBtn.Exchage_DuctTape10X, new ExchangeProperty(DUCT_TAPE, Global.ExchangeTrickOrWeaponPack, (int)Global.StrikeType.DuctTape, ExchangeProductType.Weapon) },
         { ExchangeBtn.Exchage_Whack2X, new ExchangeProperty(WHACK, 1, (int)Global.StrikeType.Whack, ExchangeProductType.Weapon) },
-        { ExchangeBtn.Exchage_Whack10X, new ExchangeProperty(WHACK, 5, (int)Global.StrikeType.Whack, ExchangeProductType.Weapon) },
+        { ExchangeBtn.Exchage_Whack10X, new ExchangeProperty(WHACK, Global.ExchangeTrickOrWeaponPack, (int)Global.StrikeType.Whack, ExchangeProductType.Weapon) },
         { ExchangeBtn.Exchage_Bigdog2X, new ExchangeProperty(BIG_DOG, 1, (int)Global.StrikeType.BigDog, ExchangeProductType.Weapon) },
-        { ExchangeBtn.Exchage_Bigdog10X, new ExchangeProperty(BIG_DOG, 5, (int)Global.StrikeType.BigDog, ExchangeProductType.Weapon) },
+        { ExchangeBtn.Exchage_Bigdog10X, new ExchangeProperty(BIG_DOG, Global.ExchangeTrickOrWeaponPack, (int)Global.StrikeType.BigDog, ExchangeProductType.Weapon) },
         { ExchangeBtn.Exchage_Ketchup2X, new ExchangeProperty(KETCHUP, 1, (int)Global.StrikeType.KetchUp, ExchangeProductType.Weapon) },
-        { ExchangeBtn.Exchage_Ketchup10X, new ExchangeProperty(KETCHUP, 5, (int)Global.StrikeType.KetchUp, ExchangeProductType.Weapon) },
+        { ExchangeBtn.Exchage_Ketchup10X, new ExchangeProperty(KETCHUP, Global.ExchangeTrickOrWeaponPack, (int)Global.StrikeType.KetchUp, ExchangeProductType.Weapon) },
         { ExchangeBtn.Exchage_WaterBucket2X, new ExchangeProperty(WATER_BUCKET, 1, (int)Global.StrikeType.WaterBucket, ExchangeProductType.Weapon) },
-        { ExchangeBtn.Exchage_WaterBucket10X, new ExchangeProperty(WATER_BUCKET, 5, (int)Global.StrikeType.WaterBucket, ExchangeProductType.Weapon) },
+        { ExchangeBtn.Exchage_WaterBucket10X, new ExchangeProperty(WATER_BUCKET, Global.ExchangeTrickOrWeaponPack, (int)Global.StrikeType.WaterBucket, ExchangeProductType.Weapon) },
         { ExchangeBtn.Exchage_Jump2X, new ExchangeProperty(JUMP, 1, (int)Global.TrickType.Jump, ExchangeProductType.Trick) },
-        { ExchangeBtn.Exchage_Jump10X, new ExchangeProperty(JUMP, 5, (int)Global.TrickType.Jump, ExchangeProductType.Trick) },
+        { ExchangeBtn.Exchage_Jump10X, new ExchangeProperty(JUMP, Global.ExchangeTrickOrWeaponPack, (int)Global.TrickType.Jump, ExchangeProductType.Trick) },
         { ExchangeBtn.Exchage_CatchTreat2X, new ExchangeProperty(CATCH_TREAT, 1, (int)Global.TrickType.CatchTreat, ExchangeProductType.Trick) },
-        { ExchangeBtn.Exchage_CatchTreat10X, new ExchangeProperty(CATCH_TREAT, 5, (int)Global.TrickType.CatchTreat, ExchangeProductType.Trick) },
+        { ExchangeBtn.Exchage_CatchTreat10X, new ExchangeProperty(CATCH_TREAT, Global.ExchangeTrickOrWeaponPack, (int)Global.TrickType.CatchTreat, ExchangeProductType.Trick) },
         { ExchangeBtn.Exchage_CatchBall2X, new ExchangeProperty(CATCH_BALL, 1, (int)Global.TrickType.CatchBall, ExchangeProductType.Trick) },
-        { ExchangeBtn.Exchage_CatchBall10X, new ExchangeProperty(CATCH_BALL, 5, (int)Global.TrickType.CatchBall, ExchangeProductType.Trick) },
+        { ExchangeBtn.Exchage_CatchBall10X, new ExchangeProperty(CATCH_BALL, Global.ExchangeTrickOrWeaponPack, (int)Global.TrickType.CatchBall, ExchangeProductType.Trick) },
         { ExchangeBtn.Exchage_ChaseTail2X, new ExchangeProperty(CHASE_TAIL, 1, (int)Global.TrickType.ChaseTail, ExchangeProductType.Trick) },
-        { ExchangeBtn.Exchage_ChaseTail10X, new ExchangeProperty(CHASE_TAIL, 5, (int)Global.TrickType.ChaseTail, ExchangeProductType.Trick) },
+        { ExchangeBtn.Exchage_ChaseTail10X, new ExchangeProperty(CHASE_TAIL, Global.ExchangeTrickOrWeaponPack, (int)Global.TrickType.ChaseTail, ExchangeProductType.Trick) },
         { ExchangeBtn.Exchage_ShakeHand2X, new ExchangeProperty(SHAKE_HAND, 1, (int)Global.TrickType.ShakeHand, ExchangeProductType.Trick) },
-        { ExchangeBtn.Exchage_ShakeHand10X, new ExchangeProperty(SHAKE_HAND, 5, (int)Global.TrickType.ShakeHand, ExchangeProductType.Trick) }
+        { ExchangeBtn.Exchage_ShakeHand10X, new ExchangeProperty(SHAKE_HAND, Global.ExchangeTrickOrWeaponPack, (int)Global.TrickType.ShakeHand, ExchangeProductType.Trick) }
     };
 }

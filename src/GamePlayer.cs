@@ -105,7 +105,7 @@ public class GamePlayer
             int productPosition = 0;
             foreach (Constants.ExchangeProperty product in Constants.ExchangeProperties.Values)
             {
-                if (product.PackageNum == 5)
+                if (product.PackageNum == Global.ExchangeTrickOrWeaponPack)
                 {
                     if (product.ProductName.Equals(
                             Constants.PuppyTrickRewards[
@@ -117,7 +117,7 @@ public class GamePlayer
                     }
                 }
             }
-            BuyTrickToAccount(productPosition, 5);
+            BuyTrickToAccount(productPosition, Global.ExchangeTrickOrWeaponPack);
             gems -= buyGemsValue;
         }
         else if(PayHelper.IAPItemUse == IAPItemUse.Use_GetKingWeapon)
@@ -126,7 +126,7 @@ public class GamePlayer
             int productPosition = 0;
             foreach (Constants.ExchangeProperty product in Constants.ExchangeProperties.Values)
             {
-                if (product.PackageNum == 5)
+                if (product.PackageNum == Global.ExchangeTrickOrWeaponPack)
                 {
                     if (product.ProductName.Equals(
                             Constants.StikeBackRewards[
@@ -138,7 +138,7 @@ public class GamePlayer
                     }
                 }
             }
-            BuyWeaponToAccount(productPosition, 5);
+            BuyWeaponToAccount(productPosition, Global.ExchangeTrickOrWeaponPack);
             gems -= buyGemsValue;
         }
 

@@ -111,12 +111,12 @@ public class LevelUpManager {
 
 	//从当前章节 (当前获得的等级，等于0级，1级，2级，..) 到下一级，所需要升级的经验
 	private int GetLevelUpExperience(int level) {
-		return AllLevelUpExperiences [level/5] [level%5];
+		return AllLevelUpExperiences [level/LEVEL_AMOUNT_IN_EPISODE] [level%LEVEL_AMOUNT_IN_EPISODE];
 	}
 
 	//从当前章节到下一章节，所需要升级的经验
 	private int GetEpisodeUpExperience(int level) {
-		return AllLevelUpExperiences [level/5].Last();
+		return AllLevelUpExperiences [level/LEVEL_AMOUNT_IN_EPISODE].Last();
 	}
 
 	private int[] GetAllEpisodeBet (){
@@ -125,7 +125,7 @@ public class LevelUpManager {
 
 	//当前章节的最大bet值
 	private int GetEpisodeMaxBet (int level) {
-		return AllEpisodeMaxBet [level/5];
+		return AllEpisodeMaxBet [level/LEVEL_AMOUNT_IN_EPISODE];
 	}
 
 	//返回当前等级的升级进度
@@ -141,7 +141,7 @@ public class LevelUpManager {
 		} else {
 
 			//（已经花的总积分）- （获得当前等级的积分总和），看占多少百分比
-			progress = (totalSpinedChips - this.AllLevelUpExperiences [(achievedLevel - 1) / 5] [(achievedLevel - 1) % 5]) / (float)(this.AllLevelUpExperiences [achievedLevel / 5] [achievedLevel % 5] - this.AllLevelUpExperiences [(achievedLevel - 1) / 5] [(achievedLevel - 1) % 5]);
+			progress = (totalSpinedChips - this.AllLevelUpExperiences [(achievedLevel - 1) / LEVEL_AMOUNT_IN_EPISODE] [(achievedLevel - 1) % LEVEL_AMOUNT_IN_EPISODE]) / (float)(this.AllLevelUpExperiences [achievedLevel / LEVEL_AMOUNT_IN_EPISODE] [achievedLevel % LEVEL_AMOUNT_IN_EPISODE] - this.AllLevelUpExperiences [(achievedLevel - 1) / LEVEL_AMOUNT_IN_EPISODE] [(achievedLevel - 1) % LEVEL_AMOUNT_IN_EPISODE]);
 
 		}
 
@@ -189,7 +189,7 @@ public class LevelUpManager {
 		}
 
 		//根据章节和关数，计算出最终的等级
-		int level = currentEps*5 + currentLevelIndex;
+		int level = currentEps*LEVEL_AMOUNT_IN_EPISODE + currentLevelIndex;
 
 		return level;
 	}
@@ -197,30 +197,30 @@ public class LevelUpManager {
 	//根据当前关卡和章节，判断bet 范围
 	private List<int> GetBetRangeList (int currentLevel, int currentEpisode) {
 		int achievedEpisode = GetAchievedEpisode (currentLevel);
-		return AllLevelBetRange [currentLevel/5] [currentLevel%5];
+		return AllLevelBetRange [currentLevel/LEVEL_AMOUNT_IN_EPISODE] [currentLevel%LEVEL_AMOUNT_IN_EPISODE];
 	}
 
 	//返回升到某一级时给予的奖励
 	private int GetLevelUpRewards (int currentLevelInEpisode) {
 		currentLevelInEpisode--;
-		return AllLevelUpRewards [currentLevelInEpisode / 5][currentLevelInEpisode%5];
+		return AllLevelUpRewards [currentLevelInEpisode / LEVEL_AMOUNT_IN_EPISODE][currentLevelInEpisode%LEVEL_AMOUNT_IN_EPISODE];
 	}
 
 	//返回升到某一级时给予的宝石
 	private int GetLevelUpGems (int currentLevelInEpisode) {
 		currentLevelInEpisode--;
-		return AllLevelUpGems [currentLevelInEpisode / 5] [currentLevelInEpisode % 5];
+		return AllLevelUpGems [currentLevelInEpisode / LEVEL_AMOUNT_IN_EPISODE] [currentLevelInEpisode % LEVEL_AMOUNT_IN_EPISODE];
 	}
 
 	//返回某一级的每小时奖励
 	private int GetLevelUpHourlyBonus (int currentLevelInEpisode) {
-		return AllLevelHourlyBonus [currentLevelInEpisode / 5] [currentLevelInEpisode % 5];
+		return AllLevelHourlyBonus [currentLevelInEpisode / LEVEL_AMOUNT_IN_EPISODE] [currentLevelInEpisode % LEVEL_AMOUNT_IN_EPISODE];
 	}
 
 	//返回升到某一级时解锁的内容
 	private UnlockItem GetLevelUpUnlockItem (int currentLevelInEpisode) {
 		currentLevelInEpisode--;
-		return AllLevelUpUnlockItems [currentLevelInEpisode / 5] [currentLevelInEpisode % 5];
+		return AllLevelUpUnlockItems [currentLevelInEpisode / LEVEL_AMOUNT_IN_EPISODE] [currentLevelInEpisode % LEVEL_AMOUNT_IN_EPISODE];
 	}
 
 	private void InitAllLevelBetRangeList () {

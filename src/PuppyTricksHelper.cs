@@ -170,7 +170,7 @@ public class PuppyTricksHelper : MonoBehaviour
 	}
 
 	private bool GetPuppyTricksResourcesState() {
-		IDictionaryEnumerator item = (IDictionaryEnumerator)Constants.PUPPY_TRICK_ANIMATION_DEFINITION.GetEnumerator();
+		IDictionaryEnumerator item = Constants.PUPPY_TRICK_ANIMATION_DEFINITION.GetEnumerator();
 		while (item.MoveNext()) {
 			string assetBundleName = Constants.PUPPY_TRICK_ANIMATION_DEFINITION[(Global.TrickType)item.Key].Atlas + ".assetbundle";
 
@@ -813,7 +813,7 @@ public class PuppyTricksHelper : MonoBehaviour
         {
             Constants.IAP_Item_Properties itemProperty = Constants.IAP_ItemDefinition[key];
             int gemsSum = itemProperty.regularCount + itemProperty.regularBonus;
-            int gemsNumForGetTricks = GemsForExchangeTrick(5);
+            int gemsNumForGetTricks = GemsForExchangeTrick(Global.ExchangeTrickOrWeaponPack);
             int gemsLeft = gemsSum - gemsNumForGetTricks;
             if (gemsLeft > 0)
             {

@@ -632,7 +632,7 @@ public class StrikeBackHelper : MonoBehaviour
             var itemProperty = Constants.IAP_ItemDefinition[itemKey];
 
             var totalGems  = itemProperty.regularCount + itemProperty.regularBonus;
-            var leftGems   = totalGems - GemsForExchangeStrike(5);
+            var leftGems   = totalGems - GemsForExchangeStrike(Global.ExchangeTrickOrWeaponPack);
 
             if (leftGems > 0)
             {
