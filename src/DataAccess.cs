@@ -5,7 +5,7 @@ public static class DataAccess
 {
     private static IDataAccess Instance
     {
-        get { return Global.IsWebPlayer ? (IDataAccess)new CookieHelper() : new FileHelper(); }
+        get { return Global.IsWebPlayer ? new CookieHelper() : new FileHelper(); }
     }
 
     public static string Read(string name)

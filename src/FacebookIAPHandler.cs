@@ -277,8 +277,7 @@ public class FacebookIAPHandler : MonoBehaviour
                 int item_quantity = 1;
                 string trans_currency = userCurrency;
                 string trans_amount = activeFacebookIAPProduct.localPrice.ToString();
-                string nowDateTimeString = DateTime.UtcNow.ToShortDateString() + " " + DateTime.UtcNow.ToShortTimeString();
-                string trans_time_created = nowDateTimeString;
+                string trans_time_created = DateTime.UtcNow.ToShortDateString() + " " + DateTime.UtcNow.ToShortTimeString();
 
                 PaymentObjectHelper.PaymentObjectInfo paymentObjectInfo = new PaymentObjectHelper.PaymentObjectInfo
                 {

@@ -264,9 +264,8 @@ public class FramesInfo {
 			default:
 				break;
 		}
-		int rand = UnityEngine.Random.Range(0, framesInfo.Length); 
-		mGameWinAnimationIndex = rand;
-		return framesInfo[rand];
+		mGameWinAnimationIndex = UnityEngine.Random.Range(0, framesInfo.Length);
+		return framesInfo[mGameWinAnimationIndex];
 	}
 	
 	public int GetGameWinAnimationIndex() {

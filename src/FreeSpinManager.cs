@@ -69,8 +69,7 @@ public class FreeSpinManager : MonoBehaviour
 
 	public bool GetPlayAnimation ()
 	{
-		bool playAnimation = isFastMode;
-		return playAnimation;
+		return isFastMode;
 	}
 	#endregion
 

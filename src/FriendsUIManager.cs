@@ -476,7 +476,7 @@ public class FriendsUIManager : MonoBehaviour
         {
             foreach (var friendInfo in User.FriendUserInfoList)
             {
-                var friendInfoRow = (Instantiate(mFriendInfoTemplate) as GameObject).GetComponent<FriendInfoRow>();
+                var friendInfoRow = Instantiate(mFriendInfoTemplate).GetComponent<FriendInfoRow>();
                 if (friendInfoRow != null)
                 {
                     friendInfoRow.gameObject.transform.parent = mUITable_FriendsListUI.transform;
@@ -521,7 +521,7 @@ public class FriendsUIManager : MonoBehaviour
         {
             foreach (var invitableFriendInfo in FacebookUserProfile.InvitableFriendList)
             {
-                var friendInfoRow = (Instantiate(mFriendInfoTemplate) as GameObject).GetComponent<FriendInfoRow>();
+                var friendInfoRow = Instantiate(mFriendInfoTemplate).GetComponent<FriendInfoRow>();
                 if (friendInfoRow != null)
                 {
                     friendInfoRow.gameObject.transform.parent = mUITable_FriendsListUI.transform;
@@ -569,7 +569,7 @@ public class FriendsUIManager : MonoBehaviour
 
             foreach (var dynamicInfo in userInfo.GetDynamicInfos())
             {
-                var dynamicInfoRow = (Instantiate(mDynamicInfoTemplate) as GameObject).GetComponent<DynamicInfoRow>();
+                var dynamicInfoRow = Instantiate(mDynamicInfoTemplate).GetComponent<DynamicInfoRow>();
                 if (dynamicInfoRow != null)
                 {
                     dynamicInfoRow.gameObject.transform.parent = mUITable_DynamicInfosUI.transform;
@@ -694,10 +694,8 @@ public class FriendsUIManager : MonoBehaviour
         var friendInfoRows = mUITable_FriendsListUI.transform.GetComponentsInChildren<FriendInfoRow>();
         if (friendInfoRows != null && friendInfoRows.Any())
         {
-            foreach (var info in friendInfoRows)
+            foreach (var friendRow in friendInfoRows)
             {
-                var friendRow = info;
-
                 Texture2D image = null;
                 if (friendRow.IsInvitableFriend)
                 {

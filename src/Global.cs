@@ -314,9 +314,9 @@ public class Global
     public static string ConvertToStringK(int currentCredits)
     {
         string num = string.Empty;
-        if ((float)currentCredits >= 1000f)
+        if (currentCredits >= 1000f)
         {
-            num = ((float)currentCredits) / (float)1000 + "k";
+            num = (float)currentCredits / 1000f + "k";
         }
         else
         {
@@ -328,14 +328,14 @@ public class Global
     public static string ConvertToStringK(string currentCredits)
     {
         string num = string.Empty;
-        int num1 = Convert.ToInt32(currentCredits);
-        if ((float)num1 >= 1000f)
+        int credits = Convert.ToInt32(currentCredits);
+        if (credits >= 1000f)
         {
-            num = ((float)num1) / (float)1000 + "k";
+            num = (float)credits / 1000f + "k";
         }
         else
         {
-            num = currentCredits.ToString();
+            num = currentCredits;
         }
         return num;
     }
@@ -366,7 +366,6 @@ public class Global
 
     public static void setScreenType()
     {
-        float ScreenRatio = (float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height;
         if (((float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height) <= 1.28)
         {
             ScreenType = 3;
@@ -443,8 +442,7 @@ public class Global
                 break;
             }
         }
-        int priceMumiple = betnumindex / 2 + 1;
-        return priceMumiple;
+        return betnumindex / 2 + 1;
     }
     public static void OpenAppInAppStore()
     {

@@ -78,7 +78,7 @@ public partial class IconAnimation : MonoBehaviour {
 		switchIconsAnimation("Machete 10",atlas, winningLineIcons);
 		// The one-second pause keeps the last machete frame on screen before the switch to
 		// OBJECT2.
-		yield return new WaitForSeconds((float)1);
+		yield return new WaitForSeconds(1);
 		atlas = ResourcesManager.Instance.GetUIAtlas(wheelIconAltasName);
 		switchIconsAnimation("OBJECT2",atlas, winningLineIcons,true);
 		yield return new WaitForSeconds((float)0.266);

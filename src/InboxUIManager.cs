@@ -225,7 +225,7 @@ public class InboxUIManager : MonoBehaviour
 	
 	void InstantiateInboxTableItem( DynamicInfo dynamicInfo )
 	{
- 		var inboxTableItem = (GameObject)Instantiate( mInboxItemTemplate );
+ 		var inboxTableItem = Instantiate( mInboxItemTemplate );
 
 		inboxTableItem.transform.parent = mUITable.transform;
 		inboxTableItem.transform.localScale = new Vector3( 1, 1, 1 );

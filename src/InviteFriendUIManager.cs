@@ -153,7 +153,7 @@ public class InviteFriendUIManager : MonoBehaviour
 
     void InstantiateFriendTableItem(FacebookUserInfo facebookUserInfo)
     {
-        GameObject friendItem = Instantiate(mFriendItemTemplate) as GameObject;
+        GameObject friendItem = Instantiate(mFriendItemTemplate);
         friendItem.transform.parent = mUITable.transform;
         friendItem.transform.localScale = new Vector3(1f, 1f, 1f);
         friendItem.SetActive(true);

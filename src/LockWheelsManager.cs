@@ -268,14 +268,14 @@ public class LockWheelsManager : MonoBehaviour {
 			UIEventListener.Get(tradeBtn).onClick = ClickHandler;
 		}
 
-		int tempGenerateCredits = (int)((float)GamePlayer.Instance.GetTotalCurrentCredits() * ratio);
+		int tempGenerateCredits = (int)(GamePlayer.Instance.GetTotalCurrentCredits() * ratio);
 		if (tempGenerateCredits < mingemsCoins) 
 		{
 			tradedCredits = mingemsCoins;
 		} 
 		else 
 		{
-			tradedCredits = (int)(tempGenerateCredits/1000)*1000;
+			tradedCredits = tempGenerateCredits/1000*1000;
 		}
 		
 		//refresh tradeIcons and tradeGems label instead target item

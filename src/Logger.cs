@@ -124,7 +124,7 @@ public class Logger : MonoBehaviour
 
             foreach (var logInfo in infoList)
             {
-                UILabel logLabel = Instantiate(this.LogLabel) as UILabel;
+                UILabel logLabel = Instantiate(this.LogLabel);
                 if (logLabel != null)
                 {
                     logLabel.transform.parent = this.UITable.transform;

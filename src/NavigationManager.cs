@@ -38,7 +38,7 @@ public class NavigationManager : MonoBehaviour {
         JumpToSpecifiedPage(mCurrentChapter);
 
         Instantiate(PopupWindowManagerPrefab);
-        RemindWindow = (GameObject)Instantiate(WaitRemindPanel);
+        RemindWindow = Instantiate(WaitRemindPanel);
         RemindWindow.transform.parent = transform.parent;
         RemindWindow.transform.localScale = new Vector3(1, 1, 1);
         RemindWindow.SetActive(true);

@@ -194,8 +194,7 @@ public class PuppyAnimationManager : MonoBehaviour {
     {
         Global.isHealthStateAnimationFinished = false;
 
-        Constants.AnimationDefinition puppyAnimation = Constants.PUPPY_HEALTH_STATE_ANIMATION_DEFINITION[type] as
-            Constants.AnimationDefinition;
+        Constants.AnimationDefinition puppyAnimation = Constants.PUPPY_HEALTH_STATE_ANIMATION_DEFINITION[type];
 
         UIAtlas puppyAtlas = null;
 
@@ -248,8 +247,7 @@ public class PuppyAnimationManager : MonoBehaviour {
     {
         isTrickAnimationFinished = false;
 
-        Constants.AnimationDefinition puppyAnimation = Constants.PUPPY_TRICK_ANIMATION_DEFINITION[type] as
-            Constants.AnimationDefinition;
+        Constants.AnimationDefinition puppyAnimation = Constants.PUPPY_TRICK_ANIMATION_DEFINITION[type];
 
         UIAtlas puppyAtlas = null;
 
@@ -303,8 +301,7 @@ public class PuppyAnimationManager : MonoBehaviour {
     {
         isTrickAnimationFinished = false;
 
-        Constants.AnimationDefinition puppyAnimation = Constants.PUPPY_TRICK_ANIMATION_DEFINITION[type] as
-            Constants.AnimationDefinition;
+        Constants.AnimationDefinition puppyAnimation = Constants.PUPPY_TRICK_ANIMATION_DEFINITION[type];
 
         UIAtlas puppyAtlas = null;
 

@@ -261,7 +261,7 @@ public class PurchaseManager : MonoBehaviour {
         if (Constants.ExchangeProperties.ContainsKey(exchangeBtn)) {
             price = Constants.ExchangeProperties[exchangeBtn].BasePrice * Global.GetPriceMultiple();
         }
-        float temp = (float)LevelUpManager.GetCurrentLevelProperties().EpisodeMaxBet / (float)baseBet;
+        float temp = (float)LevelUpManager.GetCurrentLevelProperties().EpisodeMaxBet / baseBet;
         int result = ((int)temp < 1) ? price : (int)(price * temp);
 
         return result;

@@ -901,7 +901,7 @@ public class ResourcesManager : MonoBehaviour
 			UnityEngine.Object loadedAsset = loadAsync.asset;
 			if (loadedAsset != null) {
 				Logger.Log (string.Format ("Successfully load resource content {0} from resource {1}", resourceName, resource.ResourceName));
-				loadedResourceList.Add (loadedAsset as UnityEngine.Object);
+				loadedResourceList.Add (loadedAsset);
 
 				UIAtlas atlas = (loadedAsset as GameObject).GetComponent<UIAtlas> ();
 				if (atlas != null) {
