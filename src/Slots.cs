@@ -70,42 +70,42 @@ public class Slots
 
     public void InitReels()
     {
-        SlotsConstants.Symbols[] reelSims1 = new SlotsConstants.Symbols[CommonConstants.SYMBOLS_PER_REEL];
-        SlotsConstants.Symbols[] reelSims2 = new SlotsConstants.Symbols[CommonConstants.SYMBOLS_PER_REEL];
-        SlotsConstants.Symbols[] reelSims3 = new SlotsConstants.Symbols[CommonConstants.SYMBOLS_PER_REEL];
-        SlotsConstants.Symbols[] reelSims4 = new SlotsConstants.Symbols[CommonConstants.SYMBOLS_PER_REEL];
-        SlotsConstants.Symbols[] reelSims5 = new SlotsConstants.Symbols[CommonConstants.SYMBOLS_PER_REEL];
+        SlotsConstants.Symbols[] reelSymbols1 = new SlotsConstants.Symbols[CommonConstants.SYMBOLS_PER_REEL];
+        SlotsConstants.Symbols[] reelSymbols2 = new SlotsConstants.Symbols[CommonConstants.SYMBOLS_PER_REEL];
+        SlotsConstants.Symbols[] reelSymbols3 = new SlotsConstants.Symbols[CommonConstants.SYMBOLS_PER_REEL];
+        SlotsConstants.Symbols[] reelSymbols4 = new SlotsConstants.Symbols[CommonConstants.SYMBOLS_PER_REEL];
+        SlotsConstants.Symbols[] reelSymbols5 = new SlotsConstants.Symbols[CommonConstants.SYMBOLS_PER_REEL];
 
         for (int i = 0; i < CommonConstants.SYMBOLS_PER_REEL; i++)
         {
-            reelSims1[i] = (SlotsConstants.Symbols)RETURN_REEL_DISTRIBUTION_TABLE[0, i];
+            reelSymbols1[i] = (SlotsConstants.Symbols)RETURN_REEL_DISTRIBUTION_TABLE[0, i];
         }
 
         for (int i = 0; i < CommonConstants.SYMBOLS_PER_REEL; i++)
         {
-            reelSims2[i] = (SlotsConstants.Symbols)RETURN_REEL_DISTRIBUTION_TABLE[1, i];
+            reelSymbols2[i] = (SlotsConstants.Symbols)RETURN_REEL_DISTRIBUTION_TABLE[1, i];
         }
 
         for (int i = 0; i < CommonConstants.SYMBOLS_PER_REEL; i++)
         {
-            reelSims3[i] = (SlotsConstants.Symbols)RETURN_REEL_DISTRIBUTION_TABLE[2, i];
+            reelSymbols3[i] = (SlotsConstants.Symbols)RETURN_REEL_DISTRIBUTION_TABLE[2, i];
         }
 
         for (int i = 0; i < CommonConstants.SYMBOLS_PER_REEL; i++)
         {
-            reelSims4[i] = (SlotsConstants.Symbols)RETURN_REEL_DISTRIBUTION_TABLE[3, i];
+            reelSymbols4[i] = (SlotsConstants.Symbols)RETURN_REEL_DISTRIBUTION_TABLE[3, i];
         }
 
         for (int i = 0; i < CommonConstants.SYMBOLS_PER_REEL; i++)
         {
-            reelSims5[i] = (SlotsConstants.Symbols)RETURN_REEL_DISTRIBUTION_TABLE[4, i];
+            reelSymbols5[i] = (SlotsConstants.Symbols)RETURN_REEL_DISTRIBUTION_TABLE[4, i];
         }
 
-        reel1 = new Reel(reelSims1);
-        reel2 = new Reel(reelSims2);
-        reel3 = new Reel(reelSims3);
-        reel4 = new Reel(reelSims4);
-        reel5 = new Reel(reelSims5);
+        reel1 = new Reel(reelSymbols1);
+        reel2 = new Reel(reelSymbols2);
+        reel3 = new Reel(reelSymbols3);
+        reel4 = new Reel(reelSymbols4);
+        reel5 = new Reel(reelSymbols5);
 
         ShuffleReels();
 
@@ -203,27 +203,27 @@ public class Slots
 
     public SlotsConstants.Symbols[][] SpinReels()
     {
-        int testSpin = UnityEngine.Random.Range(0, CommonConstants.SYMBOLS_PER_REEL);
-        int wush1 = UnityEngine.Random.Range(0, CommonConstants.SYMBOLS_PER_REEL);
-        int wush2 = UnityEngine.Random.Range(0, CommonConstants.SYMBOLS_PER_REEL);
-        int wush3 = UnityEngine.Random.Range(0, CommonConstants.SYMBOLS_PER_REEL);
-        int wush4 = UnityEngine.Random.Range(0, CommonConstants.SYMBOLS_PER_REEL);
+        int reel1Stop = UnityEngine.Random.Range(0, CommonConstants.SYMBOLS_PER_REEL);
+        int reel2Stop = UnityEngine.Random.Range(0, CommonConstants.SYMBOLS_PER_REEL);
+        int reel3Stop = UnityEngine.Random.Range(0, CommonConstants.SYMBOLS_PER_REEL);
+        int reel4Stop = UnityEngine.Random.Range(0, CommonConstants.SYMBOLS_PER_REEL);
+        int reel5Stop = UnityEngine.Random.Range(0, CommonConstants.SYMBOLS_PER_REEL);
 
-        if (testSpin < 0 || testSpin > 31 || 
-            wush1 < 0 || wush1 > 31 || 
-            wush2 < 0 || wush2 > 31 || 
-            wush3 < 0 || wush3 > 31 || 
-            wush4 < 0 || wush4 > 31)
+        if (reel1Stop < 0 || reel1Stop > 31 || 
+            reel2Stop < 0 || reel2Stop > 31 || 
+            reel3Stop < 0 || reel3Stop > 31 || 
+            reel4Stop < 0 || reel4Stop > 31 || 
+            reel5Stop < 0 || reel5Stop > 31)
         {
             throw new Exception("Get spin location error!");
         }
 
         SlotsConstants.Symbols[][] spinResult5x3Symbols = {
-            new SlotsConstants.Symbols[] { reel1.GetSymbolByKey(testSpin-1 >= 0 ? testSpin-1 : 31), reel1.GetSymbolByKey(testSpin), reel1.GetSymbolByKey(testSpin+1 <= 31 ? testSpin+1 : 0) },
-            new SlotsConstants.Symbols[] { reel2.GetSymbolByKey(wush1-1 >= 0 ? wush1-1 : 31), reel2.GetSymbolByKey(wush1), reel2.GetSymbolByKey(wush1+1 <= 31 ? wush1+1 : 0) },
-            new SlotsConstants.Symbols[] { reel3.GetSymbolByKey(wush2-1 >= 0 ? wush2-1 : 31), reel3.GetSymbolByKey(wush2), reel3.GetSymbolByKey(wush2+1 <= 31 ? wush2+1 : 0) },
-            new SlotsConstants.Symbols[] { reel4.GetSymbolByKey(wush3-1 >= 0 ? wush3-1 : 31), reel4.GetSymbolByKey(wush3), reel4.GetSymbolByKey(wush3+1 <= 31 ? wush3+1 : 0) },
-            new SlotsConstants.Symbols[] { reel5.GetSymbolByKey(wush4-1 >= 0 ? wush4-1 : 31), reel5.GetSymbolByKey(wush4), reel5.GetSymbolByKey(wush4+1 <= 31 ? wush4+1 : 0) }
+            new SlotsConstants.Symbols[] { reel1.GetSymbolByKey(reel1Stop-1 >= 0 ? reel1Stop-1 : 31), reel1.GetSymbolByKey(reel1Stop), reel1.GetSymbolByKey(reel1Stop+1 <= 31 ? reel1Stop+1 : 0) },
+            new SlotsConstants.Symbols[] { reel2.GetSymbolByKey(reel2Stop-1 >= 0 ? reel2Stop-1 : 31), reel2.GetSymbolByKey(reel2Stop), reel2.GetSymbolByKey(reel2Stop+1 <= 31 ? reel2Stop+1 : 0) },
+            new SlotsConstants.Symbols[] { reel3.GetSymbolByKey(reel3Stop-1 >= 0 ? reel3Stop-1 : 31), reel3.GetSymbolByKey(reel3Stop), reel3.GetSymbolByKey(reel3Stop+1 <= 31 ? reel3Stop+1 : 0) },
+            new SlotsConstants.Symbols[] { reel4.GetSymbolByKey(reel4Stop-1 >= 0 ? reel4Stop-1 : 31), reel4.GetSymbolByKey(reel4Stop), reel4.GetSymbolByKey(reel4Stop+1 <= 31 ? reel4Stop+1 : 0) },
+            new SlotsConstants.Symbols[] { reel5.GetSymbolByKey(reel5Stop-1 >= 0 ? reel5Stop-1 : 31), reel5.GetSymbolByKey(reel5Stop), reel5.GetSymbolByKey(reel5Stop+1 <= 31 ? reel5Stop+1 : 0) }
         };
         return spinResult5x3Symbols;
     }

@@ -916,18 +916,18 @@ public class TableController : MonoBehaviour {
 
     private SlotsConstants.Symbols[][] GetSpinResult5x3Symbols()
     {
-        SlotsConstants.Symbols[][] Symbols5x4 = new SlotsConstants.Symbols[(int)SlotsConstants.SlotsSize.SLOTS_WIDTH][];
-        for (int i = 0; i < Symbols5x4.Length; i ++)
+        SlotsConstants.Symbols[][] symbols5x3 = new SlotsConstants.Symbols[(int)SlotsConstants.SlotsSize.SLOTS_WIDTH][];
+        for (int i = 0; i < symbols5x3.Length; i ++)
         {
-            Symbols5x4[i] = new SlotsConstants.Symbols[(int)SlotsConstants.SlotsSize.SLOTS_HEIGHT];
+            symbols5x3[i] = new SlotsConstants.Symbols[(int)SlotsConstants.SlotsSize.SLOTS_HEIGHT];
  
-            for (int j = 0; j < Symbols5x4[i].Length; j ++)
+            for (int j = 0; j < symbols5x3[i].Length; j ++)
             {
                 string nameOfSprite     = myAllWheels[i].myIcons[j + 3].spriteName;
-                Symbols5x4[i][j]        = myAllWheels[i].GetSymbol(nameOfSprite);
+                symbols5x3[i][j]        = myAllWheels[i].GetSymbol(nameOfSprite);
             }
         }
-        return Symbols5x4;
+        return symbols5x3;
     }
 
     private void      RemoveWildIcons(int reelIndex, int iconNumber)
