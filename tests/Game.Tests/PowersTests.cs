@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// The bonus powers: the puppy's tricks on three bonus symbols (job 6), feeding and healing the puppy (job 7) and
-// striking back the king on his winning line (job 8), each from a new device through the first spin's reels; and
+// The bonus powers: the puppy's tricks on three bonus symbols, feeding and healing the puppy and
+// striking back the king on his winning line, each from a new device through the first spin's reels; and
 // catching the king, whose run keeps the reels off until it ends.
 public class PowersTests
 {
