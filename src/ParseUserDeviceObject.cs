@@ -17,7 +17,7 @@ public class ParseUserDeviceObject
 
     public static List<ParseUserDeviceObject> getDevices(List<object> result)
     {
-        List<ParseUserDeviceObject> topCoinUsers = new List<ParseUserDeviceObject>();
+        List<ParseUserDeviceObject> devices = new List<ParseUserDeviceObject>();
         for (int i = 0; i < result.Count; ++i)
         {
             Dictionary<string, object> user = result[i] as Dictionary<string, object>;
@@ -27,14 +27,14 @@ public class ParseUserDeviceObject
                 string hwtoken = user.ContainsKey("hwtoken") ? user["hwtoken"].ToString() : string.Empty;
                 string hwtype = user.ContainsKey("hwtype") ? user["hwtype"].ToString() : string.Empty;
 
-                ParseUserDeviceObject g = new ParseUserDeviceObject(hwid, hwtoken, hwtype);
-                topCoinUsers.Add(g);
+                ParseUserDeviceObject device = new ParseUserDeviceObject(hwid, hwtoken, hwtype);
+                devices.Add(device);
             }
             else
             {
                 Logger.LogWarning("device should not be null in ParseUserDeviceObject");
             }
         }
-        return topCoinUsers;
+        return devices;
     }
 }

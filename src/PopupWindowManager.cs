@@ -181,8 +181,8 @@ public class PopupWindowManager : MonoBehaviour
                     {
                         CloseNormalPopupWindow();
 
-                        var capt = FacebookUserProfile.ID;
-                        string captionLink = "http://apps.facebook.com/YOUR_FACEBOOK_APP_ID/?refer=gamefeed&fbid=" + capt;
+                        var facebookId = FacebookUserProfile.ID;
+                        string captionLink = "http://apps.facebook.com/YOUR_FACEBOOK_APP_ID/?refer=gamefeed&fbid=" + facebookId;
                         FacebookUIHelper.Instance.FeedAsync (true, FeedType.FirstLoginFaceBook, "First 5 clickers get 1,000 chips!", "SHARE", null, null, null, 2500, string.Empty,
                             captionLink, "First 5 clickers get 1,000 chips!", "First 5 clickers get 1,000 chips!", "Vegas-style slots with an engaging story! Click to show that stingy king who's the boss and rack up big wins!", "https://www.slots-studio.example/facebook/postpicture/150x150/General.png", string.Empty, string.Empty,
                             string.Empty, string.Empty,

@@ -87,14 +87,14 @@ public class SpinResult
 
     public Vector3 GetAnimatedSymbolPosition()
     {
-        Vector2 v2 = new Vector2();
+        Vector2 position = new Vector2();
         if( this.mAnimatedSprite != null )
         {
             UIRoot uiroot = UIRoot.list.FirstOrDefault<UIRoot>();
             if( uiroot != null )
             {
                 var scale = uiroot.transform.localScale;
-                v2 = new Vector2( this.mAnimatedSprite.transform.position.x / scale.x, this.mAnimatedSprite.transform.position.y / scale.y );
+                position = new Vector2( this.mAnimatedSprite.transform.position.x / scale.x, this.mAnimatedSprite.transform.position.y / scale.y );
             }
         }
         else
@@ -102,7 +102,7 @@ public class SpinResult
             Logger.LogError("this.mAnimatedSprite should NOT be null at this point");
         }
 
-        return v2;
+        return position;
     }
 
     public int GetAnimatedWheelIndex()
@@ -312,17 +312,17 @@ public class SpinResult
         {
             if (pl.isWin)
             {
-                List<UISprite> sz = new List<UISprite>();
+                List<UISprite> payingIcons = new List<UISprite>();
                 for (int j = 0; j < pl.symbols.Length; ++j)
                 {
                     if (pl.symbols[j].iSPaySymbol)
                     {
                         int index = SlotsConstants.winningLines[pl.lineNo - 1, j];
-                        sz.Add(this.all5X3UISprites[j, index]);
+                        payingIcons.Add(this.all5X3UISprites[j, index]);
                     }
                 }
 
-                this.WinningLines.Add(new WinningLine(pl.lineNo, pl.winCoins * gamePlayer.GetBetPerLine(), sz.ToArray()));
+                this.WinningLines.Add(new WinningLine(pl.lineNo, pl.winCoins * gamePlayer.GetBetPerLine(), payingIcons.ToArray()));
             }
         }
 

@@ -366,7 +366,7 @@ public class WheelController : MonoBehaviour
 		SetBonusGameWildIcons();
 
 
-		DateTime t1 = DateTime.Now;
+		DateTime startTime = DateTime.Now;
 
 		transform.localPosition = new Vector3(transform.localPosition.x, -250, 0);
 		Vector3 target = transform.localPosition;
@@ -379,11 +379,11 @@ public class WheelController : MonoBehaviour
 			target.y = Mathf.Lerp(target.y, 0, 0.18f);
 			transform.localPosition = target;
 
-			DateTime tn = DateTime.Now;
-			TimeSpan ts = tn - t1;
+			DateTime now = DateTime.Now;
+			TimeSpan elapsed = now - startTime;
 
 			//if more than 300ms or almost equal to end, restore the y coordinate
-			if (Mathf.Abs(target.y) <= 1f || ts.TotalSeconds >= 0.3f)
+			if (Mathf.Abs(target.y) <= 1f || elapsed.TotalSeconds >= 0.3f)
 			{
 
 				transform.localPosition = new Vector3(transform.localPosition.x, 0, 0);
