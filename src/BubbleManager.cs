@@ -54,6 +54,12 @@ public class BubbleManager : MonoBehaviour
         mBubbleContent.text = string.Empty;
         mSingleLineHeight = mBubbleContent.height;
 
+        SetBubbleTweeners();
+    }
+
+    // The show and hide tweens of the panel the bubble is on now.
+    private void SetBubbleTweeners()
+    {
         mShowTweener = mBubblePanel.GetComponents<TweenScale>().FirstOrDefault(t => t.tweenGroup == 0);
         mHideTweener = mBubblePanel.GetComponents<TweenScale>().FirstOrDefault(t => t.tweenGroup == 1);
     }
@@ -88,8 +94,7 @@ public class BubbleManager : MonoBehaviour
             mBubbleContent = RightBubbleContent;
         }
 
-        mShowTweener = mBubblePanel.GetComponents<TweenScale>().FirstOrDefault(t => t.tweenGroup == 0);
-        mHideTweener = mBubblePanel.GetComponents<TweenScale>().FirstOrDefault(t => t.tweenGroup == 1);
+        SetBubbleTweeners();
         mBubbleContent.text = words;
         SetKingBubblePosition(position);
         mBubblePanel.SetActive(true);
@@ -110,8 +115,7 @@ public class BubbleManager : MonoBehaviour
             mBubbleContent = RightBubbleContent;
         }
 
-        mShowTweener = mBubblePanel.GetComponents<TweenScale>().FirstOrDefault(t => t.tweenGroup == 0);
-        mHideTweener = mBubblePanel.GetComponents<TweenScale>().FirstOrDefault(t => t.tweenGroup == 1);
+        SetBubbleTweeners();
         mBubbleRequest++;
         StopCoroutine("ShowKingBubbleEnumerator");
         StartCoroutine("ShowKingBubbleEnumerator", words);
