@@ -1118,8 +1118,6 @@ public class ResourcesManager : MonoBehaviour
 			try {
 				using (Stream destination = File.Create (localResourcePath)) {
 					destination.Write (resourceBytes, 0, resourceBytes.Length);
-					destination.Close ();
-					destination.Dispose ();
 				}
 				resourceBytes = null;
 				successfullySaveResourceInLocalDisk = true;
