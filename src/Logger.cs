@@ -433,7 +433,7 @@ public class Logger : MonoBehaviour
 
             ParseHelper.UploadLogAsync(logFileName, data).ContinueWith(t =>
             {
-                if (t.IsCompleted && !t.IsCanceled && !t.IsFaulted)
+                if (t.IsCompleted && !t.IsCanceled && !t.IsFaulted && t.Result)
                 {
                     taskSource.SetResult(true);
 

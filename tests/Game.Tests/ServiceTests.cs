@@ -273,7 +273,15 @@ public class ServiceTests
         Assert.Contains("Log start, User UUID: " + Global.Uuid, logged);
         Assert.Contains("Info:    User.LoginAnonymously", logged);
 
+        // While the server can't save the file, the upload is not done: the log stays and is sent once it can.
+        string filesFolder = Path.Combine(Application.persistentDataPath, "ParseFiles");
+        File.WriteAllText(filesFolder, "");
         Play.Tap("myUploadLogBtn");
+        Play.Wait(2);
+        Assert.Equal("Uploading...", Label("myUploadLogBtn"));
+        Assert.Empty(Rows("Log"));
+        Assert.StartsWith(logged, File.ReadAllText(LogFile));
+        File.Delete(filesFolder);
         Play.Wait(2);
         var row = Assert.Single(Rows("Log"));
         Assert.Equal(Global.SystemInfo.DeviceUniqueIdentifier, row["username"]);
