@@ -294,6 +294,10 @@ public class NavigationManager : MonoBehaviour {
                 LevelManager.Instance.LoadLevel(Global.currentLevelIndex);
             }
         }
+        else
+        {
+            SetNavigationButtonsEnabled();
+        }
     }
 
     void RegistListner()
