@@ -477,7 +477,7 @@ public class ParseRestSdkHelper : IParseHelper
             {"FacebookID", new Dictionary<string, object>{{ "$in", friendIds }}},
         };
         var query = "where=" + JsonMapper.ToJson(where) + OrderByDescending("updatedAt");
-        return GetDataFromQueryAsync(typeof(DynamicInfo).Name, query);
+        return GetDataFromQueryAsync(typeof(UserInfo).Name, query);
     }
     
     public MyTask<List<DataObject>> GetAllLimitedTimeOffersAsync() {
